@@ -1,0 +1,7 @@
+namespace WinGAEB.DataObjects
+{
+    public enum UIViewStateFilter
+    {
+        NotSet, OpenPositions, BidderDataIndex
+    }
+}

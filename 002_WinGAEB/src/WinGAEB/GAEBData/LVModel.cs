@@ -1,0 +1,4 @@
+namespace WinGAEB.LVView
+{
+    public delegate void OnSelectedItemChanged(object sender, DataClass dataClass);
+}

@@ -1,0 +1,8 @@
+namespace WinGAEB.Tools
+{
+    public interface IFormulaEditorLine
+    {
+        void Calculate(string newContent);
+        EditableMarkupElement FormulaMarkup { get; }
+    }
+}

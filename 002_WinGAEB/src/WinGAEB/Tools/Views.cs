@@ -1,0 +1,10 @@
+namespace WinGAEB.Tools
+{
+    public enum Views
+    {
+        StartView,
+        StartViewNoLicense,
+        LVView,
+        NoPositions,
+    }
+}

@@ -1,0 +1,8 @@
+namespace WinGAEB.Settings
+{
+    public enum Currency
+    {
+        EUR
+    }
+    
+}

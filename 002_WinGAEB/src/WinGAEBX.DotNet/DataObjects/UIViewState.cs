@@ -1,0 +1,11 @@
+namespace WinGAEB.DataObjects
+{
+	public enum UIViewState {
+		Unknown = 0,
+		All,
+		Structure,
+		PositionList,
+		Compilation,
+		
+	};
+}

@@ -1,0 +1,9 @@
+namespace WinGAEB.Tools
+{
+	public class UnusedDummy
+	{
+		public UnusedDummy ()
+		{
+		}
+	}
+}

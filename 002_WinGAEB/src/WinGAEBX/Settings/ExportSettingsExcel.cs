@@ -1,0 +1,15 @@
+namespace WinGAEB
+{
+    public class ExportOrder
+    {
+        public ExportType DetailsToExport { get; set; }
+        public bool OfferRelevantData { get; set; }
+
+        public ExportOrder(ExportType detailsToExport)
+        {
+            DetailsToExport  = detailsToExport;
+            OfferRelevantData = false;
+        }
+    }
+    
+}
