@@ -3,8 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using WinGAEB.Tools;
 using System.Xml.Serialization;
-using AutoreplaceWindow;
 
+namespace WinGAEB.Import
+{
 public enum Gaeb90Token
 {
     error = 1,
@@ -56,7 +57,10 @@ public struct ValueType
 {
     public string ZA;  // record name or ZA-Type as string
 }
+}
 
+namespace WinGAEB.Baum
+{
 public enum TNode
 {
     unbekannt = 0,
@@ -82,4 +86,5 @@ public enum TNode
     VertraglRegelNachspann,
     VertraglRegelNachspannPage,
     Zeile,
+}
 }

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using WinGAEB.Tools;
-using TVMLBuilder;
+using WinGAEB.Baum;
 
 namespace GaebXmlData {
     [System.Xml.Serialization.XmlTypeAttribute()]

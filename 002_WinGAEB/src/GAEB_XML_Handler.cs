@@ -8,7 +8,7 @@ using GaebXmlData;
 using GaebXmlX31Data;
 using System.Linq;
 using WinGAEB.LoadStatistics;
-using WinGAEB.LoadAndSave;
+using WinGAEB.Import;
 
 
 namespace WinGAEB

@@ -7,7 +7,7 @@ using System.Xml.Serialization;
 using WinGAEB;
 using WinGAEB.DataObjects;
 using WinGAEB.LoadStatistics;
-using WinGAEB.Standards.Base;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

@@ -4,7 +4,6 @@ using WinGAEB;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using WinGAEB.LoadStatistics;
-using WinGAEB.common;
 using WinGAEB.DataObjects;
 namespace GaebXmlData
 {

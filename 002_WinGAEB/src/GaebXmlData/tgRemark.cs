@@ -5,6 +5,7 @@ using WinGAEB;
 using WinGAEB.DataObjects;
 using WinGAEB.Import;
 using WinGAEB.LoadStatistics;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

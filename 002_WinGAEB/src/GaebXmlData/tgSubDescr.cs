@@ -11,6 +11,7 @@ using WinGAEB.LoadStatistics;
 using WinGAEB.Import;
 
 using WinGAEB.DataObjects;
+using WinGAEB.Baum;
 
 namespace GaebXmlData {
     ///<remarks/>

@@ -2,9 +2,9 @@ using System;
 using System.IO;
 
 #region Using Directives
-using WinGAEB.Common;
 using WinGAEB.Tools;
 using WinGAEB.LoadStatistics;
+using WinGAEB.Baum;
 #endregion
 
 namespace WinGAEB.Import

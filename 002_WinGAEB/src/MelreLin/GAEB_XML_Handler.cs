@@ -1,4 +1,4 @@
-namespace MelreLin
+namespace WinGAEB
 {
     using System;
     using System.ComponentModel;
@@ -11,8 +11,7 @@ namespace MelreLin
 
     using Tools;
 
-    using MelreLin.LoadStatistics;
-    using MelreLin.NetOffice;
+    using WinGAEB.LoadStatistics;
 
     public partial class GAEB_XML_Handler : INotifyPropertyChanged
     {
@@ -33,7 +32,7 @@ namespace MelreLin
             try
             {
                 Exception ex;
-                MelreLinGlobals.FileLog.LogInfo("Open x84 file", filePath);
+                WinGAEBGlobals.FileLog.LogInfo("Open x84 file", filePath);
 
                 int lvItems = this.CountItems(filePath, null);
 
@@ -42,7 +41,7 @@ namespace MelreLin
 
                 if (ex != null)
                 {
-                    MelreLinGlobals.FileLog.LogException(LogLevel.Error, "Open x84 file", ex);
+                    WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "Open x84 file", ex);
                     loadStats.AddFatalError("Ladefehler");
                     var s = "Fehler beim dazu Laden des Angebotes \"" + filePath + "\"[nl]" + GaebXmlData.StringHelper.Message(ex, 3);
                     loadStats.AddFatalError(s);
@@ -72,7 +71,7 @@ namespace MelreLin
                         //
                         this.DataContext.Edited = false;
 
-                        MelreLinGlobals.FileLog.LogInfo("Open x84 file success!", filePath);
+                        WinGAEBGlobals.FileLog.LogInfo("Open x84 file success!", filePath);
 
                         int positions = gaebX84.BuildOZ(loadStats);
                         loadStats.Statistics.SetCounterQuote(CounterTypeEnum.PositionsTotal, positions);
@@ -101,7 +100,7 @@ namespace MelreLin
                             OZStructBid = this._myGAEB.Award.BoQ.BoQInfo.CmpGaeb90StyleOz;
                         }
 
-                        if (!gaebX84.ContainsMelreLinTag() && !MelreLinGlobals.CopyProtection.ThirdPartyDA84)
+                        if (!gaebX84.ContainsWinGaebTag() && !WinGAEBGlobals.CopyProtection.ThirdPartyDA84)
                         {
                             var s = "Fehler beim Öffnen der Datei[nl]\"" + filePath + "\"[nl]Sie benötigen eine \"Plus\"-Lizenz, um mit anderen Programmen erstellte Angebote dazu zu laden.[nl]Für weitere Informationen klicken Sie hier:";
                             string s2 = "http://www.vendor.example/preisvergleich.php";
@@ -249,11 +248,11 @@ namespace MelreLin
                             loadStats.AddInfo("Zugeordnete Daten", string.Format("Es wurden Daten in {0} Positionen übernommen.", loadStats.Positions_loaded));
                         } // end of loadStats.Positions_loaded == 0, 1 ,else
 
-                        MelreLinGlobals.CurrentState = State.EditingPrices;
+                        WinGAEBGlobals.CurrentState = State.EditingPrices;
 
                         this.UpdateDataContext(loadStats, filePath, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84, this._myGAEB.GaebFormatType, null);
 
-                        if (MelreLinGlobals.AppArgs.HasFlag(ApplicationArguments.FixedX84Name))
+                        if (WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.FixedX84Name))
                         {
                             string destFile = ((App)Application.Current).AdditionalFileToOpen;
                             if (!string.IsNullOrEmpty(destFile))
@@ -338,7 +337,7 @@ namespace MelreLin
             try
             {
                 Exception ex;
-                MelreLinGlobals.FileLog.LogInfo("Open x31 file", filePath);
+                WinGAEBGlobals.FileLog.LogInfo("Open x31 file", filePath);
 
                 GaebXmlX31Data.tgGAEBQD gaebX31;
                 GaebXmlX31Data.tgGAEBQD.LoadFromFile(filePath, out gaebX31, out ex, loadStats);
@@ -360,7 +359,7 @@ namespace MelreLin
                     //
                     this.DataContext.Edited = false;
 
-                    MelreLinGlobals.FileLog.LogInfo("Open x31 file success!", filePath);
+                    WinGAEBGlobals.FileLog.LogInfo("Open x31 file success!", filePath);
 
                     DoubleInt counters = gaebX31.BuildOZ();
 
@@ -453,7 +452,7 @@ namespace MelreLin
                         loadStats.AddInfo("Zugeordnete Daten", string.Format("Es wurden Daten in {0} Positionen übernommen.", loadStats.Positions_loaded));
                     }
 
-                    MelreLinGlobals.CurrentState = State.EditingQuantities;
+                    WinGAEBGlobals.CurrentState = State.EditingQuantities;
                     this.UpdateDataContext(loadStats, filePath, this._myGAEB.MainFileType, InfoClass.FileLoadedType.xam, this._myGAEB.GaebFormatType, null);
                 }
                 else

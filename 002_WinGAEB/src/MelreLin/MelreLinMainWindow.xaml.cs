@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.ComponentModel;
-using MelreLin.Settings;
+using WinGAEB.Settings;
 using System.IO;
 using System.Collections.Generic;
 using System.Windows.Markup;
@@ -10,19 +10,17 @@ using System.Diagnostics;
 using mshtml;
 using System.Reflection;
 using System.Windows.Input;
-using MelreLin.CopyProtection;
-using MelreLin.Invoice;
-using MelreLin.LoadStatistics;
-using MelreLin.OdpWrapper;
+using WinGAEB.CopyProtection;
+using WinGAEB.Invoice;
+using WinGAEB.LoadStatistics;
 using System.Windows;
-using MelreLin.VAT;
-using InfoClass;
-using MelreLin.Controls;
-using MelreLin.Tools;
+using static WinGAEB.InfoClass;
+using WinGAEB.Controls;
+using WinGAEB.Tools;
 
-namespace MelreLin
+namespace WinGAEB
 {
-    public partial class MelreLinMainWindow : RibbonWindow, INotifyPropertyChanged, IComponentConnector
+    public partial class WinGAEBMainWindow : RibbonWindow, INotifyPropertyChanged, IComponentConnector
     {
         #region simple command handlers
         private void ShowAllPosDetailsCommandHandler(object sender, RoutedEventArgs e)
@@ -43,7 +41,7 @@ namespace MelreLin
                 MarkupElement.AddFlag(MarkupElementType.VatControl, ref markupElementType);
             }
             MarkupElement.AddFlag(MarkupElementType.QtySplit, ref markupElementType);
-            if (MelreLinGlobals.CopyProtection.BidderCommentAllowed)
+            if (WinGAEBGlobals.CopyProtection.BidderCommentAllowed)
             {
                 MarkupElement.AddFlag(EditableMarkupElementType.EmptyBidderComment, ref editableMarkupElementType);
             }
@@ -99,7 +97,7 @@ namespace MelreLin
             MarkupElement.RemoveFlag(EditableMarkupElementType.EmptyDiscount, ref editableMarkupElementType);
             MarkupElement.RemoveFlag(MarkupElementType.VatControl, ref markupElementType);
             MarkupElement.RemoveFlag(MarkupElementType.QtySplit, ref markupElementType);
-            if (MelreLinGlobals.CopyProtection.BidderCommentAllowed)
+            if (WinGAEBGlobals.CopyProtection.BidderCommentAllowed)
             {
                 MarkupElement.RemoveFlag(EditableMarkupElementType.EmptyBidderComment, ref editableMarkupElementType);
             }
@@ -147,11 +145,11 @@ namespace MelreLin
                 {
                     _activeLicenseKey = (LicenseKey)copyProtectionWindow.LicenseKeysList.SelectedItem;
                     Dictionary<string, LicenseString> dictionary = new Dictionary<string, LicenseString>();
-                    foreach (LicenseString licenseKey in MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.LicenseKeys)
+                    foreach (LicenseString licenseKey in WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.LicenseKeys)
                     {
                         dictionary.Add(licenseKey.LicenseKey, new LicenseString(licenseKey));
                     }
-                    MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.LicenseKeys.Clear();
+                    WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.LicenseKeys.Clear();
                     _Licenses.Clear();
                     foreach (LicenseKey item in copyProtectionWindow.LicenseKeys)
                     {
@@ -168,27 +166,27 @@ namespace MelreLin
                                 }
                                 if (licenseString.LicenseKey == _activeLicenseKey.Key && dictionary[licenseString.LicenseKey].CTR != null)
                                 {
-                                    MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.CTR = new CTRAddress(dictionary[licenseString.LicenseKey].CTR);
+                                    WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.CTR = new CTRAddress(dictionary[licenseString.LicenseKey].CTR);
                                 }
                             }
-                            MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.LicenseKeys.Add(licenseString);
+                            WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.LicenseKeys.Add(licenseString);
                         }
                     }
                     if (_activeLicenseKey != null && !_activeLicenseKey.Salted)
                     {
-                        MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.IsViewerOnly = false;
-                        MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.ActiveLicenseKey = new LicenseString();
-                        MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.ActiveLicenseKey.LicenseKey = _activeLicenseKey.Key;
-                        MelreLinGlobals.SettingsManager.SaveApplicationSettings();
-                        MelreLinGlobals.CopyProtection.CurrentKey = _activeLicenseKey;
+                        WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.IsViewerOnly = false;
+                        WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.ActiveLicenseKey = new LicenseString();
+                        WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.ActiveLicenseKey.LicenseKey = _activeLicenseKey.Key;
+                        WinGAEBGlobals.SettingsManager.SaveApplicationSettings();
+                        WinGAEBGlobals.CopyProtection.CurrentKey = _activeLicenseKey;
                         ActiveLicenseTB.Text = _activeLicenseKey.AGANIdentifier;
                     }
-                    StartPage_LicenseType.Text = MelreLinGlobals.CopyProtection.CurrentKey.LicenseName;
-                    StartPage_LicenseOwner.Text = MelreLinGlobals.CopyProtection.CurrentKey.AGANIdentifier;
+                    StartPage_LicenseType.Text = WinGAEBGlobals.CopyProtection.CurrentKey.LicenseName;
+                    StartPage_LicenseOwner.Text = WinGAEBGlobals.CopyProtection.CurrentKey.AGANIdentifier;
                 }
-                if (MelreLinGlobals.CurrentState == MelreLinGlobals.ApplicationState.nostatus)
+                if (WinGAEBGlobals.CurrentState == WinGAEBGlobals.ApplicationState.nostatus)
                 {
-                    if (MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.LicenseKeys.Count == 0 && MelreLinGlobals.SettingsManager.MelreLinApplicationSettings.IsViewerOnly)
+                    if (WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.LicenseKeys.Count == 0 && WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.IsViewerOnly)
                     {
                         SetView(Views.StartViewNoLicense);
                     }
@@ -204,7 +202,7 @@ namespace MelreLin
             }
             catch (Exception ex)
             {
-                MelreLinGlobals.FileLog.LogException(LogLevel.Error, "MelreLinMainWindow::RegisterCommandHandler", ex);
+                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "WinGAEBMainWindow::RegisterCommandHandler", ex);
             }
         }
 
@@ -219,7 +217,7 @@ namespace MelreLin
             {
                 Owner = this,
                 Version = Assembly.GetExecutingAssembly().GetName().Version.ToString(),
-                BuildDate = MelreLinGlobals.GetAssemblyBuildDate().ToShortDateString()
+                BuildDate = WinGAEBGlobals.GetAssemblyBuildDate().ToShortDateString()
             }.ShowDialog();
             LVView.FocusElement();
         }
@@ -229,7 +227,7 @@ namespace MelreLin
             new Settings.SettingsWindow
             {
                 Owner = this,
-                DataContext = MelreLinGlobals.SettingsManager
+                DataContext = WinGAEBGlobals.SettingsManager
             }.ShowDialog();
             UpdateVATs();
             LVView.InvalidateCache();
@@ -308,7 +306,7 @@ namespace MelreLin
                     }
                     catch (Exception ex)
                     {
-                        MelreLinGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::ZeroBillCommandHandler", ex);
+                        WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::ZeroBillCommandHandler", ex);
                     }
                 }
             }
@@ -321,9 +319,9 @@ namespace MelreLin
                 if (_myDataHandler.MyGAEB != null)
                 {
                     bool? isA86 = _myDataHandler.MyGAEB.IsDA86();
-                    if (isA86.HasValue && isA86.GetValueOrDefault() && !MelreLinGlobals.LoadingEditableDA86)
+                    if (isA86.HasValue && isA86.GetValueOrDefault() && !WinGAEBGlobals.LoadingEditableDA86)
                     {
-                        e.CanExecute = MelreLinGlobals.CopyProtection.QtyCapture;
+                        e.CanExecute = WinGAEBGlobals.CopyProtection.QtyCapture;
                         return;
                     }
                 }
@@ -352,7 +350,7 @@ namespace MelreLin
             }
             catch (Exception ex)
             {
-                MelreLinGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::ZeroBillCommandHandler", ex);
+                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::ZeroBillCommandHandler", ex);
             }
         }
 
@@ -363,7 +361,7 @@ namespace MelreLin
                 if (_myDataHandler.MyGAEB != null)
                 {
                     bool? isA86 = _myDataHandler.MyGAEB.IsDA86();
-                    if (isA86.HasValue && isA86.GetValueOrDefault() && MelreLinGlobals.LoadingEditableDA86)
+                    if (isA86.HasValue && isA86.GetValueOrDefault() && WinGAEBGlobals.LoadingEditableDA86)
                     {
                         e.CanExecute = true;
                         return;
@@ -385,7 +383,7 @@ namespace MelreLin
                 if (_myDataHandler.MyGAEB != null)
                 {
                     bool? isA86 = _myDataHandler.MyGAEB.IsDA86();
-                    if (isA86.HasValue && isA86.GetValueOrDefault() && MelreLinGlobals.LoadingEditableDA86)
+                    if (isA86.HasValue && isA86.GetValueOrDefault() && WinGAEBGlobals.LoadingEditableDA86)
                     {
                         e.CanExecute = true;
                         return;
@@ -407,7 +405,7 @@ namespace MelreLin
                 if (_myDataHandler.MyGAEB != null)
                 {
                     bool? isA86 = _myDataHandler.MyGAEB.IsDA86();
-                    if (isA86.HasValue && isA86.GetValueOrDefault() && MelreLinGlobals.LoadingEditableDA86)
+                    if (isA86.HasValue && isA86.GetValueOrDefault() && WinGAEBGlobals.LoadingEditableDA86)
                     {
                         e.CanExecute = true;
                         return;
@@ -509,7 +507,7 @@ namespace MelreLin
             }
             catch (Exception ex)
             {
-                MelreLinGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::SaveX86BillCommandHandler", ex);
+                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::SaveX86BillCommandHandler", ex);
             }
             if (!string.IsNullOrEmpty(outFileNameIfSaved))
             {
@@ -525,7 +523,7 @@ namespace MelreLin
                 }
                 catch (Exception ex)
                 {
-                    MelreLinGlobals.FileLog.LogException(LogLevel.Error, "SaveX86BillCommandHandler", ex);
+                    WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "SaveX86BillCommandHandler", ex);
                 }
             }
         }
@@ -537,7 +535,7 @@ namespace MelreLin
                 if (_myDataHandler.MyGAEB != null)
                 {
                     bool? isA86 = _myDataHandler.MyGAEB.IsDA86();
-                    if (isA86.HasValue && isA86.GetValueOrDefault() && MelreLinGlobals.LoadingEditableDA86)
+                    if (isA86.HasValue && isA86.GetValueOrDefault() && WinGAEBGlobals.LoadingEditableDA86)
                     {
                         e.CanExecute = true;
                         return;
@@ -567,7 +565,7 @@ namespace MelreLin
                 if (_myDataHandler.MyGAEB != null)
                 {
                     bool? isA86 = _myDataHandler.MyGAEB.IsDA86();
-                    if (isA86.HasValue && isA86.GetValueOrDefault() && MelreLinGlobals.LoadingEditableDA86)
+                    if (isA86.HasValue && isA86.GetValueOrDefault() && WinGAEBGlobals.LoadingEditableDA86)
                     {
                         e.CanExecute = true;
                         return;
@@ -585,7 +583,7 @@ namespace MelreLin
                 if (isA83.HasValue && isA83.GetValueOrDefault())
                 {
                     string description = _myDataHandler.MyGAEB.ProjectName + (string.IsNullOrEmpty(_myDataHandler.MyGAEB.LVName) ? _myDataHandler.MyGAEB.LVLbl : _myDataHandler.MyGAEB.LVName);
-                    LicenseKey fileKey = new LicenseKey(MelreLinGlobals.CopyProtection.CurrentKey);
+                    LicenseKey fileKey = new LicenseKey(WinGAEBGlobals.CopyProtection.CurrentKey);
                     string fileKeyLicenseString = fileKey.MakeLicenseFileSpecific("_AusDatei", description);
                     SaveAsXMLWithKey(fileKeyLicenseString);
                 }
@@ -599,7 +597,7 @@ namespace MelreLin
                 bool? isA83 = _myDataHandler.MyGAEB.IsDA83();
                 if (isA83.HasValue && isA83.GetValueOrDefault())
                 {
-                    e.CanExecute = MelreLinGlobals.CopyProtection.VendorBlock;
+                    e.CanExecute = WinGAEBGlobals.CopyProtection.VendorBlock;
                     return;
                 }
             }
@@ -641,11 +639,11 @@ namespace MelreLin
                     string htmlOutFile;
                     if (_validationWithAdditionalFile)
                     {
-                        outFile = Path.Combine(MelreLinGlobals.MELRELIN_TEMP_PATH, _myDataHandler.CurrentAdditionalFileInfo != null ? _myDataHandler.CurrentAdditionalFileInfo.Name : _myDataHandler.CurrentMainFileInfo.Name);
+                        outFile = Path.Combine(WinGAEBGlobals.WINGAEB_TEMP_PATH, _myDataHandler.CurrentAdditionalFileInfo != null ? _myDataHandler.CurrentAdditionalFileInfo.Name : _myDataHandler.CurrentMainFileInfo.Name);
                     }
                     else
                     {
-                        outFile = Path.Combine(MelreLinGlobals.MELRELIN_TEMP_PATH, _myDataHandler.CurrentMainFileInfo.Name);
+                        outFile = Path.Combine(WinGAEBGlobals.WINGAEB_TEMP_PATH, _myDataHandler.CurrentMainFileInfo.Name);
                     }
                     xmlOutFile = outFile + ".xml";
                     htmlOutFile = outFile + ".html";
@@ -662,7 +660,7 @@ namespace MelreLin
                     }
                     string license = "";
                     string additionalfile = "";
-                    if ((MelreLinGlobals.AppArgs & ApplicationArguments.License) == ApplicationArguments.License)
+                    if ((WinGAEBGlobals.AppArgs & ApplicationArguments.License) == ApplicationArguments.License)
                     {
                         license = string.Format(" -k \"{0}\"", ((App)App.Current).CommandLineLicense);
                     }
@@ -685,7 +683,7 @@ namespace MelreLin
                 }
                 catch (Exception ex)
                 {
-                    MelreLinGlobals.FileLog.LogException(LogLevel.Error, "ValidateAwardCommandHandler", ex);
+                    WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "ValidateAwardCommandHandler", ex);
                 }
             }
             return null;
@@ -726,7 +724,7 @@ namespace MelreLin
             }
             catch (Exception ex)
             {
-                MelreLinGlobals.FileLog.LogException(LogLevel.Error, "ShowValidationProtokoll", ex);
+                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "ShowValidationProtokoll", ex);
             }
         }
 
@@ -748,7 +746,7 @@ namespace MelreLin
                             }
                             catch (Exception ex)
                             {
-                                MelreLinGlobals.FileLog.LogException(LogLevel.Error, "Hyperlink_RequestNavigate", ex);
+                                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "Hyperlink_RequestNavigate", ex);
                             }
                         }
                         else
@@ -770,7 +768,7 @@ namespace MelreLin
             {
                 if (_myDataHandler.MyGAEB != null)
                 {
-                    e.CanExecute = MelreLinGlobals.CopyProtection.Plus;
+                    e.CanExecute = WinGAEBGlobals.CopyProtection.Plus;
                     return;
                 }
             }

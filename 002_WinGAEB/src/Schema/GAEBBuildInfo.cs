@@ -1,6 +1,7 @@
 using System;
 using WinGAEB;
 using WinGAEB.Import;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

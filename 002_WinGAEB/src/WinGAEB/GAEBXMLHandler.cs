@@ -1,5 +1,3 @@
-using GAEB.ExceptionUtil;
-using GAEB.ImportInfo;
 using GaebXmlData;
 using Microsoft.Win32;
 using System;
@@ -8,11 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using WinGAEB;
-using WinGAEB.BauKostenElementRef;
 using WinGAEB.CopyProtection;
-using WinGAEB.Database;
-using WinGAEB.Item_DP86;
-using WinGAEB.Item_DPX;
 using WinGAEB.LoadStatistics;
 using WinGAEB.Settings;
 using WinGAEB.Tools;

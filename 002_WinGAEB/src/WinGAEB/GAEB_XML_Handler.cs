@@ -2,12 +2,9 @@ using System;
 using System.Windows;
 using GaebXmlData;
 using GaebXmlX31Data;
-using LogFileHandling;
 using System.IO;
 using System.ComponentModel;
 using WinGAEB.LoadStatistics;
-using WinGAEB.Windows;
-using GAEBXMLCore;
 using System.Linq;
 
 namespace WinGAEB

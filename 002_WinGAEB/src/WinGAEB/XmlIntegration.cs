@@ -1,28 +1,12 @@
 using System;
 using System.Text;
-using WinGAEB.Setting;
 using WinGAEB.Tools;
 using WinGAEB.LoadStatistics;
-using WinGAEB.Extension;
 using System.Windows.Forms;
 
 using GaebXmlData;
-using GaebXmlABData;
-using GaebXmlOfData;
-using GaebXmlArData;
-using GaebXmlAnData;
-using GaebXmlAuData;
-using GaebXmlAbData;
-using GaebXmlBuData;
-using GaebXmlBeData;
-using GaebXmlErgData;
-using GaebXmlAngData;
-using GaebXmlZbData;
-using GaebXmlInData;
-using GaebXmlASData;
-using GaebXmlVhbXData;
+using WinGAEB.Import;
 
-using C4B;
 
 namespace WinGAEB
 {

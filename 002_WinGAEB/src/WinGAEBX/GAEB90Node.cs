@@ -4,6 +4,8 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
+namespace WinGAEB.Baum
+{
 public class GAEB90RootNode : GAEB90Node
 {
 	private int _daType;
@@ -384,4 +386,5 @@ public class LineCounter
 	{
 		_line = 0;
 	}
+}
 }

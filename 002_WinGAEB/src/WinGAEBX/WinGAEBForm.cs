@@ -5,6 +5,7 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using WinGAEB.Baum;
 
 namespace WinGAEB
 {

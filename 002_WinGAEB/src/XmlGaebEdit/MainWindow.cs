@@ -12,14 +12,10 @@ using System.IO;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using GAEB;
-using WinGAEB.Exceptions;
 using WinGAEB.Controls;
 using WinGAEB.LVView;
-using WinGAEB.EditElements;
 using WinGAEB.Tools;
 using WinGAEB.DataObjects;
-using WinGAEB.GAEB_Conversion;
 using System.Windows.Navigation;
 using WinGAEB.CopyProtection;
 using WinGAEB.Print;

@@ -4,12 +4,11 @@ using System.Globalization;
 using System.Windows.Documents;
 using System.Xml.Serialization;
 using WinGAEB;
-using WinGAEB.DataClasses.CD;
-using WinGAEB.DataClasses.LV;
 using WinGAEB.DataObjects;
 using WinGAEB.Import;
 using WinGAEB.LoadStatistics;
 using WinGAEB.Tools;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

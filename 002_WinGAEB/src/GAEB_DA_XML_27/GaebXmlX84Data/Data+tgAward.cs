@@ -7,6 +7,7 @@ namespace GaebXmlData {
     using System.Collections.Generic;
     using System.ComponentModel;
     using WinGAEB;
+    using WinGAEB.Baum;
     using LoadStatistic = WinGAEB.LoadStatistics.LoadStatistics;
     using LoadStatistics = WinGAEB.LoadStatistics;
 

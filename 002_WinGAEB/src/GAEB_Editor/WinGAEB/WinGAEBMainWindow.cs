@@ -17,7 +17,6 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Xps.Serialization;
 using WinGAEB.Tools;
 using EventManager = System.Windows.EventManager;
-using WinGAEB.dtd;
 using WinGAEB.LVView;
 using System.Security.Cryptography;
 using System.Security.Permissions;
@@ -32,9 +31,7 @@ using ContextMenu = System.Windows.Controls.ContextMenu;
 using Separator = System.Windows.Controls.Separator;
 using System.Drawing.Printing;
 using Application = System.Windows.Application;
-using FileFormatException = WinGAEB.Tools.FileFormatException;
 using System.Text.RegularExpressions;
-using WinGAEB.Filing;
 
 namespace WinGAEB
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.Windows.Ink;
 using System.Windows;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

@@ -7,6 +7,7 @@ namespace GaebXmlData
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using WinGAEB.Baum;
 
     [XmlType]
     public class tgBoQInfo : IXml2Tree

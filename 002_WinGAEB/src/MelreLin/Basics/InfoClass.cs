@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using MelreLin.Import;
+using WinGAEB.Import;
 using GaebXmlData;
-using MelreLin.LoadStatistics;
-using MelreLin.Files;
+using WinGAEB.LoadStatistics;
 
-namespace MelreLin {
+namespace WinGAEB {
 	public class InfoClass {
 		public enum GAEBType {
 			none = 0, GAEBXML = 1, GAEB90
@@ -201,7 +200,7 @@ namespace MelreLin {
 			this.OfferLoadedIsOwn = null;
 			this._gaebTypeOfRequest = requestGaebType;
 			this._dp = tgAwardDP.Item31;
-			this._dp86Bill = MelreLinGlobals.LoadingEditableDA86 ? (bool?)false : null;
+			this._dp86Bill = WinGAEBGlobals.LoadingEditableDA86 ? (bool?)false : null;
 			this._conserveIDs = false;
 			this._bidCommPermitted = null;
 			#region guaranteeSplitPricesNotPossible
@@ -265,4 +264,4 @@ namespace MelreLin {
 		private string _id = "";
 		private string _file = "";
 	} // end of class InfoClass
-} // end of namespace MelreLin
+} // end of namespace WinGAEB

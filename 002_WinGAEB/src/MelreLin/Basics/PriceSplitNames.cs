@@ -1,4 +1,4 @@
-namespace MelreLin {
+namespace WinGAEB {
 	public class PriceSplitNames {
 		public const int MIN_COUNT = 0;
 		public const int MAX_COUNT = 6;
@@ -26,4 +26,4 @@ namespace MelreLin {
 			this._names = new string[partCount];
 		}
 	} // end of PriceSplitNames
-} // namespace MelreLin
+} // namespace WinGAEB

@@ -1,6 +1,6 @@
 using GaebXmlData;
 
-namespace MelreLin {
+namespace WinGAEB {
 	public class SaveInfo {
 		public bool SaveDA84FileAsCompound { get; set; }
 		public bool SaveAsNeeded { get; set; }

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace MelreLin {
+namespace WinGAEB {
 	[XmlType(Namespace = "http://www.tenderdata.example/toBeReleased")]
 	public class ButtonMarkupElement : MarkupElement {
 		#region constructors

@@ -1,6 +1,6 @@
 using System;
 
-namespace MelreLin {
+namespace WinGAEB {
 	public class PositionPrices {
 		public delegate void FunctionToCallOnChangeType(DoubleDecimal newVal);
 		public delegate void FunctionToCallOnChangeStringType(string newVal);
@@ -273,4 +273,4 @@ namespace MelreLin {
 		}
 
 	} // end of class PositionPrices
-} // end of namespace MelreLin
+} // end of namespace WinGAEB

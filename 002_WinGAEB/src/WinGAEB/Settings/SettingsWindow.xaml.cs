@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using WinGAEB.Properties;
 using System.Windows.Markup;
 namespace WinGAEB.Settings
 {

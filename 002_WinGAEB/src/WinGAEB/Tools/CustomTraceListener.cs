@@ -3,11 +3,6 @@ using System.Diagnostics;
 
 namespace WinGAEB.Tools
 {
-    public class TraceMessageEventArgs : EventArgs
-    {
-        public string Message { get; set; }        
-    }
-
     public class CustomTraceListener : TraceListener
     {
         public event TraceMessage TraceMessage;

@@ -8,6 +8,7 @@ using System.IO;
 using System.Xml.Schema;
 using WinGAEB;
 using WinGAEB.LoadStatistics;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

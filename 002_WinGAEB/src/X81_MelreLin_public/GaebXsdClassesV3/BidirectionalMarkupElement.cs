@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace MelreLin
+namespace WinGAEB
 {
     [XmlType(Namespace = "http://www.tenderedit.example/toBeReleased")]
     public class BidirectionalMarkupElement : MarkupElement
@@ -288,7 +288,7 @@ namespace MelreLin
 
                     else if (_editType == EditableElementType.eNumber)
                     {
-                        if (MelreLinGlobals.LoadingEditableDA86 && _numberFormat == NumberFormatType.eAmount)
+                        if (WinGAEBGlobals.LoadingEditableDA86 && _numberFormat == NumberFormatType.eAmount)
                         {
                             // Mengen of 0 shouldn't be set accented (as) set in the original
                             // DA86 (they are accented in editable version)
@@ -525,7 +525,7 @@ namespace MelreLin
         {
             get
             {
-                Boolean result = !(MelreLinGlobals.CopyProtection.D84WriteAllowedExternal || EditableIfX86);
+                Boolean result = !(WinGAEBGlobals.CopyProtection.D84WriteAllowedExternal || EditableIfX86);
                 return result;
             }
         }

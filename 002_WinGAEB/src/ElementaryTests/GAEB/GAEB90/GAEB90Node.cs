@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 
-namespace GAEB
+namespace WinGAEB.Baum
 {
     /// <summary>
     /// Node of a GAEB 90 structure

@@ -17,7 +17,6 @@ using WinGAEB;
 using WinGAEB.CopyProtection;
 using WinGAEB.LoadStatistics;
 using WinGAEB.LVView;
-using WinGAEB.PrintUtils;
 using WinGAEB.Settings;
 using WinGAEB.Tools;
 

@@ -1,4 +1,4 @@
-namespace MelreLin {
+namespace WinGAEB {
 	public class EditableMarkupElement : BidirectionalMarkupElement {
 		private object _hook = null;
 		public object Hook {
@@ -71,4 +71,4 @@ namespace MelreLin {
 		}
 		#endregion factory methods
 	} // end of class EditableMarkupElement
-} // end of namespace MelreLin
+} // end of namespace WinGAEB

@@ -8,6 +8,7 @@ using WinGAEB.Tools;
 using WinGAEB.Import;
 using WinGAEB.LoadStatistics;
 using WinGAEB.ImExport;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

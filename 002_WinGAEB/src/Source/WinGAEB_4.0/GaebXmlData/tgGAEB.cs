@@ -17,6 +17,7 @@ namespace GaebXmlData
     using WinGAEB.Import;
     using WinGAEB.LoadStatistics;
     using WinGAEB.Tools;
+    using WinGAEB.Baum;
 
     [EditorBrowsable(EditorBrowsableState.Never), XmlRoot(ElementName="GAEB", IsNullable=false)]
     public class tgGAEB : IXml2Tree

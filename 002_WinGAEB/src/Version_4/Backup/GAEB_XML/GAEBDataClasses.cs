@@ -7,6 +7,7 @@ namespace GaebXmlData
     using System.Xml;
     using System.Xml.Serialization;
     using System.Collections.Generic;
+    using WinGAEB.Baum;
 
     [System.Xml.Serialization.XmlType]
     [EditorBrowsableAttribute(EditorBrowsableState.Never)]

@@ -13,13 +13,7 @@ using System.Windows.Controls.Ribbon;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Markup;
-using GeneratedClassesLibrary;
-using GeneratedClassesLibrary.GAEBXML;
 using WinGAEB.Controls;
-using WinGAEB.Export;
-using WinGAEB.LicenseManagement;
-using WinGAEB.SettingsManagement;
-using WinGAEB.Utils;
 using MessageBox = System.Windows.MessageBox;
 
 namespace WinGAEB {

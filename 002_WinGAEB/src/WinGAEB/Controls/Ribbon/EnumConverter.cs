@@ -1,4 +1,3 @@
-using WinGAEB.Controls.Ribbon;
 
 namespace WinGAEB
 {

@@ -12,11 +12,7 @@ using WinGAEB.Import;
 using WinGAEB;
 using GaebXmlX31Data;
 using WinGAEB.Tools;
-using GaebXmlE81Data;
-using GaebXmlE83Data;
-using GaebXmlX83Data;
-using GaebXmlD81Data;
-using GaebXmlD83Data;
+using WinGAEB.Baum;
 
 namespace GaebXmlData
 {

@@ -1,6 +1,5 @@
 namespace WinGAEB
 {
-    using ElementType = GAEB.Geometry.ElementType;
 
     public static class EnumHTMLConverter
     {

@@ -8,7 +8,6 @@ namespace GaebXmlData
     using System.Windows.Controls;
     using System.IO;
     using System.Xml;
-    using GaebXmlData.Awards.v30;
     using GaebXmlData;
 
     /// <summary>

@@ -19,22 +19,10 @@ using System.ComponentModel;
 
 using Microsoft.Win32;
 
-using WinGAEB.Classes;
 using WinGAEB.Controls;
-using WinGAEB.GaebXmlData;
 using WinGAEB.Tools;
 using WinGAEB.Invoice;
-using WinGAEB.VendorBlock;
-using WinGAEB.ValidationInfo;
-using WinGAEB.Localization;
 using WinGAEB.LoadStatistics;
-using WinGAEB.StatisticsView;
-using WinGAEB.ValidationProtocol;
-using WinGAEB.ExportView;
-using WinGAEB.SuperBoQ;
-using WinGAEB.CurvesTab;
-using WinGAEB.Document;
-using WinGAEB.LocDescription;
 
 namespace WinGAEB
 {

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using WinGAEB;
 using WinGAEB.LoadStatistics;
 using WinGAEB.Tools;
-using WinGAEBXML;
 
 namespace GaebXmlData {
 

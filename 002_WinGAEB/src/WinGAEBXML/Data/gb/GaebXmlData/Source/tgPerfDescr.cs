@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using WinGAEB;
 using WinGAEB.LoadStatistics;
-using StrHlp = WinGAEB.StringHelper;
 using System.Xml.Serialization;
 using WinGAEB.DataObjects;
 using WinGAEB.Import;
@@ -786,11 +785,11 @@ namespace GaebXmlData
 
         #region constructors
 
-        public tgPerfDescr(WinGAEB.GAEB90Node src, WinGAEB.LoadStatistics.LoadStatistics loadStatistics)
+        public tgPerfDescr(WinGAEB.Baum.GAEB90Node src, WinGAEB.LoadStatistics.LoadStatistics loadStatistics)
         {
             if (src != null && src.Children != null && src.Children.Count > 1)
             {
-                WinGAEB.GAEB90Node tmpLesen = src.Children[0];
+                WinGAEB.Baum.GAEB90Node tmpLesen = src.Children[0];
                 if (tmpLesen.LineType == "41")
                 {
                     this.perfNoField = tmpLesen.PerfDescrNo();
@@ -800,9 +799,9 @@ namespace GaebXmlData
                         this.perfLblField = tmpLbl.Trim();
                     }
                     List<tgDescription> tmpD = new List<tgDescription>();
-                    foreach (WinGAEB.GAEB90Node n in src.Children)
+                    foreach (WinGAEB.Baum.GAEB90Node n in src.Children)
                     {
-                        if(n.Type==WinGAEB.TNode.Unterknoten)
+                        if(n.Type==WinGAEB.Baum.TNode.Unterknoten)
                         {
                             tgDescription d1 = new tgDescription(n, loadStatistics);
                             tmpD.Add(d1);
