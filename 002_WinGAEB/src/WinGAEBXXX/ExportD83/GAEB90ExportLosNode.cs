@@ -178,7 +178,7 @@ namespace WinGAEB
         /// <summary>
         /// Initializes a new instance of the GAEB90ExportLosNode class.
         /// </summary>
-        public GAEB90ExportLosNode() : base(GAEB90ExportNode.TNode.Los)
+        public GAEB90ExportLosNode() : base(Baum.TNode.Los)
         {
             this._line10 = new GAEB90ExportLine10();
             this._line33 = new GAEB90ExportLine33();
@@ -220,7 +220,7 @@ namespace WinGAEB
 
             foreach (GAEB90ExportNode child in this._children)
             {
-                if (child.Type != GAEB90ExportNode.TNode.Zeile)
+                if (child.Type != Baum.TNode.Zeile)
                 {
                     child.SaveToGAEB90File(streamWriter, exportHelper, loadStatistics);
                 }
@@ -300,7 +300,7 @@ namespace WinGAEB
 
             foreach (GAEB90ExportNode child in this._children)
             {
-                if (child.Type != GAEB90ExportNode.TNode.Zeile)
+                if (child.Type != Baum.TNode.Zeile)
                 {
                     child.SaveToD84File(streamWriter, exportHelper);
                 }

@@ -768,7 +768,7 @@ namespace WinGAEB
         /// Initializes a new instance of the GAEB90ExportNormalbeschreibungNode class.
         /// </summary>
         public GAEB90ExportNormalbeschreibungNode()
-            : base(GAEB90ExportNode.TNode.Normalbeschreibung)
+            : base(Baum.TNode.Normalbeschreibung)
         {
             _gaebXmlOz = null;
             _gaebXmlRefOz = null;

@@ -179,7 +179,7 @@ namespace WinGAEB
         #endregion
 
         public GAEB90ExportLVGruppeNode()
-            : base(GAEB90ExportNode.TNode.LVGruppe)
+            : base(Baum.TNode.LVGruppe)
         {
             _dontWriteTrailingLine = false;
             _gaebXmlOz = null;
@@ -196,7 +196,7 @@ namespace WinGAEB
         /// Initializes a new instance of the GAEB90ExportLVGruppeNode class.
         /// </summary>
         /// <param name="myType">The type of this node.</param>
-        protected GAEB90ExportLVGruppeNode(GAEB90ExportNode.TNode myType)
+        protected GAEB90ExportLVGruppeNode(Baum.TNode myType)
             : base(myType)
         {
             _dontWriteTrailingLine = false;
@@ -252,7 +252,7 @@ namespace WinGAEB
             {
                 foreach (GAEB90ExportNode child in this._children)
                 {
-                    if (child.Type != GAEB90ExportNode.TNode.Zeile)
+                    if (child.Type != Baum.TNode.Zeile)
                     {
                         child.SaveToGAEB90File(streamWriter, exportHelper, loadStatistics);
                     }
@@ -295,7 +295,7 @@ namespace WinGAEB
             {
                 foreach (GAEB90ExportNode child in this._children)
                 {
-                    if (child.Type != GAEB90ExportNode.TNode.Zeile)
+                    if (child.Type != Baum.TNode.Zeile)
                     {
                         child.SaveToD84File(streamWriter, exportHelper);
                     }
