@@ -20,7 +20,7 @@ using WinGAEB.Tools;
 
 namespace WinGAEB
 {
-    public partial class WinGAEBMainWindow : RibbonWindow, INotifyPropertyChanged, IComponentConnector
+    public partial class WinGAEBMainWindow : RibbonWindow, INotifyPropertyChanged
     {
         #region simple command handlers
         private void ShowAllPosDetailsCommandHandler(object sender, RoutedEventArgs e)
@@ -244,7 +244,7 @@ namespace WinGAEB
         {
             if (_myDataHandler != null && _myDataHandler.IsFileOpen)
             {
-                LVView.GotoPreviousSelectableBlock();
+                LVView.GotoPreviousSelectableBlock(false);
             }
         }
 

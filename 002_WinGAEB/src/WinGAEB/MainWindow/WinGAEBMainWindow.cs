@@ -27,6 +27,7 @@ namespace WinGAEB
                     OpenCanExecuteHandler);
 
             CommandBindings.Add(openCmdBinding);
+            OpenLVBtn.Command = ApplicationCommands.Open;
 
             CommandBinding saveCmdBinding =
                 new CommandBinding(
@@ -35,6 +36,7 @@ namespace WinGAEB
                     SaveCanExecuteHandler);
 
             CommandBindings.Add(saveCmdBinding);
+            SaveOfferBtn.Command = ApplicationCommands.Save;
 
             CommandBinding saveAsCmdBinding =
                 new CommandBinding(
@@ -43,6 +45,7 @@ namespace WinGAEB
                     SaveAsCanExecuteHandler);
 
             CommandBindings.Add(saveAsCmdBinding);
+            SaveOfferBtnAs.Command = ApplicationCommands.SaveAs;
 
             CommandBinding helpCmdBinding =
                 new CommandBinding(
@@ -51,6 +54,8 @@ namespace WinGAEB
                     HelpCanExecuteHandler);
 
             CommandBindings.Add(helpCmdBinding);
+            HelpBtn.Command = ApplicationCommands.Help;
+            qaToolBarHelp.Command = ApplicationCommands.Help;
 
             CommandBinding findBinding =
                 new CommandBinding(
@@ -59,6 +64,7 @@ namespace WinGAEB
                     FindCanExecuteHandler);
 
             CommandBindings.Add(findBinding);
+            FindBtn.Command = ApplicationCommands.Find;
 
             CommandBinding helpQtyCmdBinding =
                 new CommandBinding(
@@ -82,6 +88,7 @@ namespace WinGAEB
                     MyCloseCommandHandler);
 
             CommandBindings.Add(myCloseBinding);
+            CloseDocumentBtn.Command = WinGAEBCustomCommands.MyClose;
 
             CommandBinding myShutdownBinding =
                 new CommandBinding(
@@ -98,6 +105,8 @@ namespace WinGAEB
                     LoadAdditionalOfferCanExecuteHandler);
 
             CommandBindings.Add(loadAdditionalOfferBinding);
+            LoadAdditionalBtn.Command = WinGAEBCustomCommands.LoadAdditionalOffer;
+            LoadAdditionalOfferBtn.Command = WinGAEBCustomCommands.LoadAdditionalOffer;
 
             #region PageView
             CommandBinding pageViewBinding =
@@ -586,6 +595,7 @@ namespace WinGAEB
                                 EditBillCommandHandler,
                                 EditBillCanExecuteHandler);
             CommandBindings.Add(editBillBinding);
+            EditBillBtn.Command = WinGAEBCustomCommands.EditBill;
             #endregion
 
             #region ZeroBill
@@ -594,6 +604,7 @@ namespace WinGAEB
                                 ZeroBillCommandHandler,
                                 ZeroBillCanExecuteHandler);
             CommandBindings.Add(zeroBillBinding);
+            ZeroBillBtn.Command = WinGAEBCustomCommands.ZeroBill;
             #endregion
 
             #region LoadAllowance
@@ -618,6 +629,7 @@ namespace WinGAEB
                                 SaveX86BillCommandHandler,
                                 SaveX86BillCanExecuteHandler);
             CommandBindings.Add(saveBillBinding);
+            SaveBillAsX86Btn.Command = WinGAEBCustomCommands.SaveBill;
             #endregion
 
             #region CalculateFormula

@@ -235,7 +235,7 @@ namespace WinGAEB
 			return result;
 		}
 
-		private void SetUIAfterOpen(bool bSetVisibilities, WinGAEB.LoadStatistics.LoadStatistics moreActualStats, bool showLoadStatisticsWindow, bool readLicense = true)
+		private void SetUIAfterOpen(bool bSetVisibilities = true, WinGAEB.LoadStatistics.LoadStatistics moreActualStats = null, bool showLoadStatisticsWindow = true, bool readLicense = true)
 		{
 			if (readLicense)
 			{

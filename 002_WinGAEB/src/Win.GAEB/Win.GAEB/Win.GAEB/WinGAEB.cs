@@ -65,7 +65,11 @@ namespace WinGAEB {
 
 
 
-		public void StartAnotherInstance( string args , bool wait = false ) {
+		public void StartAnotherInstance( string args , bool wait = false , bool createNewInstance = true ) {
+			if (!createNewInstance) {
+				OpenFile( args.Trim( '"' ) );
+				return;
+			}
 			var prog = System.Reflection.Assembly.GetEntryAssembly().Location;
 			ProcessStartInfo frameStartInfo = new ProcessStartInfo( prog , args );
 			Process frameWorkProcess = new Process();

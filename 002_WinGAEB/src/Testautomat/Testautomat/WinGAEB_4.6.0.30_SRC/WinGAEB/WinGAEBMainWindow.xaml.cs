@@ -474,7 +474,7 @@ namespace WinGAEB
                                             {
                                                 // -> require controls
                                                 ShowFatalErrors(_loadStatistics);
-                                                SetUIAfterOpen(true, null, allowResetDataContext: true);
+                                                SetUIAfterOpen(true, null);
                                             }
                                             else
                                             {
@@ -737,7 +737,7 @@ namespace WinGAEB
                                                         MessageBox.Show(this, strMessage, strTitle, MessageBoxButton.OK);
 
                                                         // -> focus set on positionview
-                                                        SetUIAfterOpen(true, null, allowResetDataContext: true);
+                                                        SetUIAfterOpen(true, null);
                                                         RibbonNavigate.IsSelected = true;
                                                     }
                                                 }
@@ -748,7 +748,7 @@ namespace WinGAEB
                                                     MessageBox.Show(this, strMessage, strTitle, MessageBoxButton.OK);
 
                                                     // -> focus set on positionview
-                                                    SetUIAfterOpen(true, null, allowResetDataContext: true);
+                                                    SetUIAfterOpen(true, null);
                                                     RibbonNavigate.IsSelected = true;
                                                 }
                                             }

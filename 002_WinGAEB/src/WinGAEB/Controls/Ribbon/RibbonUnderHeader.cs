@@ -1,0 +1,15 @@
+
+namespace WinGAEB
+{
+    /// <summary>
+    /// Values of ApplicationSettings.RibbonToolbarPosition: where the quick access toolbar sits.
+    /// </summary>
+    public static class RibbonUnderHeader
+    {
+        /// <summary>Quick access toolbar above the ribbon, in the title bar (ribbon default).</summary>
+        public const int Above = 0;
+
+        /// <summary>Quick access toolbar under the ribbon.</summary>
+        public const int Under = 1;
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Navigation;
+using System.Windows.Threading;
+using mshtml;
+using WinGAEB.LVView;
+using WinGAEB.Tools;
+
+namespace WinGAEB
+{
+    /// <summary>
+    /// Start of the main window: constructor, Initialized/Loaded handlers.
+    /// </summary>
+    public partial class WinGAEBMainWindow
+    {
+        public WinGAEBMainWindow()
+        {
+            _myDataHandler = new GAEB_XML_Handler();
+            _currentVisibilityCache = _visibilityCaches[SingleVisibilityCache.Cache.All];
+
+            WinGAEBGlobals.SettingsManager.LoadSettings();
+            UpdateVATs();
+
+            InitializeComponent();
+            Resources.MergedDictionaries.Add((ResourceDictionary)Application.LoadComponent(
+                new Uri("/WinGAEB;component/src/wingaeb/mainwindow/wingaebmainwindowresources.xaml", UriKind.Relative)));
+            AddCommandBindings();
+
+            App app = Application.Current as App;
+            LoadLicenses(app != null ? app.CommandLineLicense : null);
+
+            Closing += MainWindow_Closing;
+        }
+
+        private void Window_Initialized(object sender, EventArgs e)
+        {
+            StartPage_VersionText.Text = "Version " + WinGAEBGlobals.VersionStringLong();
+            StartPageNoLicense_VersionText.Text = StartPage_VersionText.Text;
+
+            LVItemBuilderManager.CreateItemBuilder(LVItemBuilderManager.LVItemBuilderUIName, LVView);
+            LVItemBuilderManager.CreateItemBuilder(LVItemBuilderManager.LVItemBuilderPrintName, LVView);
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            bool silent = WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.Silent);
+            bool printAfterOpen = WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.PrintDocument);
+
+            // messages collected while settings and licenses were loaded in the constructor
+            WinGAEBGlobals.SettingsManager.ShowMessageBox();
+            if (MessageBoxMessage != null)
+            {
+                MessageBox.Show(this, MessageBoxMessage, MessageBoxCaption);
+            }
+            if (LicenseErrorStats != null && !silent)
+            {
+                ErrorWindow licenseWindow = new ErrorWindow(LicenseErrorStats, null);
+                licenseWindow.Owner = this;
+                licenseWindow.ShowDialog();
+            }
+
+            ActiveLicenseTB.Text = _activeLicenseKey != null ? _activeLicenseKey.AGANIdentifier : "";
+            StartPage_LicenseType.Text = WinGAEBGlobals.CopyProtection.CurrentKey.LicenseName;
+            StartPage_LicenseOwner.Text = WinGAEBGlobals.CopyProtection.CurrentKey.AGANIdentifier;
+            ribbonBar.ShowQuickAccessToolBarOnTop =
+                WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.RibbonToolbarPosition == RibbonUnderHeader.Above;
+
+            SetApplicationTitle();
+            UpdateRecentDocumentList();
+            if (WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.LicenseKeys.Count == 0 && WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.IsViewerOnly)
+            {
+                SetView(Views.StartViewNoLicense);
+            }
+            else
+            {
+                SetView(Views.StartView);
+            }
+
+            if (WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.CheckForUpdates && !silent && !printAfterOpen)
+            {
+                CheckForUpdate();
+            }
+
+            // file(s) given on the command line: LV [-a Offer | -i FixedOffer] [-r] [-p] [-s]
+            App app = Application.Current as App;
+            if (app != null && !string.IsNullOrEmpty(app.FileToOpen))
+            {
+                OpenFile(app.FileToOpen, app.AdditionalFileToOpen, true);
+
+                if (printAfterOpen && _myDataHandler.IsFileOpen)
+                {
+                    PrintPrepare(new PageRange(1, int.MaxValue));
+                    new PrintDialog().PrintDocument(_lvPrinter.LVDocument.DocumentPaginator, Title);
+                    PrintDone(this, EventArgs.Empty);
+                    Close();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lets the dispatcher render pending changes (progress of long running work on the UI thread).
+        /// </summary>
+        public static void AllowUIToUpdate()
+        {
+            DispatcherFrame frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Render, new ExitFrameHandler(ExitFrame), frame);
+            Dispatcher.PushFrame(frame);
+        }
+
+        private static void ExitFrame(DispatcherFrame frame)
+        {
+            frame.Continue = false;
+        }
+
+        /// <summary>
+        /// Hooks the clicks in the shown validation protocol (see ClickEventHandler).
+        /// </summary>
+        private void WebBrowser_Navigated(object sender, NavigationEventArgs e)
+        {
+            _validationWindowDocument = _validationWindow.WebBrowser.Document as IHTMLDocument2;
+            if (_validationWindowDocument != null)
+            {
+                _validationWindowDocumentEvent = (HTMLDocumentEvents2_Event)_validationWindowDocument;
+                _validationWindowDocumentClickEventHandler = new HTMLDocumentEvents2_onclickEventHandler(ClickEventHandler);
+                _validationWindowDocumentEvent.onclick += _validationWindowDocumentClickEventHandler;
+            }
+        }
+    }
+}
