@@ -57,6 +57,8 @@ namespace WinGAEB
     }
 
 
+    public DoubleDecimal(decimal net, VatLevel vat) : this(net, (DataPos.VatLevel)vat) { }
+
     /// <summary>
     /// Anlegen eines Doppeltypes mit Vorgabe beider Ausprägungen
     /// </summary>

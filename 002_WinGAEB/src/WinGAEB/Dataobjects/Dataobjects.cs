@@ -137,7 +137,7 @@ namespace WinGAEB
                 return myCell;
             }
 
-            public static MarkupElement Cell(String content, String cellStyle, String spanStyle)
+            public static MarkupElement Cell(String content, String cellStyle, String spanStyle = null)
             {
                 MarkupElement myCell = new MarkupElement(ElementType.td);
                 if (cellStyle != null && cellStyle.Length > 0) myCell.Style = cellStyle;
@@ -145,7 +145,7 @@ namespace WinGAEB
                 return myCell;
             }
 
-            public static MarkupElement Row(MarkupElement[] cells)
+            public static MarkupElement Row(params MarkupElement[] cells)
             {
                 MarkupElement myRow = new MarkupElement(ElementType.tr);
                 myRow._columnCount = cells.Length;
@@ -153,7 +153,7 @@ namespace WinGAEB
                 return myRow;
             }
 
-            public static MarkupElement Table(MarkupElement[] rows)
+            public static MarkupElement Table(params MarkupElement[] rows)
             {
                 MarkupElement myTable = new MarkupElement(ElementType.table);
                 if (rows.Length > 0) myTable._columnCount = rows[0]._columnCount;
@@ -194,7 +194,7 @@ namespace WinGAEB
                 return myTable;
             }
 
-            public static MarkupElement TableWidthRow(int[] columnWidths)
+            public static MarkupElement TableWidthRow(params int[] columnWidths)
             {
                 MarkupElement result = new MarkupElement(ElementType.twr);
                 result._columnCount = columnWidths.Length;

@@ -42,6 +42,7 @@ namespace WinGAEB
         private Boolean _wantsAccent;
         private Boolean _accent;
         private Boolean _editableIfX86;
+        private Boolean _editableIfX86Locked;
         private string _toolTipText;
 
         private string _buttonText;
@@ -130,7 +131,7 @@ namespace WinGAEB
                                              FunctionToCallOnEditType setXmlSrc,
                                              FunctionToCallOnEditType funcToCallOnEdit)
             : base(ElementType.span,
-                   String.Format(formatString, init._specialType == DecimalEx.SpecialType.Value? init._decimal: 0M))
+                   String.Format(formatString, init._specialType == DecimalEx.SpecialType.None? init._decimal: 0M))
         {
             GetValid = null;
             GetFilled = null;
@@ -525,7 +526,7 @@ namespace WinGAEB
         {
             get
             {
-                Boolean result = !(WinGAEBGlobals.CopyProtection.D84WriteAllowedExternal || EditableIfX86);
+                Boolean result = !(WinGAEBGlobals.CopyProtection.D84WriteAllowedExternal || (EditableIfX86 && !EditableIfX86Locked));
                 return result;
             }
         }
@@ -539,6 +540,20 @@ namespace WinGAEB
                 if (value != _editableIfX86)
                 {
                     _editableIfX86 = value;
+                }
+            }
+        }
+
+        [XmlIgnore]
+        public Boolean EditableIfX86Locked
+        {
+            get { return _editableIfX86Locked; }
+            set
+            {
+                if (value != _editableIfX86Locked)
+                {
+                    _editableIfX86Locked = value;
+                    NotifyPropertyChanged("MarkupIsReadOnly");
                 }
             }
         }
