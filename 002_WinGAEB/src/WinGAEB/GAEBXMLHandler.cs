@@ -238,13 +238,18 @@ public class WinGAEBGlobals
 
 	public static ApplicationArguments AppArgs;
 
-	public static System.Windows.FrameworkElement FocusElement;
+	public static object FocusElement;
 
 	public readonly static int MAX_RECENT_DOC_COUNT;
 
 	private static State _state;
 
 	private static SubState _subState;
+
+	public static class ApplicationState
+	{
+		public const State nostatus = State.NoFileOpen;
+	}
 
 	public static bool LoadingEditableDA86
 	{

@@ -211,6 +211,7 @@ namespace WinGAEB
         Gesamtpreis         = 0x00100,
         Nachlass            = 0x00200,
         Abrechnungsmenge    = 0x00400,
+        Hilfeleistungen     = 0x00400,
         LVTeil              = 0x00800,
         Position            = 0x01000,
         Langtext            = 0x02000,

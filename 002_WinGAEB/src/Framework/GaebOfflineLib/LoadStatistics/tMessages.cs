@@ -54,6 +54,12 @@ namespace WinGAEB.LoadStatistics
          this.ID = null;
       }
 
+      public tMessageSource(string oz)
+         : this()
+      {
+         this.OZ = oz;
+      }
+
       public tMessageSource(string oz, string id)
          : this()
       {
@@ -169,6 +175,12 @@ namespace WinGAEB.LoadStatistics
          this.ShortDescription = null;
          this.LongDescription = null;
          this.MessageOrigin = null;
+      }
+
+      public tMessage(string errorNumber, string module, string messageClass, string messageFunction,
+                      string category, string shortDescription, string longDescription)
+         : this(errorNumber, module, messageClass, messageFunction, category, shortDescription, longDescription, null)
+      {
       }
 
       public tMessage(string errorNumber, string module, string messageClass, string messageFunction,

@@ -32,6 +32,7 @@ namespace WinGAEB.CopyProtection
         F_RELEASE_1 = 0x01000000,
         F_RELEASE_2 = 0x02000000,
         F_RELEASE_3 = 0x04000000,
+        TrialMode_Productive = 0x08000000,
         F_SAP = 0x10000000,
         F_EXCEL_PS = 0x20000000,
         F_ZEITBEGRENZT = 0x40000000,

@@ -12,6 +12,7 @@ namespace WinGAEB.Tools
     public enum LogLevel
     {
         Blather,
+        debug,
         Info,
         Warning,
         Error,

@@ -219,7 +219,7 @@ namespace WinGAEB.Settings
         /// Definiert das anzuzeigende Control, in dem die Excel-Export-Settings geändert werden können.
         /// </summary>
         public static readonly DependencyProperty ExcelExportOptionsProperty =
-            DependencyProperty.Register("ExcelExportOptions", typeof(ExportType), typeof(ApplicationSettings), new FrameworkPropertyMetadata());
+            DependencyProperty.Register("ExcelExportOptions", typeof(ExportType), typeof(ApplicationSettings), new PropertyMetadata());
         #endregion
 
         public bool UseMailAddressFromAward { get; set; }
