@@ -12,6 +12,9 @@ namespace WinGAEB
     public enum EditableMarkupElementType
     {
         NotEditable                         = 0x0000,
+        None                                = 0x0000,
+        NoEdit                              = 0x0000,
+        Unknown                             = 0x0000,
         EmptyBidderComment                  = 0x0001,
         EmptyDiscount                       = 0x0002,
         EmptyPrice                          = 0x0004,
@@ -28,6 +31,10 @@ namespace WinGAEB
     public enum MarkupElementType
     {
         None                = 0x000,
+        Unknown             = 0x000,
+        Unspecified         = 0x000,
+        Default             = 0x000,
+        Text                = 0x000,
         CompleteText        = 0x001,
         OutlineText         = 0x002,
         OutlineTextMulti    = 0x040,
@@ -233,8 +240,10 @@ namespace WinGAEB
     public enum DataElementType
     {
         None            = 0x000,
+        Unknown         = 0x000,
         Position        = 0x001,
         Structure       = 0x002,
+        Category        = 0x002,
         TopStructure    = 0x004,
         HeaderInfo      = 0x008,
         Preface         = 0x010,
@@ -242,6 +251,7 @@ namespace WinGAEB
         SignatureLine   = 0x040,
         StructureRemark = 0x080,
         LotGrp          = 0x100,
+        Losgroup        = 0x100,
     }
 
     public enum ScrollViewerParentControls

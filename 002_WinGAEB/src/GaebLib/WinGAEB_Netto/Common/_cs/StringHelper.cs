@@ -16,7 +16,7 @@ namespace GaebXmlData
         /// <summary>
         /// Meldungstext einer Ausnahme mit ihren inneren Ausnahmen (höchstens depth Ebenen, je eine Zeile).
         /// </summary>
-        public static string Message(Exception exception, int depth)
+        public static string Message(Exception exception, int depth = 3)
         {
             StringBuilder result = new StringBuilder();
             for (Exception e = exception; e != null && depth > 0; e = e.InnerException, depth--)
@@ -53,6 +53,11 @@ namespace GaebXmlData
             {
                 System.Windows.Forms.MessageBox.Show(message, level == ErrorLevel.Warning ? "Warnung" : "Fehler");
             }
+        }
+
+        public static void ShowError(Exception exception, ErrorLevel level, ErrorAudience audience)
+        {
+            ShowError(Message(exception), level, audience);
         }
 
         /// <summary>
