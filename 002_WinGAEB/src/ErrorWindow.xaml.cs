@@ -36,7 +36,7 @@ namespace WinGAEB
 		{
 			ListBoxItem liBoxItem, liBoxLItem, liBoxRItem;
 			if (_FileToLoad != null)
-				Messages.Items.Add(string.Format("Die Datei \"{0}\" wurde geladen.", _FileToLoad.GetShortPathString(60)));
+				Messages.Items.Add(string.Format("Die Datei \"{0}\" wurde geladen.", WinGAEBTools.GetShortPathString(_FileToLoad, 60)));
 			Messages.Items.Add("Schwere Fehler: " + _loadStatistics.FatalErrors.Count.ToString());
 			Messages.Items.Add("Fehler: " + _loadStatistics.Errors.Count.ToString());
 			Messages.Items.Add("Warnungen: " + _loadStatistics.Warnings.Count.ToString());

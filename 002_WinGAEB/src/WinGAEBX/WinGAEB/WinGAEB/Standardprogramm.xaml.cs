@@ -25,6 +25,7 @@ namespace WinGAEB.Tools
         private void BtnNein_Click(object sender, RoutedEventArgs e)
         {
             bYes = false;
+            Close();
         }
 
 
