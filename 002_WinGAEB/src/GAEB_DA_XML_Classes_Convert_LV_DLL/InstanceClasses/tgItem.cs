@@ -317,7 +317,7 @@ namespace GaebXmlData
 				}
 
 				// Eine WBP die Bezugsposition ist, herausfiltern.
-				if (refDescrFieldSpecified && refDescrField == tgYesNo.Yes && xmlItem.descriptionField != null)
+				if (refDescrFieldSpecified && refDescrField == tgItemRefDescr.Ref && xmlItem.descriptionField != null)
 				{
 					xmlItem.descriptionField.AddAsFirstLongTextLine("Bezugsbeschreibung");
 					parentInfo.RefIDs.Add(ID, _oz);
@@ -521,7 +521,7 @@ namespace GaebXmlData
 				// Zuordnung der Beschreibung (die gibt es in Gaeb 90 nicht)
 				// Das wird auch bereits in tgItem::GetReducedXML() (GaebXmlData Projekt) gemacht,
 				// und dann hier geprueft.
-				if (refDescrFieldSpecified && refDescrField == tgYesNo.Yes)
+				if (refDescrFieldSpecified && refDescrField == tgItemRefDescr.Ref)
 				{
 					gaeb90Item.Bezugsbeschreibung = true;
 				}
@@ -570,7 +570,7 @@ namespace GaebXmlData
 				}
 
 				// EpaufglField
-				if (UPBkdnSpecified && UPBkdn == tgUPBkdn.WithUPBkdn)
+				if (UPBkdnSpecified && UPBkdn == tgYesNo.Yes)
 				{
 					gaeb90Item.Epaufgl = true;
 				}
@@ -886,7 +886,7 @@ namespace GaebXmlData
 
 				if (complement.HasValue)
 				{
-					if (complement.GetValueOrDefault() == tgTextComplementKind.StLB && complement.HasValue)
+					if (complement.GetValueOrDefault() == tgTextComplementKind.Bidder && complement.HasValue)
 					{
 						gaeb90Item.TB = true;
 					}

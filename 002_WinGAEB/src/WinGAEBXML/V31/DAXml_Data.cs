@@ -454,7 +454,7 @@ namespace GaebXmlData
 
                     if (this.COStatusSpecified)
                     {
-                        string info = $"Nachtrag {this.CONo}, Status {EnumConverter.GermanTranslation(this.COStatusEnum)}";
+                        string info = $"Nachtrag {this.CONo}, Status {WinGAEB.EnumConverter.GermanTranslation(this.COStatusEnum)}";
                         predstr = TableElementBuilder.Cell(info, "margin-top:2;", fStyle);
                     }
                     else
@@ -571,7 +571,7 @@ namespace GaebXmlData
 
 
                 // Bezugsbeschreibung
-                if (this.refDescrFieldSpecified && this.refDescrField == tgYesNo.Yes)
+                if (this.refDescrFieldSpecified && this.refDescrField == tgItemRefDescr.Ref)
                 {
                     if (this._positionType == "Normalbeschreibung")
                         this._positionType = "Bezugsbeschreibung";
@@ -738,7 +738,7 @@ namespace GaebXmlData
                             if (string.IsNullOrEmpty(oz))
                             {
                                 oz = "<Ausführungsbeschreibung nicht angegeben>";
-                                if (parentInfo.OfferLoaded == tgYesNo.No)
+                                if (parentInfo.OfferLoaded == InfoClass.FileLoadedType.none)
                                 {
                                     string errTxt = string.Format("Position {0}: Ausführungsbeschreibung wurde im Verweis nicht angegeben.", this._oz);
                                     parentInfo.LoadStats.AddWarning(errTxt);
@@ -753,7 +753,7 @@ namespace GaebXmlData
                                 Item.IDRef = firstIdOfBoq;
                             else
                             {
-                                if (parentInfo.OfferLoaded == tgYesNo.No)
+                                if (parentInfo.OfferLoaded == InfoClass.FileLoadedType.none)
                                 {
                                     string errTxt = string.Format("Position {0}:  Verweis auf Ausführungsbeschreibung {1} konnte nicht aufgelöst werden.", this._oz, oz);
                                     parentInfo.LoadStats.AddWarning(errTxt);
@@ -774,7 +774,7 @@ namespace GaebXmlData
                         else if (string.IsNullOrEmpty(firstIdOfBoq))
                         {
                             oz = "<Ausführungsbeschreibung nicht angegeben>";
-                            if (parentInfo.OfferLoaded == tgYesNo.No)
+                            if (parentInfo.OfferLoaded == InfoClass.FileLoadedType.none)
                             {
                                 string errTxt = string.Format("Position {0}: Ausführungsbeschreibung wurde im Verweis nicht angegeben.", this._oz);
                                 parentInfo.LoadStats.AddWarning(errTxt);
@@ -788,7 +788,7 @@ namespace GaebXmlData
                         else if (!parentInfo.RefIDs.TryGetValue(firstIdOfBoq, out oz))
                         {
                             oz = "<Ausführungsbeschreibung nicht gefunden>";
-                            if (parentInfo.OfferLoaded == tgYesNo.No)
+                            if (parentInfo.OfferLoaded == InfoClass.FileLoadedType.none)
                             {
                                 string errTxt = string.Format("Die Ausführungsbeschreibung zu Position {0} wurde nicht gefunden.", this._oz);
                                 parentInfo.LoadStats.AddWarning(errTxt);
