@@ -63,7 +63,7 @@ namespace GaebXmlData {
         /// <returns>die Liste der MarkupElements</returns>
         public List<MarkupElement> MarkupElements(InfoClass parentInfo) {
             List<MarkupElement> res = new List<MarkupElement>();
-            MarkupElement me = new ImageMarkupElement(EnumConverter.Extension(this.typeField));
+            MarkupElement me = new ImageMarkupElement(WinGAEB.EnumConverter.Extension(this.typeField));
             me.Content = this.Value;
             string iWidth = this.width;
             if(width != null)

@@ -32,6 +32,10 @@ public enum tgInvoiceHeaderInvoiceType {
     /// <remarks/>
     [System.Xml.Serialization.XmlEnumAttribute("reviewed invoice")]
     reviewedinvoice,
+    
+    /// <remarks>Abschlagsrechnung: andere Namen für deduction</remarks>
+    progress = deduction,
+    partinvoice = deduction,
 }
 
 /// <remarks/>

@@ -120,7 +120,7 @@ namespace GaebXmlData
                         texts.Add((obj as tgMLText).GetReducedXML(loadStatistics, oz, false));
                     else if (obj is tgTextComplement)
                     {
-                        if ((obj as tgTextComplement).Kind == tgFileType.X83)
+                        if ((obj as tgTextComplement).Kind == tgTextComplementKind.Bidder)
                             texts.Add((obj as tgTextComplement).GetReducedXML(loadStatistics, oz));
                         else
                         {

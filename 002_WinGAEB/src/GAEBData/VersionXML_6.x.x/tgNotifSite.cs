@@ -37,7 +37,7 @@ namespace GaebXmlData {
 
             MarkupElement row = TableElementBuilder.Row(
                                                         TableElementBuilder.Cell("Informationen zum Benachrichtigungsort:",
-                                                                                 textStyle: "font-size:large;font-weight:bold;"),
+                                                                                 cellStyle: null, spanStyle: "font-size:large;font-weight:bold;"),
                                                         TableElementBuilder.Cell(""));
             table.Children.Add(row);
 
@@ -115,7 +115,7 @@ namespace GaebXmlData {
 
             MarkupElement row = TableElementBuilder.Row(
                                                         TableElementBuilder.Cell("Informationen zum Ausführungsort:",
-                                                                                 textStyle: "font-size:large;font-weight:bold;"),
+                                                                                 cellStyle: null, spanStyle: "font-size:large;font-weight:bold;"),
                                                         TableElementBuilder.Cell(""));
             table.Children.Add(row);
 
@@ -469,8 +469,8 @@ namespace GaebXmlData {
                     returnelements.Add(table);
 
                     MarkupElement row = TableElementBuilder.Row(
-                                                                TableElementBuilder.Cell(ctr.Name + ":", style: "margin-top:5;", textStyle: "font-size:large;font-weight:bold;"),
-                                                                TableElementBuilder.Cell("", style: "margin-top:5;"));
+                                                                TableElementBuilder.Cell(ctr.Name + ":", cellStyle: "margin-top:5;", spanStyle: "font-size:large;font-weight:bold;"),
+                                                                TableElementBuilder.Cell("", cellStyle: "margin-top:5;"));
                     table.Children.Add(row);
                     table.Children.AddRange(Address.MarkupElements(parentInfo));
                     aeList = returnelements;
@@ -647,7 +647,7 @@ namespace GaebXmlData {
             if (noKnownBidder) {
                 loadStatistics.AddWarning("Bietername nicht angegeben");
                 var siMsgDescr = "Bietername nicht angegeben.";
-                var msg = new tMessage("W2160", "GAEB_DA_XML.Convert", "GaebXmlData.tgCTR", "Merge(tgCTR x84)", MessageClass.Warning.ToString(), "Bietername", siMsgDescr);
+                var msg = new tMessage("W2160", "GAEB_DA_XML.Convert", "GaebXmlData.tgCTR", "Merge(tgCTR x84)", "Warning", "Bietername", siMsgDescr);
                 loadStatistics.AddWarning(siMsgDescr);
                 loadStatistics.MessagesQuote.AddWarning(msg);
             }
@@ -817,7 +817,7 @@ namespace GaebXmlData {
 
             MarkupElement row = TableElementBuilder.Row(
                                                         TableElementBuilder.Cell("Bedarfsträger-Daten:",
-                                                                                 textStyle: "font-size:large;font-weight:bold;"),
+                                                                                 cellStyle: null, spanStyle: "font-size:large;font-weight:bold;"),
                                                         TableElementBuilder.Cell(""));
             table.Children.Add(row);
 

@@ -300,7 +300,7 @@ namespace GaebXmlData {
                 dataNode.Type = NodeType.OtherEditable;
                 dataNode.ContainedEditType = ContainsEditableMarkupElementType.ContainsEmptyBidderComplement;
 
-                dataNode.OwnPrices = new PositionPrices(0);
+                dataNode.OwnPrices = new PositionPrices(0, null);
             }
             else {
                 dataNode.Type = NodeType.Text;

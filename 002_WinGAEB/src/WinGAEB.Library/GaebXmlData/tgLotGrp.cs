@@ -32,7 +32,7 @@ namespace GaebXmlData
             MarkupElement htmlTableNode = Table(TableWidthRow(120, 0, 100));
             htmlRootNode.Children.Add(htmlTableNode);
 
-            MarkupElement htmlRowNode = Row(Cell(nowNode.Name, style: "font-weight:bold;"), Cell(""), Cell(""));
+            MarkupElement htmlRowNode = Row(Cell(nowNode.Name, cellStyle: "font-weight:bold;"), Cell(""), Cell(""));
             htmlTableNode.Children.Add(htmlRowNode);
 
             if (RefLotNo != null)

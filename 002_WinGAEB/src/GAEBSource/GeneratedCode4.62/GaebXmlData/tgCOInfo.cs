@@ -104,7 +104,7 @@ namespace GaebXmlData
         {
             get
             {
-                return EnumConverter.AsXmlString(this.cOStatusField);
+                return WinGAEB.EnumConverter.AsXmlString(this.cOStatusField);
             }
             set
             {

@@ -289,11 +289,11 @@ namespace GaebXmlData
                     {
                         if (headerData.CatSpecified)
                         {
-                            this.Award.AwardInfo.Cat = EnumConverter.ConvertToAwardInfoCat(headerData.Cat);
+                            this.Award.AwardInfo.Cat = WinGAEB.EnumConverter.ConvertToAwardInfoCat(headerData.Cat);
                         }
                         if (headerData.SpecialCatSpecified)
                         {
-                            this.Award.AwardInfo.SpecialType = EnumConverter.Convert(headerData.SpecialCat);
+                            this.Award.AwardInfo.SpecialType = WinGAEB.EnumConverter.Convert(headerData.SpecialCat);
                             this.Award.AwardInfo.SpecialTypeSpecified = true;
                         }
                         if ((headerData.Currency != null) && (headerData.Currency.Length > 0))
@@ -1590,7 +1590,7 @@ namespace GaebXmlData
                     {
                         beginnLVNode.CurrencyLong = this.awardField.AwardInfo.CurLbl;
                     }
-                    if ((this.awardField.AwardInfo.MastAgrInfo != null) && (this.awardField.AwardInfo.MastAgrInfo.BidUpDownSpecified && (this.awardField.AwardInfo.MastAgrInfo.BidUpDown == tgBidUpDown.Item0)))
+                    if ((this.awardField.AwardInfo.MastAgrInfo != null) && (this.awardField.AwardInfo.MastAgrInfo.BidUpDownSpecified && (this.awardField.AwardInfo.MastAgrInfo.BidUpDown == tgYesNo.Yes)))
                     {
                         child.ExportHelper.BidUpDown = true;
                     }

@@ -121,7 +121,7 @@ using WinGAEB.Baum;
             if (SpecialTypeSpecified && SpecialType == tgAwardInfoSpecialType.MastAgree && MastAgrInfo!=null) {
                 MarkupElement SpecialType_Row = TableElementBuilder.Row(TableElementBuilder.CellWithMargin("Besondere Vergabeart:"), TableElementBuilder.CellWithMargin("Rahmenvertrag"));
                 rows.Add(SpecialType_Row);
-                if (MastAgrInfo.BidUpDownSpecified && MastAgrInfo.BidUpDown==WinGAEB.YesNoAType.Yes && WinGAEBGlobals.CurrentState== State.EditingPrices) {
+                if (MastAgrInfo.BidUpDownSpecified && MastAgrInfo.BidUpDown==tgYesNo.Yes && WinGAEBGlobals.CurrentState== State.EditingPrices) {
                     WinGAEBGlobals.CurrentState = State.UpDownBid;
                     WinGAEBGlobals.CurrentSubState = SubState.MastAgree;
                 }

@@ -164,7 +164,7 @@ namespace GaebXmlData
             markupWgChangeRoot.Children.Add(mTableLohnAenderung);
 
             MarkupElement mCellLohnAenderung = WinGAEB.DataObjects.TableElementBuilder.Row(
-                    WinGAEB.DataObjects.TableElementBuilder.Cell(myNode.Name, tooltip: null, style: "font-weight:bold;"),
+                    WinGAEB.DataObjects.TableElementBuilder.Cell(myNode.Name, cellStyle: "font-weight:bold;"),
                     WinGAEB.DataObjects.TableElementBuilder.Cell(LblRefWage ?? ""),
                     WinGAEB.DataObjects.TableElementBuilder.Cell(""));
             mTableLohnAenderung.Children.Add(mCellLohnAenderung);

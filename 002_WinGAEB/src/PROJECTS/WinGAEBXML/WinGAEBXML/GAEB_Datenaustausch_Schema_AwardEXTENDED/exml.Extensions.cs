@@ -110,7 +110,7 @@ namespace GaebXmlData
                             var msg = new WinGAEB.LoadStatistics.tMessage("W2174", "GAEB DA_XML.Convert", "GaebXmlData.tgspan", "MarkupElements()", "warning", "Broken link", logString, src);
                             parentInfo.LoadStats.MessagesAward.AddWarning(msg);
                             parentInfo.LoadStats.AddWarning(logString);
-                            WinGAEBGlobals.FileLog.Log(Tools.LogLevel.Warning, "tgspan::MarkupElements()", logString);
+                            WinGAEBGlobals.FileLog.Log(WinGAEB.Tools.LogLevel.Warning, "tgspan::MarkupElements()", logString);
                         }
 
                         MarkupElement hyperLink = new NavigationMarkupElement(link, path, NavigationMarkupElement.FileLink_RequestNavigate);
@@ -377,7 +377,7 @@ namespace GaebXmlData
                     {
                         errString = "MarkupElements(): unbekanntes Objekt in \"tgol.Items\"";
                         parentInfo.LoadStats.AddWarning(errString);
-                        WinGAEBGlobals.FileLog.Log(Tools.LogLevel.Error, "tgol::MarkupElements()", errString);
+                        WinGAEBGlobals.FileLog.Log(WinGAEB.Tools.LogLevel.Error, "tgol::MarkupElements()", errString);
                     }
                 }
             }

@@ -451,7 +451,7 @@ namespace GaebXmlData
 								if (o is tgTextComplement)
 								{
 									tgTextComplement tc = o as tgTextComplement;
-									if (tc.Kind == tgTextComplementKind.markup)
+									if (tc.Kind == tgTextComplementKind.Bidder)
 									{
 										string mLbl = tc.MarkLbl;
 										bool done = false;
@@ -467,7 +467,7 @@ namespace GaebXmlData
 														if (oa is tgTextComplement)
 														{
 															tgTextComplement tca = oa as tgTextComplement;
-															if (tca.Kind == tgTextComplementKind.markup)
+															if (tca.Kind == tgTextComplementKind.Bidder)
 															{
 																if (tca.MarkLbl == mLbl)
 																{
@@ -525,7 +525,7 @@ namespace GaebXmlData
 									if (oa is tgTextComplement)
 									{
 										tgTextComplement tca = oa as tgTextComplement;
-										if (tca.Kind == tgTextComplementKind.markup)
+										if (tca.Kind == tgTextComplementKind.Bidder)
 										{
 											if (tca.MarkLbl == mLbl)
 											{
