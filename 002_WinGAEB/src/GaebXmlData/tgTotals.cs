@@ -243,18 +243,29 @@ namespace GaebXmlData
         #endregion
 
         #region markup
-        private static MarkupElement TotalsRow(string label, string amount, string fontDef)
+        private static MarkupElement TotalsRow(string label, MarkupElement amount, string fontDef)
         {
+            MarkupElement amountCell = new MarkupElement(ElementType.td);
+            amountCell.Style = "margin-top:2;";
+            amountCell.Children.Add(amount);
             MarkupElement row = TableElementBuilder.Row(new MarkupElement[] {
                 TableElementBuilder.CellWithMargin(""),
                 TableElementBuilder.Cell(label, "margin-top:2;", "font-weight:bold;" + fontDef),
-                TableElementBuilder.Cell(amount, "margin-top:2;", "font-weight:bold;" + fontDef) });
+                amountCell });
             row.MarkupType = MarkupElementType.TotalsSum;
             return row;
         }
 
+        private static BidirectionalMarkupElement AmountSpan(decimal amount, GaebInputFieldType fieldType)
+        {
+            return BidirectionalMarkupElement.NumberSpan(MarkupElement.DEFAULT_NUMBER_FORMAT_STRING, new DecimalEx(amount),
+                NumberFormatType.eCurrency, null, null, fieldType);
+        }
+
         /// <summary>
-        /// Anzeige der Summen unter einer LV-Gruppe, einem Los oder dem LV; MwSt. und brutto nur für das ganze LV
+        /// Anzeige der Summen unter einer LV-Gruppe, einem Los oder dem LV aus den Preisen des Anzeigebaums:
+        /// Summe, Nachlass (vom Bieter einzugeben), Summe nach Nachlass; MwSt. und brutto nur für das ganze LV.
+        /// Ändern sich Preise oder Nachlass, werden die Summen hier mitgeführt.
         /// </summary>
         public List<MarkupElement> MarkupElements(DataClass treeItem, InfoClass parentInfo, tgAward award, TotalType totalType)
         {
@@ -262,39 +273,53 @@ namespace GaebXmlData
             string fontDef = (parentInfo.GaebTypeOfRequest == InfoClass.GAEBType.GAEB90) ? "font-family:" + MarkupElement.FIXED_LENGTH_FONT + ";" : "";
             string currency = (award != null && award.AwardInfo != null && !string.IsNullOrEmpty(award.AwardInfo.Cur))
                 ? award.AwardInfo.Cur : parentInfo.VatRateCenter.CurrencyShort;
-            string amountFormat = "{0:#,##0.00} " + currency;
+            AccumulatedPrices sums = treeItem.SumPrice;
 
-            string name = (treeItem != null && treeItem.Name != null) ? treeItem.Name.Trim() : "";
-            string label;
-            switch (totalType)
-            {
-                case TotalType.lot:
-                    label = "Summe " + name;
-                    break;
-                case TotalType.All:
-                case TotalType.NotBolCategory:
-                    label = "Summe Leistungsverzeichnis";
-                    break;
-                default:
-                    label = "Summe " + name;
-                    break;
-            }
+            string name = (treeItem.Name != null) ? treeItem.Name.Trim() : "";
+            string label = (totalType == TotalType.All || totalType == TotalType.NotBolCategory) ? "Summe Leistungsverzeichnis" : "Summe " + name;
+
+            // Nachlass aus der Datei in die Summen des Baumes übernehmen
+            if (this.DiscountPcntSpecified)
+                sums.SetDiscountRelativeInv(this.DiscountPcnt.ToString(CultureInfo.CurrentCulture));
+            else if (this.DiscountAmtSpecified)
+                sums.SetDiscountAbsoluteInv(this.DiscountAmt.ToString(CultureInfo.CurrentCulture));
 
             MarkupElement table = TableElementBuilder.Table(new MarkupElement[] { TableElementBuilder.TableWidthRow(new int[] { 120, 0, 150 }) });
             table.Style = "margin-top:5;";
-            table.Children.Add(TotalsRow(label, this.Total.HasValue ? string.Format(amountFormat, this.Total.Value) : "", fontDef));
-            if (this.DiscountPcntSpecified)
-                table.Children.Add(TotalsRow(string.Format("Nachlass {0:0.00##} %", this.DiscountPcnt), "", fontDef));
-            if (this.DiscountAmtSpecified)
-                table.Children.Add(TotalsRow("Nachlass", string.Format(amountFormat, this.DiscountAmt), fontDef));
-            if (this.TotAfterDiscSpecified)
-                table.Children.Add(TotalsRow("Summe nach Nachlass", string.Format(amountFormat, this.TotAfterDisc), fontDef));
+
+            BidirectionalMarkupElement total = AmountSpan(sums.TreePriceFull.NetSum, GaebInputFieldType.SumPrice);
+            sums.CallOnChangeFull += delegate (DoubleDecimal newVal)
+            {
+                total.SetContent(newVal.NetSum);
+                this.Total = newVal.NetSum;
+                UpdateTotAfterDisc();
+            };
+            table.Children.Add(TotalsRow(label + " (" + currency + ")", total, fontDef));
+
+            BidirectionalMarkupElement discount = EditableMarkupElement.NumberSpan("{0:#,##0.00##}",
+                this.DiscountPcntSpecified ? new DecimalEx(this.DiscountPcnt) : new DecimalEx(DecimalEx.SpecialType.Null),
+                NumberFormatType.ePercentage, SetRelativeDiscount, sums.SetDiscountRelativeInv, GaebInputFieldType.DiscountPercent);
+            discount.OwnContentIsValid = true;
+            table.Children.Add(TotalsRow("Nachlass in %", discount, fontDef));
+
+            BidirectionalMarkupElement afterDiscount = AmountSpan(sums.TreePriceDiscounted.NetSum, GaebInputFieldType.SumPriceAfterDisc);
+            sums.CallOnChangeResult += delegate (DoubleDecimal oldVal, DoubleDecimal newVal) { afterDiscount.SetContent(newVal.NetSum); };
+            table.Children.Add(TotalsRow("Summe nach Nachlass (" + currency + ")", afterDiscount, fontDef));
+
             if (totalType == TotalType.All)
             {
-                if (this.VATSpecified)
-                    table.Children.Add(TotalsRow(string.Format("MwSt. {0:0.0#} %", this.VAT), "", fontDef));
-                if (this.TotalGrossSpecified)
-                    table.Children.Add(TotalsRow("Gesamtbetrag brutto", string.Format(amountFormat, this.TotalGross), fontDef));
+                BidirectionalMarkupElement vatAmount = AmountSpan(sums.VatAmount, GaebInputFieldType.Vat);
+                sums.CallOnChangeVatAmount += delegate (decimal newVal) { vatAmount.SetContent(newVal); };
+                table.Children.Add(TotalsRow("MwSt. (" + currency + ")", vatAmount, fontDef));
+
+                BidirectionalMarkupElement gross = AmountSpan(sums.TotalGros, GaebInputFieldType.SumPriceGross);
+                sums.CallOnChangeTotalGros += delegate (decimal newVal)
+                {
+                    gross.SetContent(newVal);
+                    this.TotalGross = newVal;
+                    this.TotalGrossSpecified = true;
+                };
+                table.Children.Add(TotalsRow("Gesamtbetrag brutto (" + currency + ")", gross, fontDef));
             }
 
             List<MarkupElement> result = new List<MarkupElement>();
@@ -309,26 +334,20 @@ namespace GaebXmlData
         {
             this.MyType = totalType;
             string label = "Auf-/Abgebot in %" + (string.IsNullOrEmpty(text) ? "" : " " + text);
+            AccumulatedPrices sums = treeItem.SumPrice;
+            if (this.DiscountPcntSpecified)
+                sums.SetDiscountRelativeInv(this.DiscountPcnt.ToString(CultureInfo.CurrentCulture));
 
             BidirectionalMarkupElement percent = EditableMarkupElement.NumberSpan(
                 "{0:#,##0.00##}",
                 this.DiscountPcntSpecified ? new DecimalEx(this.DiscountPcnt) : new DecimalEx(DecimalEx.SpecialType.Null),
                 NumberFormatType.eSignedPercentage,
                 SetRelativeDiscount,
-                null,
+                sums.SetDiscountRelativeInv,
                 GaebInputFieldType.DiscountPercent);
             percent.OwnContentIsValid = this.DiscountPcntSpecified || !bRequired;
 
-            MarkupElement valueCell = new MarkupElement(ElementType.td);
-            valueCell.Style = "margin-top:2;";
-            valueCell.Children.Add(percent);
-
-            MarkupElement row = TableElementBuilder.Row(new MarkupElement[] {
-                TableElementBuilder.CellWithMargin(""),
-                TableElementBuilder.Cell(label, "margin-top:2;", fontDef),
-                valueCell });
-            row.MarkupType = MarkupElementType.TotalsSum;
-
+            MarkupElement row = TotalsRow(label, percent, fontDef);
             List<MarkupElement> result = new List<MarkupElement>();
             result.Add(row);
             return result;
