@@ -21,6 +21,9 @@ namespace GaebXmlData
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class tgMarkupItem : IXml2Tree, ILineImporter
     {
+        /// <summary>GAEB 90 Beträge werden mit Dezimalkomma aufbereitet (FixedPointMask)</summary>
+        private static readonly CultureInfo German = CultureInfo.CreateSpecificCulture("de-DE");
+
         private string cONoField;
         private tgYesNo notApplField;
         private bool notApplFieldSpecified;
@@ -144,7 +147,7 @@ namespace GaebXmlData
                     {
                         try
                         {
-                            this.itField = decimal.Parse(new FixedPointMask(2).PrettyPrint(sum), CultureInfo.InvariantCulture);
+                            this.itField = decimal.Parse(new FixedPointMask(2).PrettyPrint(sum), German);
                             this.itFieldSpecified = true;
                         }
                         catch (Exception e)
@@ -709,13 +712,13 @@ namespace GaebXmlData
             if (this._normalizedOz == line.CleanedOZ)
             {
                 decimal value;
-                if (!string.IsNullOrEmpty(line.Addition) && decimal.TryParse(line.Addition.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+                if (!string.IsNullOrEmpty(line.Addition) && decimal.TryParse(line.Addition.Trim(), NumberStyles.Number, German, out value))
                 {
                     this.Markup = value;
                     this.MarkupSpecified = true;
                     imported = true;
                 }
-                if (!string.IsNullOrEmpty(line.SumPrice) && decimal.TryParse(line.SumPrice.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+                if (!string.IsNullOrEmpty(line.SumPrice) && decimal.TryParse(line.SumPrice.Trim(), NumberStyles.Number, German, out value))
                 {
                     this.IT = value;
                     this.ITSpecified = true;

@@ -1453,6 +1453,38 @@ namespace GaebXmlData
             return returnValue;
         }
 
+        /// <summary>
+        /// Nachlass auf das ganze LV aus einer GAEB 90 Angebotszeile (Zeile mit OZ "OZ"), wie ImportExcelLine()
+        /// </summary>
+        public bool ImportDA90Line(WinGAEB.Import.DA90ImportLine line, WinGAEB.LoadStatistics.LoadStatistics loadStatistics)
+        {
+            bool result = false;
+            System.Globalization.CultureInfo german = System.Globalization.CultureInfo.CreateSpecificCulture("de-DE");
+            decimal value;
+            if (line.CleanedOZ == "OZ" && TmpTotals != null)
+            {
+                if (!String.IsNullOrEmpty(line.DiscAbs) && line.DiscAbs.Trim().Length > 0
+                    && decimal.TryParse(new WinGAEB.Import.FixedPointMask(2).PrettyPrint(line.DiscAbs), System.Globalization.NumberStyles.Number, german, out value))
+                {
+                    TmpTotals.DiscountAmt = value;
+                    TmpTotals.DiscountAmtSpecified = true;
+                    TmpTotals.DiscountPcnt = 0m;
+                    TmpTotals.DiscountPcntSpecified = false;
+                    result = true;
+                }
+                else if (!String.IsNullOrEmpty(line.DiscRel) && line.DiscRel.Trim().Length > 0
+                    && decimal.TryParse(new WinGAEB.Import.FixedPointMask(6).PrettyPrint(line.DiscRel), System.Globalization.NumberStyles.Number, german, out value))
+                {
+                    TmpTotals.DiscountPcnt = (1m - value) * 100m;
+                    TmpTotals.DiscountPcntSpecified = true;
+                    TmpTotals.DiscountAmt = 0m;
+                    TmpTotals.DiscountAmtSpecified = false;
+                    result = true;
+                }
+            }
+            return result;
+        }
+
         public GaebXmlX31Data.tgBoQBodyQD GetX31(ref string warning, bool topLevel = false)
         {
             GaebXmlX31Data.tgBoQBodyQD returnValue = null;
