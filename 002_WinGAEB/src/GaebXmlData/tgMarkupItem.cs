@@ -408,18 +408,24 @@ namespace GaebXmlData
             return amount;
         }
 
-        /// <summary>rechnet Basis und Gesamtbetrag neu, wenn sich ein Preis oder der Zuschlagssatz ändert</summary>
-        private void Recalculate()
+        /// <summary>
+        /// rechnet Basis und Gesamtbetrag neu; nach einer Änderung eines Preises oder des Zuschlagssatzes (updateItem)
+        /// gehen sie auch in die Zuschlagsposition
+        /// </summary>
+        private void Recalculate(bool updateItem)
         {
             if (_treeNode == null || _basePrices == null)
                 return;
             decimal baseAmount = BaseAmount();
-            this.ITMarkup = baseAmount;
-            this.ITMarkupSpecified = true;
             _treeNode.OwnPrices.Quantity = baseAmount;
             _treeNode.OwnPrices.SinglePrice = this.MarkupSpecified ? this.Markup / 100m : 0m;
-            this.IT = _treeNode.OwnPrices.SumPrice;
-            this.ITSpecified = this.MarkupSpecified;
+            if (updateItem)
+            {
+                this.ITMarkup = baseAmount;
+                this.ITMarkupSpecified = true;
+                this.IT = _treeNode.OwnPrices.SumPrice;
+                this.ITSpecified = this.MarkupSpecified;
+            }
         }
 
         /// <summary>Eingabe des Zuschlagssatzes</summary>
@@ -437,7 +443,7 @@ namespace GaebXmlData
                 this.Markup = 0m;
                 this.MarkupSpecified = false;
             }
-            Recalculate();
+            Recalculate(true);
         }
 
         public void UpdateTree(DataClass treeNode, InfoClass parentInfo)
@@ -499,7 +505,7 @@ namespace GaebXmlData
             node.OwnPrices = new PositionPrices(0, null);
             CollectBasePrices(parentInfo);
             foreach (PositionPrices prices in _basePrices)
-                prices.FunctionToCallOnChangeTotal += delegate (DoubleDecimal newVal) { Recalculate(); };
+                prices.FunctionToCallOnChangeTotal += delegate (DoubleDecimal newVal) { Recalculate(true); };
 
             DecimalEx markupInit = this.MarkupSpecified ? new DecimalEx(this.Markup) : new DecimalEx(DecimalEx.SpecialType.Null);
             BidirectionalMarkupElement markupSpan = parentInfo.PartOfUpDownBoqCtgy
@@ -519,7 +525,7 @@ namespace GaebXmlData
             sumCell.Style = "margin-top:2;";
             sumCell.Children.Add(sumSpan);
             table.Children.Add(TableElementBuilder.Row(new MarkupElement[] { TableElementBuilder.CellWithMargin(""), markupCell, sumCell }));
-            Recalculate();
+            Recalculate(false);
 
             if (this.Description != null)
             {

@@ -265,7 +265,7 @@ namespace GaebXmlData
         /// <summary>
         /// Anzeige der Summen unter einer LV-Gruppe, einem Los oder dem LV aus den Preisen des Anzeigebaums:
         /// Summe, Nachlass (vom Bieter einzugeben), Summe nach Nachlass; MwSt. und brutto nur für das ganze LV.
-        /// Ändern sich Preise oder Nachlass, werden die Summen hier mitgeführt.
+        /// Ändern sich Preise oder Nachlass, zeigen die Felder die neuen Summen.
         /// </summary>
         public List<MarkupElement> MarkupElements(DataClass treeItem, InfoClass parentInfo, tgAward award, TotalType totalType)
         {
@@ -288,12 +288,7 @@ namespace GaebXmlData
             table.Style = "margin-top:5;";
 
             BidirectionalMarkupElement total = AmountSpan(sums.TreePriceFull.NetSum, GaebInputFieldType.SumPrice);
-            sums.CallOnChangeFull += delegate (DoubleDecimal newVal)
-            {
-                total.SetContent(newVal.NetSum);
-                this.Total = newVal.NetSum;
-                UpdateTotAfterDisc();
-            };
+            sums.CallOnChangeFull += delegate (DoubleDecimal newVal) { total.SetContent(newVal.NetSum); };
             table.Children.Add(TotalsRow(label + " (" + currency + ")", total, fontDef));
 
             BidirectionalMarkupElement discount = EditableMarkupElement.NumberSpan("{0:#,##0.00##}",
@@ -313,12 +308,7 @@ namespace GaebXmlData
                 table.Children.Add(TotalsRow("MwSt. (" + currency + ")", vatAmount, fontDef));
 
                 BidirectionalMarkupElement gross = AmountSpan(sums.TotalGros, GaebInputFieldType.SumPriceGross);
-                sums.CallOnChangeTotalGros += delegate (decimal newVal)
-                {
-                    gross.SetContent(newVal);
-                    this.TotalGross = newVal;
-                    this.TotalGrossSpecified = true;
-                };
+                sums.CallOnChangeTotalGros += delegate (decimal newVal) { gross.SetContent(newVal); };
                 table.Children.Add(TotalsRow("Gesamtbetrag brutto (" + currency + ")", gross, fontDef));
             }
 

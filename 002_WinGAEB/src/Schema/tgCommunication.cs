@@ -41,6 +41,7 @@ namespace GaebXmlData {
 
         public static bool operator ==(tgCommunication op1, tgCommunication op2)
         {
+            if (ReferenceEquals(op1, null) || ReferenceEquals(op2, null)) return ReferenceEquals(op1, op2);
             bool temp1 = (op1.questionField == null);
             bool temp2 = (op2.questionField == null);
             bool cond1 = ((temp1 && temp2) ||

@@ -101,6 +101,7 @@ namespace GaebXmlData
         /// <returns>true, wenn Wert gleich</returns>
         public static bool operator ==(tgPrjInfo op1, tgPrjInfo op2)
         {
+            if (ReferenceEquals(op1, null) || ReferenceEquals(op2, null)) return ReferenceEquals(op1, op2);
             bool cond1 = ((op1.namePrjField == null && op2.namePrjField == null) ||
                           (op1.namePrjField != null && op2.namePrjField != null && op1.namePrjField == op2.namePrjField));
             bool cond2 = ((op1.lblPrjField == null && op2.lblPrjField == null) ||
@@ -117,12 +118,12 @@ namespace GaebXmlData
             bool cond8 = (op1.alterBidPermFieldSpecified == op2.alterBidPermFieldSpecified);
             bool cond9 = ((op1.communicationField == null && op2.communicationField == null) ||
                           (op1.communicationField != null && op2.communicationField != null && op1.communicationField.Length == op2.communicationField.Length));
-            if (cond9 && op1.communicationField.Length > 0)
+            if (cond9 && op1.communicationField != null && op1.communicationField.Length > 0)
                 for (int i = 0; i < op1.communicationField.Length && cond9 != false; i++)
                     cond9 = ReferenceEquals(op1.communicationField[i], op2.communicationField[i]);
             bool cond10 = ((op1.addTextField == null && op2.addTextField == null) ||
                            (op1.addTextField != null && op2.addTextField != null && op1.addTextField.Length == op2.addTextField.Length));
-            if (cond10 && op1.addTextField.Length > 0)
+            if (cond10 && op1.addTextField != null && op1.addTextField.Length > 0)
                 for (int i = 0; i < op1.addTextField.Length && cond10 != false; i++)
                     cond10 = ReferenceEquals(op1.addTextField[i], op2.addTextField[i]);
             bool cond11 = ((op1.uPFracDigField == null && op2.uPFracDigField == null) ||
