@@ -91,6 +91,23 @@ namespace GaebXmlData
         }
 
         /// <summary>
+        /// Trennt die Einträge einer Liste (z.B. die Zellen einer Tabellenzeile) durch ein Leerzeichen.
+        /// </summary>
+        public static List<string> AddBlanks(this List<string> lines)
+        {
+            List<string> result = new List<string>();
+            foreach (string line in lines)
+            {
+                if (result.Count > 0)
+                {
+                    result.Add(" ");
+                }
+                result.Add(line);
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Bricht Textzeilen auf höchstens lineLength Zeichen um (an Leerzeichen, sonst hart).
         /// </summary>
         public static List<string> StringListConversion(List<string> lines, int lineLength, WinGAEB.LoadStatistics.LoadStatistics loadStatistics)
