@@ -40,6 +40,8 @@ namespace WinGAEB.LVView
         {
             CleanUpVirtualizedItemEventHandler myHandler = CleanupVirtualizedItem;
             VirtualizingStackPanel.AddCleanUpVirtualizedItemHandler(this, myHandler);
+            // every entry is built by the current LVItemBuilder into an LVItemPanel
+            ItemTemplate = new DataTemplate { VisualTree = new FrameworkElementFactory(typeof(LVItemPanel)) };
         }
         // every cleanup must be recognized
         private void CleanupVirtualizedItem(object sender, CleanUpVirtualizedItemEventArgs e)

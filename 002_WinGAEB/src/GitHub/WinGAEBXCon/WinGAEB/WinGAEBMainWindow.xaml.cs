@@ -407,6 +407,9 @@ namespace WinGAEB
 			Binding binding4 = new Binding("SumPriceTreePriceNetAsString");
 			binding4.Source = this._myDataHandler.DataContext;
 			this.SumPricesLabel.SetBinding(TextBlock.TextProperty, binding4);
+			this.LeftTree.ItemTemplate = (DataTemplate)this.FindResource("DataClassTreeNode");
+			this.LeftTree.ItemContainerStyle = (Style)this.FindResource("DataClassTreeItem");
+			this.LeftTree.ItemsSource = this._myDataHandler.DataContext.Children;
 			MarkupElement.MainWindowNeedsNotify = true;
 			this._myDataHandler.DataContext.CollapseLeafs();
 		}
