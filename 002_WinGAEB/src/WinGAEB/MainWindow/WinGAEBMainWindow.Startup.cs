@@ -40,6 +40,18 @@ namespace WinGAEB
 
             LVItemBuilderManager.CreateItemBuilder(LVItemBuilderManager.LVItemBuilderUIName, LVView);
             LVItemBuilderManager.CreateItemBuilder(LVItemBuilderManager.LVItemBuilderPrintName, LVView);
+
+            // tree selection shows the node in the document; document selection updates "sum up to here"
+            LeftTree.SelectedItemChanged += (s, args) =>
+            {
+                DataClass node = args.NewValue as DataClass;
+                if (node != null && (node.Markup ?? node.FooterMarkup) != null)
+                {
+                    OnTreeViewSelectItem(s, node.Markup ?? node.FooterMarkup);
+                }
+            };
+            LVView.SelectedItemChanged = NewBindingUpToHere;
+            LVView.SizeChanged += (s, args) => OnResized();
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
