@@ -204,7 +204,7 @@ namespace WinGAEB
                         }
 
                         LoadStatistics.LoadStatistics statsPricing = new LoadStatistics.LoadStatistics();
-                        var infoPricing = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84);
+                        var infoPricing = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84, InfoClass.GAEBType.none);
 
                         _myGAEB.Merge(gaebX84, infoPricing);
 
@@ -408,7 +408,7 @@ namespace WinGAEB
                     }
 
                     LoadStatistics.LoadStatistics statsPricing = new LoadStatistics.LoadStatistics();
-                    var infoQuantities = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84);
+                    var infoQuantities = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84, InfoClass.GAEBType.none);
 
                     _myGAEB.Merge(gaebX31, infoQuantities);
 

@@ -102,11 +102,11 @@ namespace WinGAEB
                                 WinGAEBGlobals.FileLog.LogInfo("Read string", "success!");
                                 if (d90_input.Baum.DP() == "83")
                                 {
-                                    WinGAEBGlobals.CurrentState = Setting.State.EditingPrices;
+                                    WinGAEBGlobals.CurrentState = State.EditingPrices;
                                 }
                                 else
                                 {
-                                    WinGAEBGlobals.CurrentState = Setting.State.ReadOnlyFileOpen;
+                                    WinGAEBGlobals.CurrentState = State.ReadOnlyFileOpen;
                                 }
                                 this.UpdateDataContext(_loadStatistics, this.CurrentMainFile, InfoClass.FileLoadedType.d83, InfoClass.FileLoadedType.none, InfoClass.GAEBType.GAEB90, buildInfo.OzMask);
                                 WinGAEBGlobals.FileLog.LogInfo("UpdateDataContext success!", this.CurrentMainFile);
@@ -243,15 +243,15 @@ namespace WinGAEB
                         WinGAEBGlobals.FileLog.LogInfo("Read string", "success!");
                         if (this._myGAEB.IsDA83() == true)
                         {
-                            WinGAEBGlobals.CurrentState = Setting.State.EditingPrices;
+                            WinGAEBGlobals.CurrentState = State.EditingPrices;
                         }
                         else if (this._myGAEB.IsDA86() == true)
                         {
-                            WinGAEBGlobals.CurrentState = Setting.State.EditingQuantities;
+                            WinGAEBGlobals.CurrentState = State.EditingQuantities;
                         }
                         else
                         {
-                            WinGAEBGlobals.CurrentState = Setting.State.ReadOnlyFileOpen;
+                            WinGAEBGlobals.CurrentState = State.ReadOnlyFileOpen;
                         }
                         this.UpdateDataContext(_loadStatistics, "string" + extensionWithDot, InfoClass.FileLoadedType.x83, this.CurrentAdditionalFile == null ? InfoClass.FileLoadedType.none : InfoClass.FileLoadedType.x84, InfoClass.GAEBType.GAEBXML, null);
                         WinGAEBGlobals.FileLog.LogInfo("UpdateDataContext success!", "string");
