@@ -23,7 +23,9 @@ namespace WinGAEB
         {
             LoadStatistics.LoadStatistics theStats = OpenDA83File(filePath);
 
-            if (!theStats.HasFatalErrors() && _myGAEB != null && CurrentMainFile != null && _myGAEB.IsDA86() == true)
+            // Aufmaß für GAEB 90 Dateien ist nicht implementiert: a D86 stays read only
+            if (!theStats.HasFatalErrors() && _myGAEB != null && CurrentMainFile != null && _myGAEB.IsDA86() == true
+                && _myGAEB.GaebFormatType == InfoClass.GAEBType.GAEBXML)
             {
                 WinGAEBGlobals.CurrentState = State.EditingQuantities;
                 // die beauftragten Mengen bleiben als Vorbelegung erhalten
