@@ -254,7 +254,7 @@ namespace WinGAEB
 
                         if (WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.FixedX84Name))
                         {
-                            string destFile = ((App)Application.Current).AdditionalFileToOpen;
+                            string destFile = FixedX84FileName();
                             if (!string.IsNullOrEmpty(destFile))
                             {
                                 this.SaveAsNeeded = false;

@@ -3,7 +3,8 @@ using System;
 namespace WinGAEB
 {
     /// <summary>
-    /// GAEB 90 Export aus dem Hauptfenster (zeigt Fehler und Warnungen des Exports dort an).
+    /// Die Teile des Handlers, die WPF-Klassen (App, Hauptfenster) benutzen; sie laufen nur im WPF-Programm,
+    /// die Konsole lädt diese Klassen nie.
     /// </summary>
     public partial class GAEB_XML_Handler
     {
@@ -45,6 +46,14 @@ namespace WinGAEB
                 WinGAEBMainWindow.ShowErrorsAndWarnings(loadStatistics);
             }
             return saved;
+        }
+
+        /// <summary>
+        /// die beim Start mit -i festgelegte Angebotsdatei
+        /// </summary>
+        private static string FixedX84FileName()
+        {
+            return ((App)System.Windows.Application.Current).AdditionalFileToOpen;
         }
     }
 }
