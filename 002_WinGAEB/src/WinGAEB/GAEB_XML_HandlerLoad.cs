@@ -85,59 +85,71 @@ namespace WinGAEB
             Func<LoadStatistics.LoadStatistics> openX84, Func<LoadStatistics.LoadStatistics> openX31, Func<LoadStatistics.LoadStatistics> openX86,
             Func<DA90ImportData, LoadStatistics.LoadStatistics, bool> readD84, Func<LoadStatistics.LoadStatistics> importCsv)
         {
-            LoadStatistics.LoadStatistics loadStatistics = new LoadStatistics.LoadStatistics();
+            LoadStatistics.LoadStatistics loadStatistics = null;
             string name = filePath ?? "string";
             try
             {
                 if (_myGAEB == null)
                 {
-                    AddFatalMessage(loadStatistics, "E1216", "LoadAdditionalOffer", "Ladefehler",
-                        "Fehler beim dazu Laden: Kein Leistungsverzeichnis offen", true);
+                    loadStatistics = FatalLoadStatistics("E1216", "Fehler beim dazu Laden: Kein Leistungsverzeichnis offen");
                 }
                 else if (typeException != null)
                 {
-                    AddFatalMessage(loadStatistics, "E1217", "LoadAdditionalOffer", "Ladefehler",
-                        "Fehler beim dazu Laden der Datei \"" + name + "\"[nl]" + StringHelper.Message(typeException, 3), true);
+                    loadStatistics = FatalLoadStatistics("E1217", "Fehler beim dazu Laden der Datei \"" + name + "\"[nl]" + StringHelper.Message(typeException, 3));
                 }
                 else if (_myGAEB.IsDA86() == true && (fileType == FILETYPE_GAEBXML_X31 || fileType == FILETYPE_GAEBXML))
                 {
+                    LoadStatistics.LoadStatistics zeroStatistics = new LoadStatistics.LoadStatistics();
                     if (zeroQuantities)
                     {
-                        _myGAEB.ZeroQty(loadStatistics);
+                        _myGAEB.ZeroQty(zeroStatistics);
                     }
-                    LoadStatistics.LoadStatistics loaded = fileType == FILETYPE_GAEBXML_X31 ? openX31() : openX86();
-                    if (fileType == FILETYPE_GAEBXML_X31 && !loaded.HasFatalErrors())
+                    loadStatistics = fileType == FILETYPE_GAEBXML_X31 ? openX31() : openX86();
+                    if (fileType == FILETYPE_GAEBXML_X31 && !loadStatistics.HasFatalErrors())
                     {
                         // the invoice header of the loaded quantities is the saved state
                         RememberInvoiceHeader();
                     }
-                    loadStatistics.AddAllStats(loaded);
+                    loadStatistics.AddAllStats(zeroStatistics);
                 }
                 else if (_myGAEB.IsDA86() != true && fileType == FILETYPE_GAEBXML)
                 {
-                    loadStatistics.AddAllStats(openX84());
+                    loadStatistics = openX84();
                 }
                 else if (_myGAEB.IsDA86() != true && fileType == FILETYPE_GAEB90)
                 {
-                    loadStatistics.AddAllStats(ImportD84(filePath, readD84));
+                    loadStatistics = ImportD84(filePath, readD84);
                 }
                 else if (_myGAEB.IsDA86() != true && fileType == FILETYPE_GAEBCSV)
                 {
-                    loadStatistics.AddAllStats(importCsv());
+                    loadStatistics = importCsv();
                 }
                 else
                 {
                     string expected = _myGAEB.IsDA86() == true ? "Abrechnungsmengen (X31 oder X86)" : "Angebotsdaten (DA84 oder CSV)";
-                    AddFatalMessage(loadStatistics, "E1218", "LoadAdditionalOffer", "Ladefehler",
-                        "Fehler beim dazu Laden der Datei \"" + name + "\"[nl]Es können nur " + expected + " dazu geladen werden.", true);
+                    loadStatistics = FatalLoadStatistics("E1218", "Fehler beim dazu Laden der Datei \"" + name + "\"[nl]Es können nur " + expected + " dazu geladen werden.");
                 }
             }
             catch (Exception ex)
             {
                 WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "LoadAdditionalOffer", ex);
-                AddFatalMessage(loadStatistics, "E1219", "LoadAdditionalOffer", "Ladefehler",
-                    "Fehler beim dazu Laden der Datei \"" + name + "\"[nl]" + StringHelper.Message(ex, 3), true);
+                LoadStatistics.LoadStatistics exceptionStatistics = FatalLoadStatistics("E1219", "Fehler beim dazu Laden der Datei \"" + name + "\"[nl]" + StringHelper.Message(ex, 3));
+                if (loadStatistics == null)
+                {
+                    loadStatistics = exceptionStatistics;
+                }
+                else
+                {
+                    loadStatistics.AddAllStats(exceptionStatistics);
+                }
             }
+            return loadStatistics;
+        }
+
+        private static LoadStatistics.LoadStatistics FatalLoadStatistics(string number, string text)
+        {
+            LoadStatistics.LoadStatistics loadStatistics = new LoadStatistics.LoadStatistics();
+            AddFatalMessage(loadStatistics, number, "LoadAdditionalOffer", "Ladefehler", text, true);
             return loadStatistics;
         }
 
