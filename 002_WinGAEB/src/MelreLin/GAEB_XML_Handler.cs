@@ -430,7 +430,7 @@ namespace WinGAEB
                     }
                     else
                     {
-                        loadStats.AddInfo("Eingelesene Daten", string.Format("Es wurden Daten zu {0} Positionen eingelesen.", counters));
+                        loadStats.AddInfo("Eingelesene Daten", string.Format("Es wurden Daten zu {0} Positionen eingelesen.", counters.Left));
                     }
 
                     if (loadStats.Positions_loaded == 0)

@@ -119,7 +119,7 @@ namespace WinGAEB
                     }
                     else
                     {
-                        localLoadStatistics.AddInfo("Eingelesene Daten", string.Format("Es wurden Daten zu {0} Positionen eingelesen.", intLength));
+                        localLoadStatistics.AddInfo("Eingelesene Daten", string.Format("Es wurden Daten zu {0} Positionen eingelesen.", intLength.Left));
                     }
                     if (localLoadStatistics.Positions_loaded == 0)
                     {
