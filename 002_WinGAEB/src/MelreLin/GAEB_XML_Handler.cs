@@ -204,7 +204,7 @@ namespace WinGAEB
                         }
 
                         LoadStatistics.LoadStatistics statsPricing = new LoadStatistics.LoadStatistics();
-                        var infoPricing = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84);
+                        var infoPricing = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84, InfoClass.GAEBType.none);
 
                         _myGAEB.Merge(gaebX84, infoPricing);
 
@@ -254,7 +254,7 @@ namespace WinGAEB
 
                         if (WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.FixedX84Name))
                         {
-                            string destFile = ((App)Application.Current).AdditionalFileToOpen;
+                            string destFile = FixedX84FileName();
                             if (!string.IsNullOrEmpty(destFile))
                             {
                                 this.SaveAsNeeded = false;
@@ -408,7 +408,7 @@ namespace WinGAEB
                     }
 
                     LoadStatistics.LoadStatistics statsPricing = new LoadStatistics.LoadStatistics();
-                    var infoQuantities = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84);
+                    var infoQuantities = new InfoClass(statsPricing, null, this._myGAEB.MainFileType, InfoClass.FileLoadedType.x84, InfoClass.GAEBType.none);
 
                     _myGAEB.Merge(gaebX31, infoQuantities);
 
@@ -430,7 +430,7 @@ namespace WinGAEB
                     }
                     else
                     {
-                        loadStats.AddInfo("Eingelesene Daten", string.Format("Es wurden Daten zu {0} Positionen eingelesen.", counters));
+                        loadStats.AddInfo("Eingelesene Daten", string.Format("Es wurden Daten zu {0} Positionen eingelesen.", counters.Left));
                     }
 
                     if (loadStats.Positions_loaded == 0)
