@@ -1028,7 +1028,7 @@ namespace GaebXmlData
             MarkupElement buttonDiv = new MarkupElement(ElementType.div);
             MarkupElement headerDiv = new MarkupElement(ElementType.div);
             MarkupElement headerSpan = MarkupElement.Span(sHeader, "font-size:large;font-weight:bold;");
-            MarkupElement button = new WinGAEB.ButtonMarkupElement("Bearbeiten", WinGAEB.WinGAEBMainWindow.StaticShowInvoiceDialog);
+            MarkupElement button = new WinGAEB.ButtonMarkupElement("Bearbeiten", () => WinGAEB.WinGAEBMainWindow.StaticShowInvoiceDialog());
             headerCell.Style = "margin-top:5;";
             headerTextDiv.Children.Add(headerSpan);
             buttonDiv.Style = "align:right;vertical-align:middle;";

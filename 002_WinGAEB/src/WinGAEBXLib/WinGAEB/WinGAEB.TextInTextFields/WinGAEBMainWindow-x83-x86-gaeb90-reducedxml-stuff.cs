@@ -412,7 +412,7 @@ namespace WinGAEB
             {
                 try
                 {
-                    if (_myDataHandler.CheckGaebXMLBoQBkdn() != WinGAEB.Import.OzMask.CompatibilityError.Ok)
+                    if (_myDataHandler.CheckGaebXMLBoQBkdn() != WinGAEB.Import.OzMask.CompatibilityError.None)
                     {
                         // Either TooLong or TooLongIndexOnly
                         if (_myDataHandler.CheckGaebXMLBoQBkdn() == WinGAEB.Import.OzMask.CompatibilityError.TooLong)
