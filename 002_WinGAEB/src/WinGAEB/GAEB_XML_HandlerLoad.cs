@@ -110,6 +110,11 @@ namespace WinGAEB
                         // the invoice header of the loaded quantities is the saved state
                         RememberInvoiceHeader();
                     }
+                    else if (fileType == FILETYPE_GAEBXML && !loadStatistics.HasFatalErrors())
+                    {
+                        // the quantities are saved as x31, not into the loaded x86
+                        SaveAsNeeded = true;
+                    }
                     loadStatistics.AddAllStats(zeroStatistics);
                 }
                 else if (_myGAEB.IsDA86() != true && fileType == FILETYPE_GAEBXML)
