@@ -164,6 +164,11 @@ namespace WinGAEB
             {
                 _myGAEB.UpdateTree(root, info);
             }
+            if (loadStatistics != null)
+            {
+                // the positions built into the tree: OpenDA83File compares them with the items of the file
+                loadStatistics.Statistics.SetCounterAward(LoadStatistics.CounterTypeEnum.PositionsTotal, root.Positions);
+            }
             InfoClassObject = info;
             DataContext = root;
         }

@@ -656,6 +656,11 @@ namespace WinGAEBConsole
                     }
                 }
             }
+            catch (XmlException)
+            {
+                // no XML: a GAEB 90 file (d8x), read in its code page 850
+                fileEncoding = Encoding.GetEncoding(850);
+            }
             catch (Exception e)
             {
                 exception = e;
