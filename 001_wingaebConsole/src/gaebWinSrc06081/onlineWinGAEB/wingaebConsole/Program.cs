@@ -205,7 +205,7 @@ namespace WinGAEBConsole
                         _resultFileToCreate = args[i + 1];
                         ++i;
                     }
-                    else if (oneParameter == "-v" || oneParameter == "/v")
+                    else if (oneParameter == "-v" || oneParameter == "/v" || oneParameter == "--validate")
                     {
                         _appArgs |= ApplicationArguments.VerifyFile;
                         _statisticsFileToCreate = args[i + 1];
