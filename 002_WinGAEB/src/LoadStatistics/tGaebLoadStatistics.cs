@@ -22,7 +22,8 @@ namespace WinGAEB.LoadStatistics
         /// </summary>
         public static string AssemblyPath
         {
-            get { return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location); }
+            // CodeBase, as WinGAEBGlobals.ASSEMBLY_PATH: Location is the shadow copy when the assembly is shadow-copied
+            get { return Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath); }
         }
 
         public tGaebLoadStatistics()

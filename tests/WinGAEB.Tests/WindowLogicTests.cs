@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using WinGAEB.Settings;
+using Xunit;
+
+namespace WinGAEB.Tests
+{
+    /// <summary>
+    /// The logic under the window's view toggles, recent documents, find and settings (no WPF type involved).
+    /// </summary>
+    [Collection("WinGAEBGlobals")]
+    public class WindowLogicTests
+    {
+        static IEnumerable<DataClass> Nodes(DataClass node) => new[] { node }.Concat(node.Children.SelectMany(Nodes));
+
+        static IEnumerable<MarkupElement> Markup(MarkupElement element) =>
+            element == null ? Enumerable.Empty<MarkupElement>() : new[] { element }.Concat(element.Children.SelectMany(Markup));
+
+        // as WinGAEBMainWindow.SetCurrentVisibilityCache applies the current cache
+        static void Apply(DataClass root, SingleVisibilityCache cache) =>
+            root.SetVisibility(cache.DataElementType, cache.MarkupElementType, cache.EditableMarkupElementType, cache.ContainsEditableMarkupElementType);
+
+        [Fact]
+        public void ViewModesShowTheirNodesAndMarkup()
+        {
+            DataClass root = HandlerSaveTests.Open("lv.x83").DataContext;
+            DataClass category = DataClassSearch.FindOz(root, "01");
+            DataClass position = DataClassSearch.FindOz(root, "01.0010");
+            DataClass header = Nodes(root).First(n => n.ElementType == DataElementType.HeaderInfo);
+            MarkupElement longText = Markup(position.Markup).First(m => m.MarkupType == MarkupElementType.CompleteText);
+            VisibilityCache caches = new VisibilityCache();
+
+            Apply(root, caches[SingleVisibilityCache.Cache.All]);
+            Assert.True(category.Visible && position.Visible && header.Visible && longText.Visible);
+
+            Apply(root, caches[SingleVisibilityCache.Cache.PositionList]);
+            Assert.True(position.Visible);
+            Assert.False(category.Visible || header.Visible || longText.Visible);
+
+            Apply(root, caches[SingleVisibilityCache.Cache.Grouping]);
+            Assert.True(category.Visible);
+            Assert.False(position.Visible);
+        }
+
+        [Fact]
+        public void FiltersShowOpenOrFilledEntries()
+        {
+            DataClass open = HandlerSaveTests.Open("lv.x83").DataContext;
+            DataClass priced = HandlerSaveTests.Open("lv.x83", "offer.x84").DataContext;
+            SingleVisibilityCache cache = new VisibilityCache()[SingleVisibilityCache.Cache.All];
+
+            // as WinGAEBMainWindow.ToggleFilter switches a filter on
+            cache.ContainsEditableMarkupElementType = ContainsEditableMarkupElementType.OpenEntries;
+            Assert.True(cache.IsFilterActive(SingleVisibilityCache.Filter.OpenEntries));
+            Assert.False(cache.IsFilterActive(SingleVisibilityCache.Filter.FilledEntries));
+            Apply(open, cache);
+            Apply(priced, cache);
+            Assert.True(DataClassSearch.FindOz(open, "01.0010").Visible);
+            Assert.False(DataClassSearch.FindOz(priced, "01.0010").Visible);
+
+            cache.ContainsEditableMarkupElementType = ContainsEditableMarkupElementType.FilledEntries;
+            Apply(open, cache);
+            Apply(priced, cache);
+            Assert.False(DataClassSearch.FindOz(open, "01.0010").Visible);
+            Assert.True(DataClassSearch.FindOz(priced, "01.0010").Visible);
+        }
+
+        [Fact]
+        public void RecentDocumentsKeepTheLatestFirstAndDropMissingFiles()
+        {
+            RecentDocumentManager manager = new RecentDocumentManager();
+            int changes = 0;
+            manager.SettingsChanged += () => changes++;
+            string lv = HandlerSaveTests.Data("lv.x83"), offer = HandlerSaveTests.Data("offer.x84");
+
+            manager.AddDocument(lv);
+            manager.AddDocument(offer);
+            manager.AddDocument(lv.ToUpperInvariant()); // the same document again (paths compared without case)
+            Assert.Equal(new[] { lv, offer }, manager.RecentDocuments.Select(d => d.DocumentPath));
+            Assert.Equal(2, manager.RecentDocuments[0].AccessCount);
+
+            for (int i = 0; i < 12; i++)
+                manager.AddDocument(Path.Combine(Path.GetTempPath(), "missing_" + Guid.NewGuid().ToString("N") + ".x83"));
+            Assert.Equal(WinGAEBGlobals.MAX_RECENT_DOC_COUNT, manager.RecentDocuments.Count);
+
+            manager.AddDocument(lv);
+            changes = 0;
+            manager.DelUnknownsDocuments();
+            Assert.Equal(new[] { lv }, manager.RecentDocuments.Select(d => d.DocumentPath));
+            Assert.Equal(1, changes); // the settings are saved again
+        }
+
+        [Fact]
+        public void FindSearchesOzAndTextsInDocumentOrder()
+        {
+            DataClass root = HandlerSaveTests.Open("lv.x83").DataContext;
+            string[] Find(string text, bool caseSensitive) => DataClassSearch.Find(root, text, caseSensitive).Select(n => n.Oz).ToArray();
+
+            Assert.Equal(new[] { "01.0010" }, Find("boden", false));      // short text, any case
+            Assert.Empty(Find("boden", true));
+            Assert.Equal(new[] { "01.0020" }, Find("herstellen", false)); // long text
+            Assert.Equal(new[] { "01", "01.0010", "01.0020" }, Find("01", true));
+
+            Assert.Equal("I2", DataClassSearch.FindOz(root, "01.0020").MyItem.ID);
+            Assert.Null(DataClassSearch.FindOz(root, "01.0030"));
+        }
+
+        [Fact]
+        public void PrintSettingsSurviveTheirFileAndSaveOnlyWhenChanged()
+        {
+            // SettingsManager's Load/Save members hold a WPF MessageBox (Mono can't compile them), only know the user's
+            // settings folder, and ApplicationSettings is a DependencyObject that Mono can't serialize: this runs the print
+            // settings file format of SavePrintSettings/LoadPrinterSettings and the Apply that decides whether to save
+            PrinterSettingsV12 settings = new PrinterSettingsV12 { LVPart = 2, SignatureLineEnd = true };
+            DataContractSerializer serializer = new DataContractSerializer(typeof(PrinterSettingsV12));
+            MemoryStream file = new MemoryStream();
+            serializer.WriteObject(file, settings);
+            file.Position = 0;
+
+            PrinterSettingsV12 app = new PrinterSettingsV12();
+            int saves = 0;
+            app.SettingsChanged += () => saves++;
+            app.Apply((PrinterSettingsV12)serializer.ReadObject(file), false);
+            Assert.Equal(2, app.LVPart);
+            Assert.True(app.SignatureLineEnd);
+
+            app.Apply(new PrinterSettingsV12 { LVPart = 2, SignatureLineEnd = true }, true);
+            Assert.Equal(0, saves); // nothing changed: not saved
+            app.Apply(new PrinterSettingsV12 { LVPart = 1, SignatureLineEnd = true }, true);
+            Assert.Equal(1, saves);
+        }
+    }
+}
