@@ -1,29 +1,221 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
 using WinGAEBConsole;
 using Xunit;
 
 namespace WinGAEB.Tests
 {
-    public class ConsoleTests
+    public class ConsoleTests : IDisposable
     {
-        static int RunMain(params string[] args)
+        static readonly XNamespace G = ModelTests.G;
+        static readonly XNamespace X31 = "http://www.gaeb.de/GAEB_DA_XML/DA31/3.2";
+
+        readonly string _dir = Path.Combine(Path.GetTempPath(), "wingaeb_console_" + Guid.NewGuid().ToString("N"));
+
+        public ConsoleTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        string Out(string name)
+        {
+            return Path.Combine(_dir, name);
+        }
+
+        static string Data(string name)
+        {
+            return ModelTests.DataFile(name);
+        }
+
+        /// <summary>
+        /// The LV argument relative to the current directory, as a user types it: the console takes a first argument
+        /// starting with "/" for a switch (Windows style), so an absolute Linux path can't name the LV.
+        /// </summary>
+        internal static string Relative(string path)
+        {
+            Uri current = new Uri(Directory.GetCurrentDirectory().TrimEnd('/') + "/");
+            return Uri.UnescapeDataString(current.MakeRelativeUri(new Uri(path)).ToString());
+        }
+
+        internal static int RunMain(params string[] args)
         {
             MethodInfo main = typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
             return (int)main.Invoke(null, new object[] { args });
         }
 
-        [Fact]
-        public void UsageIsPrintedForQuestionMark()
+        /// <summary>the file content as Program reads it</summary>
+        internal static string Content(string name)
+        {
+            Exception ex;
+            string content = new Program().GetStringFromXmlFile(Data(name), out ex);
+            Assert.Null(ex);
+            return content;
+        }
+
+        static XElement Counter(XElement protocol, string map, string type)
+        {
+            return protocol.Element("Statistics").Element(map).Elements().SingleOrDefault(c => (string)c.Element("CounterType") == type);
+        }
+
+        static int RunMainPrinting(out string printed, params string[] args)
         {
             StringWriter output = new StringWriter();
             TextWriter old = Console.Out;
             Console.SetOut(output);
-            int rc;
-            try { rc = RunMain("-?"); } finally { Console.SetOut(old); }
-            Assert.Equal(0, rc);
-            Assert.Contains("--reduce8384", output.ToString());
+            try { return RunMain(args); }
+            finally { Console.SetOut(old); printed = output.ToString(); }
+        }
+
+        [Fact]
+        public void UsageIsPrintedForQuestionMarkAndWithoutArguments_ACallWithoutLvIsAWrongCall()
+        {
+            string printed;
+            Assert.Equal(0, RunMainPrinting(out printed, "-?"));
+            Assert.Contains("--reduce8384", printed);
+            Assert.Equal(0, RunMainPrinting(out printed));
+            Assert.Contains("--reduce8384", printed);
+            Assert.Equal(6, RunMainPrinting(out printed, "-v", Out("prot.xml")));
+            Assert.Contains("6 = Falscher Aufruf", printed);
+            Assert.False(File.Exists(Out("prot.xml")));
+        }
+
+        [Fact]
+        public void VerifyWritesTheProtocolOfTheLv()
+        {
+            Assert.Equal(0, RunMain(Relative(Data("lv.x83")), "-v", Out("prot.xml")));
+
+            XElement protocol = XDocument.Load(Out("prot.xml")).Root;
+            XElement award = protocol.Element("GaebData").Element("FileInformationAward");
+            Assert.Equal("lv.x83", Path.GetFileName(award.Element("FileName").Value));
+            Assert.Equal("83", award.Element("DataExchangePhase").Value);
+            Assert.Equal("Neubau Halle", award.Element("ProjectName").Value);
+            Assert.Equal("2", Counter(protocol, "CounterMapAward", "PositionsTotal").Element("Count").Value);
+            Assert.Equal("0", Counter(protocol, "CounterMapAward", "Errors").Element("Count").Value);
+            Assert.Null(protocol.Element("GaebData").Element("FileInformationQuote"));
+        }
+
+        [Fact]
+        public void VerifyAndLoadStatisticsOfABrokenFileCarryTheLoadError()
+        {
+            RunMain(Relative(Data("bad.x83")), "-v", Out("prot.xml"), "-l", Out("stats.xml"));
+
+            XElement protocol = XDocument.Load(Out("prot.xml")).Root;
+            XElement error = protocol.Element("Messages").Element("MessagesAward").Element("Errors").Elements("Message").Single();
+            Assert.Equal("Ladefehler", error.Element("ShortDescription").Value);
+            Assert.Contains("Fehler beim Lesen des Inhaltes", error.Element("LongDescription").Value);
+            Assert.Equal("1", Counter(protocol, "CounterMapAward", "Errors").Element("Count").Value);
+            Assert.Null(Counter(protocol, "CounterMapAward", "PositionsTotal"));
+
+            XElement stats = XDocument.Load(Out("stats.xml")).Root;
+            Assert.Contains("Ladefehler", stats.Element("FatalErrors").Elements("FatalError").Select(e => e.Value));
+        }
+
+        [Fact]
+        public void SecondFileIsLoadedBesideTheLvIntoProtocolAndLoadStatistics()
+        {
+            Assert.Equal(0, RunMain(Relative(Data("lv.x83")), "-a", Data("offer.x84"), "-v", Out("prot.xml"), "-l", Out("stats.xml")));
+
+            XElement protocol = XDocument.Load(Out("prot.xml")).Root;
+            XElement quote = protocol.Element("GaebData").Element("FileInformationQuote");
+            Assert.Equal("offer.x84", Path.GetFileName(quote.Element("FileName").Value));
+            Assert.Equal("84", quote.Element("DataExchangePhase").Value);
+            Assert.NotNull(protocol.Element("Messages").Element("MessagesQuote"));
+            Assert.Empty(protocol.Element("Messages").Descendants("Message"));
+
+            XElement stats = XDocument.Load(Out("stats.xml")).Root;
+            Assert.Equal("2", stats.Element("Positions_loaded").Value);
+            Assert.Empty(stats.Element("FatalErrors").Elements());
+        }
+
+        [Fact]
+        public void ReduceLvKeepsItemsQuantitiesAndTexts()
+        {
+            GAEB_XML_Handler handler = new GAEB_XML_Handler();
+            XDocument reduced = XDocument.Parse(handler.C_GaebXmlToReducedXml(Content("lv.x83"), ".x83"));
+
+            Assert.False(handler.GetLoadStatistics().HasFatalErrors());
+            Assert.Equal("83", reduced.Descendants(G + "DP").Single().Value);
+            XElement[] items = reduced.Descendants(G + "Item").ToArray();
+            Assert.Equal(new[] { "100.000", "50.000" }, items.Select(i => i.Element(G + "Qty").Value));
+            Assert.Equal("Planum", items[1].Descendants(G + "TextOutlTxt").Single().Value.Trim());
+            Assert.EndsWith(" reduced", reduced.Descendants(G + "ProgSystem").Single().Value);
+
+            // what can't be read isn't reduced
+            Assert.Null(handler.C_GaebXmlToReducedXml(Content("bad.x83"), ".x83"));
+            Assert.True(handler.GetLoadStatistics().HasFatalErrors());
+        }
+
+        [Fact]
+        public void Reduce83And84GivesAnOfferWithThePrices()
+        {
+            GAEB_XML_Handler handler = new GAEB_XML_Handler();
+            XDocument x84 = XDocument.Parse(handler.C_GaebXml83And84ToReducedX84(Content("lv.x83"), Content("offer.x84")));
+
+            Assert.Equal("84", x84.Descendants(G + "DP").Single().Value);
+            XElement[] items = x84.Descendants(G + "Item").ToArray();
+            Assert.Equal(new[] { "0010", "0020" }, items.Select(i => (string)i.Attribute("RNoPart")));
+            Assert.Equal(new[] { "12.50", "3.00" }, items.Select(i => i.Element(G + "UP").Value));
+            Assert.Empty(x84.Descendants(G + "Description"));
+            Assert.Equal(2, handler.GetLoadStatistics().Positions_loaded);
+
+            // the request must be a DA 83
+            Assert.Null(handler.C_GaebXml83And84ToReducedX84(Content("order.x86"), Content("offer.x84")));
+            Assert.Contains(handler.GetLoadStatistics().MessagesAward.Errors, m => m.ErrorNumber == "E1220");
+        }
+
+        [Fact]
+        public void Reduce86And31GivesTheBillQuantities()
+        {
+            GAEB_XML_Handler handler = new GAEB_XML_Handler();
+            XDocument x31 = XDocument.Parse(handler.C_GaebXml86And31ToReducedX31(Content("order.x86"), Content("bill.x31")));
+
+            Assert.Equal("31", x31.Descendants(X31 + "DP").Single().Value);
+            XElement[] items = x31.Descendants(X31 + "Item").ToArray();
+            Assert.Equal(new[] { "0010", "0020" }, items.Select(i => (string)i.Attribute("RNoPart")));
+            Assert.Equal(new[] { "80.000", "50.000" }, items.Select(i => i.Element(X31 + "QtyDeterm").Element(X31 + "Qty").Value));
+        }
+
+        [Fact]
+        public void Reduce86And86KeepsTheOriginalIdsAndTakesTheChangedQuantity()
+        {
+            GAEB_XML_Handler handler = new GAEB_XML_Handler();
+            XDocument x86 = XDocument.Parse(handler.C_GaebXml86And86ToReducedX86(Content("order.x86"), Content("order2.x86")));
+
+            Assert.Equal("86", x86.Descendants(G + "DP").Single().Value);
+            XElement[] items = x86.Descendants(G + "Item").ToArray();
+            Assert.Equal(new[] { "I1", "I2" }, items.Select(i => (string)i.Attribute("ID")));
+            Assert.Equal(new[] { "100.000", "60.000" }, items.Select(i => i.Element(G + "Qty").Value));
+        }
+
+        [Theory]
+        [InlineData("lv.x83", "-x", null)]
+        [InlineData("lv.x83", "-4", "offer.x84")]
+        [InlineData("order.x86", "-1", "bill.x31")]
+        [InlineData("order.x86", "-6", "order2.x86")]
+        public void ReductionWithoutLicenceExits5AndWritesNothing(string lv, string reduction, string second)
+        {
+            string[] args = second == null
+                ? new[] { Relative(Data(lv)), reduction, Out("reduced.xml"), "-k", "ABCD-EFGH-IJKL-MNOP" }
+                : new[] { Relative(Data(lv)), "-a", Data(second), reduction, Out("reduced.xml") };
+            Assert.Equal(5, RunMain(args));
+            Assert.False(File.Exists(Out("reduced.xml")));
+        }
+
+        [Fact]
+        public void MissingInputFilesExit2And3()
+        {
+            Assert.Equal(2, RunMain(Relative(Out("missing.x83")), "-v", Out("prot.xml")));
+            Assert.Equal(3, RunMain(Relative(Data("lv.x83")), "-a", Out("missing.x84")));
+            Assert.Equal(2, RunMain(Relative(Out("missing.x83")), "-x", Out("reduced.xml")));
+            Assert.False(File.Exists(Out("reduced.xml")));
         }
     }
 }
