@@ -8,6 +8,7 @@ using Xunit;
 
 namespace WinGAEB.Tests
 {
+    [Collection(ModelTests.SharedState)]
     public class ConsoleTests : IDisposable
     {
         static readonly XNamespace G = ModelTests.G;
@@ -45,7 +46,7 @@ namespace WinGAEB.Tests
             return Uri.UnescapeDataString(current.MakeRelativeUri(new Uri(path)).ToString());
         }
 
-        internal static int RunMain(params string[] args)
+        static int RunMain(params string[] args)
         {
             MethodInfo main = typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
             return (int)main.Invoke(null, new object[] { args });
@@ -60,9 +61,17 @@ namespace WinGAEB.Tests
             return content;
         }
 
-        static XElement Counter(XElement protocol, string map, string type)
+        /// <summary>a counter of the LV in a protocol, null if it isn't written</summary>
+        internal static XElement Counter(XElement protocol, string type)
         {
-            return protocol.Element("Statistics").Element(map).Elements().SingleOrDefault(c => (string)c.Element("CounterType") == type);
+            return protocol.Element("Statistics").Element("CounterMapAward").Elements().SingleOrDefault(c => (string)c.Element("CounterType") == type);
+        }
+
+        /// <summary>the reduced document; its absence is reported with the fatal errors of the handler</summary>
+        static XDocument Reduced(GAEB_XML_Handler handler, string result)
+        {
+            Assert.True(result != null, string.Join(" | ", handler.GetLoadStatistics().FatalErrors));
+            return XDocument.Parse(result);
         }
 
         static int RunMainPrinting(out string printed, params string[] args)
@@ -97,8 +106,8 @@ namespace WinGAEB.Tests
             Assert.Equal("lv.x83", Path.GetFileName(award.Element("FileName").Value));
             Assert.Equal("83", award.Element("DataExchangePhase").Value);
             Assert.Equal("Neubau Halle", award.Element("ProjectName").Value);
-            Assert.Equal("2", Counter(protocol, "CounterMapAward", "PositionsTotal").Element("Count").Value);
-            Assert.Equal("0", Counter(protocol, "CounterMapAward", "Errors").Element("Count").Value);
+            Assert.Equal("2", Counter(protocol, "PositionsTotal").Element("Count").Value);
+            Assert.Equal("0", Counter(protocol, "Errors").Element("Count").Value);
             Assert.Null(protocol.Element("GaebData").Element("FileInformationQuote"));
         }
 
@@ -111,8 +120,8 @@ namespace WinGAEB.Tests
             XElement error = protocol.Element("Messages").Element("MessagesAward").Element("Errors").Elements("Message").Single();
             Assert.Equal("Ladefehler", error.Element("ShortDescription").Value);
             Assert.Contains("Fehler beim Lesen des Inhaltes", error.Element("LongDescription").Value);
-            Assert.Equal("1", Counter(protocol, "CounterMapAward", "Errors").Element("Count").Value);
-            Assert.Null(Counter(protocol, "CounterMapAward", "PositionsTotal"));
+            Assert.Equal("1", Counter(protocol, "Errors").Element("Count").Value);
+            Assert.Null(Counter(protocol, "PositionsTotal"));
 
             XElement stats = XDocument.Load(Out("stats.xml")).Root;
             Assert.Contains("Ladefehler", stats.Element("FatalErrors").Elements("FatalError").Select(e => e.Value));
@@ -139,7 +148,7 @@ namespace WinGAEB.Tests
         public void ReduceLvKeepsItemsQuantitiesAndTexts()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument reduced = XDocument.Parse(handler.C_GaebXmlToReducedXml(Content("lv.x83"), ".x83"));
+            XDocument reduced = Reduced(handler, handler.C_GaebXmlToReducedXml(Content("lv.x83"), ".x83"));
 
             Assert.False(handler.GetLoadStatistics().HasFatalErrors());
             Assert.Equal("83", reduced.Descendants(G + "DP").Single().Value);
@@ -157,7 +166,7 @@ namespace WinGAEB.Tests
         public void Reduce83And84GivesAnOfferWithThePrices()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument x84 = XDocument.Parse(handler.C_GaebXml83And84ToReducedX84(Content("lv.x83"), Content("offer.x84")));
+            XDocument x84 = Reduced(handler, handler.C_GaebXml83And84ToReducedX84(Content("lv.x83"), Content("offer.x84")));
 
             Assert.Equal("84", x84.Descendants(G + "DP").Single().Value);
             XElement[] items = x84.Descendants(G + "Item").ToArray();
@@ -175,7 +184,7 @@ namespace WinGAEB.Tests
         public void Reduce86And31GivesTheBillQuantities()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument x31 = XDocument.Parse(handler.C_GaebXml86And31ToReducedX31(Content("order.x86"), Content("bill.x31")));
+            XDocument x31 = Reduced(handler, handler.C_GaebXml86And31ToReducedX31(Content("order.x86"), Content("bill.x31")));
 
             Assert.Equal("31", x31.Descendants(X31 + "DP").Single().Value);
             XElement[] items = x31.Descendants(X31 + "Item").ToArray();
@@ -187,7 +196,7 @@ namespace WinGAEB.Tests
         public void Reduce86And86KeepsTheOriginalIdsAndTakesTheChangedQuantity()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument x86 = XDocument.Parse(handler.C_GaebXml86And86ToReducedX86(Content("order.x86"), Content("order2.x86")));
+            XDocument x86 = Reduced(handler, handler.C_GaebXml86And86ToReducedX86(Content("order.x86"), Content("order2.x86")));
 
             Assert.Equal("86", x86.Descendants(G + "DP").Single().Value);
             XElement[] items = x86.Descendants(G + "Item").ToArray();

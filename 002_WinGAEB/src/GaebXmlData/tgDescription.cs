@@ -724,9 +724,10 @@ namespace GaebXmlData
                 foreach (string line in StringHelper.StringListConversion(ShortTextStrings(loadStatistics, oz), SHORT_TEXT_LINE_LENGTH, loadStatistics))
                     part.AddShortTextLine(line);
             }
-            else if (node is GAEB90ExportHinweistextNode)
+            else if (node is GAEB90ExportHinweistextNode && CompleteText != null && CompleteText.OutlineText != null)
             {
-                foreach (string line in StringHelper.StringListConversion(ShortTextStrings(loadStatistics, oz), FULL_TEXT_LINE_LENGTH, loadStatistics))
+                // a remark has no short text in GAEB 90: only its own outline text goes before the long text
+                foreach (string line in StringHelper.StringListConversion(CompleteText.OutlineText.Strings(loadStatistics, oz), FULL_TEXT_LINE_LENGTH, loadStatistics))
                     AddFullTextLine(node, part, line);
             }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
@@ -109,6 +110,7 @@ namespace GaebXmlData
 
         /// <summary>
         /// Bricht Textzeilen auf höchstens lineLength Zeichen um (an Leerzeichen, sonst hart).
+        /// Die Textteile bis zum nächsten "&lt;br&gt;" bilden eine Zeile.
         /// </summary>
         public static List<string> StringListConversion(List<string> lines, int lineLength, WinGAEB.LoadStatistics.LoadStatistics loadStatistics)
         {
@@ -117,7 +119,7 @@ namespace GaebXmlData
             {
                 return result;
             }
-            foreach (string rawLine in lines)
+            foreach (string rawLine in string.Concat(lines.Select(part => part == "<br>" ? "\n" : part)).Split('\n').Where(line => line.Trim().Length > 0))
             {
                 string line = (rawLine ?? "").TrimEnd();
                 while (line.Length > lineLength)

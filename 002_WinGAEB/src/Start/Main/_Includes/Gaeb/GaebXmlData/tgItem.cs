@@ -35,7 +35,8 @@ namespace GaebXmlData {
           this.UP = 0;
           this.UPSpecified = false;
         } else {
-          this.UP = Convert.ToDecimal(value);
+          // the GAEB 90 importers pass German numbers (FixedPointMask)
+          this.UP = Convert.ToDecimal(value, System.Globalization.CultureInfo.GetCultureInfo("de-DE"));
           this.UPSpecified = true;
         }
       } catch ( Exception e ) {
@@ -77,7 +78,7 @@ namespace GaebXmlData {
     public void SetIT( string value ) {
       try {
         decimal result = 0;
-        if (Decimal.TryParse(value, out result)) {
+        if (Decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.GetCultureInfo("de-DE"), out result)) {
           this.IT = Math.Round(result, 2, MidpointRounding.AwayFromZero);
           this.ITSpecified = this.UPSpecified;
         } else {
