@@ -9,7 +9,6 @@ namespace WinGAEB.Tests
     /// <summary>
     /// What App's command-line modes rest on, through the handler and protocol members they call.
     /// </summary>
-    [Collection("WinGAEBGlobals")]
     public class AppModeTests : IDisposable
     {
         readonly string _dir = Path.Combine(Path.GetTempPath(), "wingaeb_tests_" + Guid.NewGuid().ToString("N"));

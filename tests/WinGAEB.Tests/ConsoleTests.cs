@@ -8,7 +8,6 @@ using Xunit;
 
 namespace WinGAEB.Tests
 {
-    [Collection(ModelTests.SharedState)]
     public class ConsoleTests : IDisposable
     {
         static readonly XNamespace G = ModelTests.G;

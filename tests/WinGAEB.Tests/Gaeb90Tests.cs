@@ -12,7 +12,6 @@ namespace WinGAEB.Tests
     /// <summary>
     /// GAEB 90: reading a d83 as the console does, a malformed line, a d84 offer beside it, and the GAEB 90 export read back.
     /// </summary>
-    [Collection(ModelTests.SharedState)]
     public class Gaeb90Tests
     {
         static readonly XNamespace G = ModelTests.G;

@@ -10,7 +10,6 @@ namespace WinGAEB.Tests
     /// The save/convert jobs of the WPF program, through the handler members its commands call
     /// (files loaded as WinGAEBMainWindow.OpenFile does: OpenDA83File, then LoadAdditionalOffer).
     /// </summary>
-    [Collection("WinGAEBGlobals")]
     public class HandlerSaveTests : IDisposable
     {
         static readonly XNamespace Gaeb = "http://www.gaeb.de/GAEB_DA_XML/200407";

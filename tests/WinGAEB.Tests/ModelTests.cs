@@ -7,20 +7,17 @@ using GaebXmlData;
 using Xunit;
 using Stats = WinGAEB.LoadStatistics.LoadStatistics;
 
+// Loading touches statics (WinGAEBGlobals.CurrentState, which decides how a DA86 tree is built; tgGAEB's
+// deserialisation statistics and ID counter): the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WinGAEB.Tests
 {
     /// <summary>
     /// The GAEB DA XML model: reading, OZ, reduction and the merge of an offer (model.x83: two categories, three items, a remark).
     /// </summary>
-    [Collection(ModelTests.SharedState)]
     public class ModelTests
     {
-        /// <summary>
-        /// Loading touches statics (WinGAEBGlobals.CurrentState, which decides how a DA86 tree is built; tgGAEB's
-        /// deserialisation statistics and ID counter): the test classes that load files run one after another.
-        /// </summary>
-        internal const string SharedState = "WinGAEB static state";
-
         internal static readonly XNamespace G = "http://www.gaeb.de/GAEB_DA_XML/200407";
 
         internal static string DataFile(string name)

@@ -11,7 +11,6 @@ namespace WinGAEB.Tests
     /// <summary>
     /// The logic under the window's view toggles, recent documents, find and settings (no WPF type involved).
     /// </summary>
-    [Collection("WinGAEBGlobals")]
     public class WindowLogicTests
     {
         static IEnumerable<DataClass> Nodes(DataClass node) => new[] { node }.Concat(node.Children.SelectMany(Nodes));
