@@ -11,6 +11,9 @@ namespace WinGAEB
     /// </summary>
     public class DataClass : INotifyPropertyChanged
     {
+        /// <summary>
+        /// Die Werte von DataPos.POS_FLAG_TYPE; die GAEB-Klassen setzen sie über DataClass.POS_FLAG_TYPE.
+        /// </summary>
         [Flags]
         public enum POS_FLAG_TYPE
         {
@@ -55,7 +58,6 @@ namespace WinGAEB
         private MarkupElement _footerMarkup;
         private PositionPrices _ownPrices;
         private ContainsEditableMarkupElementType _containedEditType = ContainsEditableMarkupElementType.ContainsNoEditableMarkup;
-        private int _ownFillableItems;
         private int _ownOpenFillableItems;
         private int _ownPositions;
         private bool _visible = true;
@@ -73,9 +75,6 @@ namespace WinGAEB
                 NotifyPropertyChanged("SumPriceTreePriceNetAsString");
                 NotifyPropertyChanged("UpToHereString");
             };
-            Type = NodeType.Default;
-            ElementType = DataElementType.None;
-            PosFlags = POS_FLAG_TYPE.None;
         }
 
         #region identification and texts
@@ -329,11 +328,7 @@ namespace WinGAEB
         #endregion
 
         #region fillable items
-        public int OwnFillableItems
-        {
-            get { return _ownFillableItems; }
-            set { _ownFillableItems = value; }
-        }
+        public int OwnFillableItems { get; set; }
 
         public int OwnOpenFillableItems
         {
@@ -399,7 +394,7 @@ namespace WinGAEB
                 ContainsEditableMarkupElementType result = _containedEditType;
                 EditableMarkupElementType markupTypes = ContainedEditableMarkupTypes();
                 if ((result & ContainsEditableMarkupElementType.ContainsEmptyPrice) != 0
-                    && _ownFillableItems > 0 && _ownOpenFillableItems == 0)
+                    && OwnFillableItems > 0 && _ownOpenFillableItems == 0)
                 {
                     result = (result & ~ContainsEditableMarkupElementType.ContainsEmptyPrice) | ContainsEditableMarkupElementType.ContainsFilledPrice;
                 }
@@ -473,7 +468,7 @@ namespace WinGAEB
         internal void MarkupEdited()
         {
             MarkupElement markup = _markup ?? _footerMarkup;
-            if (_ownFillableItems > 0 && markup != null)
+            if (OwnFillableItems > 0 && markup != null)
             {
                 OwnOpenFillableItems = markup.ContentIsValid ? 0 : 1;
             }

@@ -45,17 +45,9 @@ namespace WinGAEB
         protected bool _ownContentIsValid;
         public int _columnCount;
 
-        private ElementType _type;
-        private string _style;
-        private string _id;
-        private string _uiid;
-        private MarkupElementType _markupType;
         private EditableMarkupElementType _editableMarkupType;
         private bool _visible;
-        private int _flowDocId;
         private MarkupElement _parent;
-        private DataClass _dataParent;
-        private ContentBlock _myContentBlock;
         private readonly MarkupElementList _children;
 
         #region constructors
@@ -71,12 +63,10 @@ namespace WinGAEB
 
         public MarkupElement(ElementType type, string content)
         {
-            _type = type;
+            Type = type;
             _content = content;
-            _style = "";
-            _id = "ME" + Interlocked.Increment(ref _idCounter);
-            _markupType = MarkupElementType.None;
-            _editableMarkupType = EditableMarkupElementType.NotEditable;
+            Style = "";
+            ID = "ME" + Interlocked.Increment(ref _idCounter);
             _ownContentIsValid = true;
             _visible = true;
             _children = new MarkupElementList(this);
@@ -108,11 +98,7 @@ namespace WinGAEB
         #endregion
 
         #region properties
-        public ElementType Type
-        {
-            get { return _type; }
-            set { _type = value; }
-        }
+        public ElementType Type { get; set; }
 
         public virtual string Content
         {
@@ -127,36 +113,20 @@ namespace WinGAEB
             }
         }
 
-        public string Style
-        {
-            get { return _style; }
-            set { _style = value; }
-        }
+        public string Style { get; set; }
 
         [XmlAttribute]
-        public string ID
-        {
-            get { return _id; }
-            set { _id = value; }
-        }
+        public string ID { get; set; }
 
         [XmlIgnore]
-        public string UIID
-        {
-            get { return _uiid; }
-            set { _uiid = value; }
-        }
+        public string UIID { get; set; }
 
         public MarkupElementList Children
         {
             get { return _children; }
         }
 
-        public MarkupElementType MarkupType
-        {
-            get { return _markupType; }
-            set { _markupType = value; }
-        }
+        public MarkupElementType MarkupType { get; set; }
 
         /// <summary>
         /// Der Eingabetyp, wie er gesetzt wurde (leer/gefüllt so, wie beim Aufbau angegeben).
@@ -255,7 +225,7 @@ namespace WinGAEB
                     return false;
                 if (_parent != null)
                     return _parent.VisibleEx;
-                return _dataParent == null || _dataParent.Visible;
+                return DataParent == null || DataParent.Visible;
             }
         }
 
@@ -269,25 +239,13 @@ namespace WinGAEB
         }
 
         [XmlIgnore]
-        public int FlowDocId
-        {
-            get { return _flowDocId; }
-            set { _flowDocId = value; }
-        }
+        public int FlowDocId { get; set; }
 
         [XmlIgnore]
-        public DataClass DataParent
-        {
-            get { return _dataParent; }
-            set { _dataParent = value; }
-        }
+        public DataClass DataParent { get; set; }
 
         [XmlIgnore]
-        public ContentBlock MyContentBlock
-        {
-            get { return _myContentBlock; }
-            set { _myContentBlock = value; }
-        }
+        public ContentBlock MyContentBlock { get; set; }
 
         /// <summary>
         /// Das oberste Element, in dem dieses Element steht.
@@ -327,8 +285,8 @@ namespace WinGAEB
         public DataClass WalkToValidDataParent()
         {
             MarkupElement element = this;
-            while (element != null && element._dataParent == null) element = element._parent;
-            return element != null ? element._dataParent : null;
+            while (element != null && element.DataParent == null) element = element._parent;
+            return element != null ? element.DataParent : null;
         }
 
         /// <summary>
@@ -336,7 +294,7 @@ namespace WinGAEB
         /// </summary>
         public void SetVisibility(MarkupElementType markupElementType, EditableMarkupElementType editableMarkupElementType)
         {
-            bool markupTypeVisible = _markupType == MarkupElementType.None || (_markupType & markupElementType) != 0;
+            bool markupTypeVisible = MarkupType == MarkupElementType.None || (MarkupType & markupElementType) != 0;
             EditableMarkupElementType editType = EditableMarkupType;
             bool editTypeVisible = editType == EditableMarkupElementType.NotEditable || (editType & editableMarkupElementType) != 0;
             Visible = markupTypeVisible && editTypeVisible;
