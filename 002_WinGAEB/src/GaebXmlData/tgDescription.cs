@@ -37,13 +37,20 @@ namespace GaebXmlData
         public tgDescription(tgDescription src)
             : this()
         {
-            if (src.itemField is tgStLNo)
-                this.itemField = new tgStLNo((tgStLNo)src.itemField);
-            else if (src.itemField is tgSTLBBau)
-                this.itemField = new tgSTLBBau((tgSTLBBau)src.itemField);
+            this.itemField = CopyOfItem(src.itemField);
             this.wICNoField = src.wICNoField;
             if (src.item1Field is tgCompleteText)
                 this.item1Field = new tgCompleteText((tgCompleteText)src.item1Field);
+        }
+
+        /// <summary>Kopie der Standardleistungsnummer bzw. der STLB-Bau Angaben</summary>
+        private static object CopyOfItem(object item)
+        {
+            if (item is tgStLNo)
+                return new tgStLNo((tgStLNo)item);
+            if (item is tgSTLBBau)
+                return new tgSTLBBau((tgSTLBBau)item);
+            return null;
         }
 
         /// <summary>
@@ -225,27 +232,10 @@ namespace GaebXmlData
             return texts;
         }
 
-        /// <summary>fasst Textteile zu Zeilen zusammen, "&lt;br&gt;" trennt die Zeilen</summary>
+        /// <summary>fasst Textteile zu Zeilen zusammen, "&lt;br&gt;" trennt die Zeilen; leere Zeilen entfallen</summary>
         private static List<string> Lines(List<string> strings)
         {
-            List<string> lines = new List<string>();
-            string current = null;
-            foreach (string s in strings)
-            {
-                if (s == "<br>")
-                {
-                    if (current != null)
-                        lines.Add(current);
-                    current = null;
-                }
-                else if (s != null)
-                {
-                    current = (current == null) ? s : current + s;
-                }
-            }
-            if (current != null)
-                lines.Add(current);
-            return lines.FindAll(line => line.Trim().Length > 0);
+            return StringHelper.StringListConversion(strings, int.MaxValue, null);
         }
 
         /// <summary>Position, an der die erste Kurztextzeile geteilt wird; -1 wenn sie nicht geteilt wird</summary>
@@ -397,7 +387,7 @@ namespace GaebXmlData
                 own.DetailTxt = items.ToArray();
             }
             if (this.itemField == null && other.itemField != null)
-                this.itemField = new tgDescription(other).itemField;
+                this.itemField = CopyOfItem(other.itemField);
         }
 
         /// <summary>setzt eine Zeile an den Anfang des Kurztextes</summary>
@@ -430,10 +420,7 @@ namespace GaebXmlData
         public tgDescription GetReducedXML(LoadStatistics loadStatistics, string oz)
         {
             tgDescription reduced = new tgDescription();
-            if (this.itemField is tgStLNo)
-                reduced.itemField = new tgStLNo((tgStLNo)this.itemField);
-            else if (this.itemField is tgSTLBBau)
-                reduced.itemField = new tgSTLBBau((tgSTLBBau)this.itemField);
+            reduced.itemField = CopyOfItem(this.itemField);
             reduced.wICNoField = this.wICNoField;
 
             tgCompleteText completeText = this.CompleteText;

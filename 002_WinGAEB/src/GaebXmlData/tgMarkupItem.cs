@@ -432,8 +432,7 @@ namespace GaebXmlData
         public void SetMarkup(string value)
         {
             decimal percent;
-            string text = (value ?? "").Trim(new char[] { '"', ' ', '%' });
-            if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out percent))
+            if (tgTotals.TryParseAmount(value, out percent))
             {
                 this.Markup = percent;
                 this.MarkupSpecified = true;
@@ -452,21 +451,7 @@ namespace GaebXmlData
             node.Type = NodeType.Position;
             node.ElementType = DataElementType.Position;
 
-            if (string.IsNullOrEmpty(parentInfo.OzPart))
-            {
-                _oz = RNoPart ?? "";
-                _normalizedOz = StringHelper.TrimStartZerosExceptTheLastOne((RNoPart ?? "").Trim());
-            }
-            else
-            {
-                _oz = parentInfo.OzPart + "." + RNoPart;
-                _normalizedOz = parentInfo.NormalizedOzPart + "." + StringHelper.TrimStartZerosExceptTheLastOne((RNoPart ?? "").Trim());
-            }
-            if (!string.IsNullOrEmpty(RNoIndex))
-            {
-                _oz += "." + RNoIndex;
-                _normalizedOz += "." + StringHelper.TrimStartZerosExceptTheLastOne(RNoIndex.Trim());
-            }
+            BuildOZ(parentInfo.OzPart, parentInfo.NormalizedOzPart);
             parentInfo.OZ = _oz;
             parentInfo.ID = this.ID;
             node.Oz = _oz;
@@ -521,9 +506,8 @@ namespace GaebXmlData
             markupCell.Children.Add(MarkupElement.Span("Zuschlag ", fontDef));
             markupCell.Children.Add(markupSpan);
             markupCell.Children.Add(MarkupElement.Span(" %", fontDef));
-            MarkupElement sumCell = new MarkupElement(ElementType.td);
+            MarkupElement sumCell = TableElementBuilder.Cell(sumSpan);
             sumCell.Style = "margin-top:2;";
-            sumCell.Children.Add(sumSpan);
             table.Children.Add(TableElementBuilder.Row(new MarkupElement[] { TableElementBuilder.CellWithMargin(""), markupCell, sumCell }));
             Recalculate(false);
 

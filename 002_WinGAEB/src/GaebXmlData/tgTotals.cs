@@ -179,7 +179,8 @@ namespace GaebXmlData
         }
 
         #region discount entry
-        private static bool TryParseAmount(string value, out decimal result)
+        /// <summary>liest eine Eingabe ("%" und Anführungszeichen werden ignoriert)</summary>
+        internal static bool TryParseAmount(string value, out decimal result)
         {
             string text = (value ?? "").Trim(new char[] { '"', ' ', '%' });
             return decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out result)
@@ -245,9 +246,8 @@ namespace GaebXmlData
         #region markup
         private static MarkupElement TotalsRow(string label, MarkupElement amount, string fontDef)
         {
-            MarkupElement amountCell = new MarkupElement(ElementType.td);
+            MarkupElement amountCell = TableElementBuilder.Cell(amount);
             amountCell.Style = "margin-top:2;";
-            amountCell.Children.Add(amount);
             MarkupElement row = TableElementBuilder.Row(new MarkupElement[] {
                 TableElementBuilder.CellWithMargin(""),
                 TableElementBuilder.Cell(label, "margin-top:2;", "font-weight:bold;" + fontDef),

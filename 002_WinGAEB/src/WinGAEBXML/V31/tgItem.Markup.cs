@@ -17,18 +17,10 @@ namespace GaebXmlData
         private const string QUANTITY_FORMAT = "{0:#,##0.000}";
         private const string PRICE_FORMAT = "{0:#,##0.00#}";
 
-        private static decimal ParseDecimal(string value)
-        {
-            decimal result;
-            string text = (value ?? "").Trim(new char[] { '"', ' ', '%' });
-            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out result) ? result : 0m;
-        }
-
         private static MarkupElement CellWith(MarkupElement content)
         {
-            MarkupElement cell = new MarkupElement(ElementType.td);
+            MarkupElement cell = TableElementBuilder.Cell(content);
             cell.Style = "margin-top:5;";
-            cell.Children.Add(content);
             return cell;
         }
 
@@ -71,7 +63,7 @@ namespace GaebXmlData
                 BidirectionalMarkupElement newQty = EditableMarkupElement.NumberSpan(QUANTITY_FORMAT,
                     this.QtySpecified ? new DecimalEx(this.Qty) : new DecimalEx(DecimalEx.SpecialType.Null),
                     NumberFormatType.eAmount, QDetermEdited,
-                    delegate (string value) { prices.Quantity = ParseDecimal(value); UpdateITFromPrices(prices); },
+                    delegate (string value) { prices.SetQuantity(value); UpdateITFromPrices(prices); },
                     GaebInputFieldType.Quantity);
                 newQty.EditableIfX86 = true;
                 if (this.QtySpecified)
@@ -83,7 +75,7 @@ namespace GaebXmlData
                 BidirectionalMarkupElement qty = EditableMarkupElement.NumberSpan(QUANTITY_FORMAT,
                     this.QtySpecified ? new DecimalEx(this.Qty) : new DecimalEx(DecimalEx.SpecialType.Null),
                     NumberFormatType.eAmount, SetQty,
-                    delegate (string value) { prices.Quantity = ParseDecimal(value); UpdateITFromPrices(prices); },
+                    delegate (string value) { prices.SetQuantity(value); UpdateITFromPrices(prices); },
                     GaebInputFieldType.Quantity);
                 if (this.QtySpecified)
                     qty.OwnContentIsValid = true;
@@ -124,7 +116,7 @@ namespace GaebXmlData
             else
             {
                 up = EditableMarkupElement.NumberSpan(PRICE_FORMAT, upInit, NumberFormatType.eCurrency, SetUP,
-                    delegate (string value) { prices.SinglePrice = ParseDecimal(value); UpdateITFromPrices(prices); },
+                    delegate (string value) { prices.SetSinglePrice(value); UpdateITFromPrices(prices); },
                     GaebInputFieldType.UnitPrice);
                 if (this.UPSpecified)
                     up.OwnContentIsValid = true;
@@ -157,6 +149,8 @@ namespace GaebXmlData
             };
 
             MarkupElement.FunctionToCallOnEditType[] setters = { SetUPComp1, SetUPComp2, SetUPComp3, SetUPComp4, SetUPComp5, SetUPComp6 };
+            MarkupElement.FunctionToCallOnEditType[] onEdits = { prices.SetSplitPrice1, prices.SetSplitPrice2, prices.SetSplitPrice3,
+                                                                  prices.SetSplitPrice4, prices.SetSplitPrice5, prices.SetSplitPrice6 };
             decimal?[] values = { UPComp1Specified ? UPComp1 : (decimal?)null, UPComp2Specified ? UPComp2 : (decimal?)null,
                                   UPComp3Specified ? UPComp3 : (decimal?)null, UPComp4Specified ? UPComp4 : (decimal?)null,
                                   UPComp5Specified ? UPComp5 : (decimal?)null, UPComp6Specified ? UPComp6 : (decimal?)null };
@@ -164,25 +158,11 @@ namespace GaebXmlData
 
             for (int i = 0; i < this._nPreisanteile && i < setters.Length; i++)
             {
-                int part = i + 1;
-                string label = (names != null && i < names.Length && !string.IsNullOrEmpty(names[i])) ? names[i] : "Preisanteil " + part;
+                string label = (names != null && i < names.Length && !string.IsNullOrEmpty(names[i])) ? names[i] : "Preisanteil " + (i + 1);
                 DecimalEx init = values[i].HasValue ? new DecimalEx(values[i].Value) : new DecimalEx(DecimalEx.SpecialType.Null);
-                MarkupElement.FunctionToCallOnEditType onEdit = delegate (string value)
-                {
-                    decimal newVal = ParseDecimal(value);
-                    switch (part)
-                    {
-                        case 1: prices.SplitPrice1 = newVal; break;
-                        case 2: prices.SplitPrice2 = newVal; break;
-                        case 3: prices.SplitPrice3 = newVal; break;
-                        case 4: prices.SplitPrice4 = newVal; break;
-                        case 5: prices.SplitPrice5 = newVal; break;
-                        default: prices.SplitPrice6 = newVal; break;
-                    }
-                };
                 BidirectionalMarkupElement partSpan = displayOnly
-                    ? BidirectionalMarkupElement.NumberSpan(PRICE_FORMAT, init, NumberFormatType.eCurrency, setters[i], onEdit, GaebInputFieldType.Pricesplit)
-                    : EditableMarkupElement.NumberSpan(PRICE_FORMAT, init, NumberFormatType.eCurrency, setters[i], onEdit, GaebInputFieldType.Pricesplit);
+                    ? BidirectionalMarkupElement.NumberSpan(PRICE_FORMAT, init, NumberFormatType.eCurrency, setters[i], onEdits[i], GaebInputFieldType.Pricesplit)
+                    : EditableMarkupElement.NumberSpan(PRICE_FORMAT, init, NumberFormatType.eCurrency, setters[i], onEdits[i], GaebInputFieldType.Pricesplit);
                 if (values[i].HasValue)
                     partSpan.OwnContentIsValid = true;
 

@@ -28,9 +28,6 @@ namespace WinGAEB
         public static HeaderData ToHeaderData(GAEB90RootNode importData)
         {
             HeaderData data = new HeaderData();
-            data.DP = Trimmed(importData.DP());
-            data.NameLv = Trimmed(importData.LVName());
-
             List<string> projNames = importData.ProjNames();
             if (projNames != null)
             {
@@ -74,9 +71,6 @@ namespace WinGAEB
                 data.EvalEnd = date;
                 data.EvalEndSpecified = true;
             }
-
-            data.TopLevelAreLots = importData.Lots();
-            data.PriceSplitInfo = importData.PriceSplitInfo();
             return data;
         }
     }
