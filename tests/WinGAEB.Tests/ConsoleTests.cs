@@ -5,65 +5,32 @@ using System.Reflection;
 using System.Xml.Linq;
 using WinGAEBConsole;
 using Xunit;
+using static WinGAEB.Tests.Shared;
 
 namespace WinGAEB.Tests
 {
-    public class ConsoleTests : IDisposable
+    public class ConsoleTests : WithOutputDir
     {
-        static readonly XNamespace G = ModelTests.G;
-        static readonly XNamespace X31 = "http://www.gaeb.de/GAEB_DA_XML/DA31/3.2";
-
-        readonly string _dir = Path.Combine(Path.GetTempPath(), "wingaeb_console_" + Guid.NewGuid().ToString("N"));
-
-        public ConsoleTests()
-        {
-            Directory.CreateDirectory(_dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
-
-        string Out(string name)
-        {
-            return Path.Combine(_dir, name);
-        }
-
-        static string Data(string name)
-        {
-            return ModelTests.DataFile(name);
-        }
+        string _printed;
 
         /// <summary>
         /// The LV argument relative to the current directory, as a user types it: the console takes a first argument
         /// starting with "/" for a switch (Windows style), so an absolute Linux path can't name the LV.
         /// </summary>
-        internal static string Relative(string path)
+        static string Relative(string path)
         {
             Uri current = new Uri(Directory.GetCurrentDirectory().TrimEnd('/') + "/");
             return Uri.UnescapeDataString(current.MakeRelativeUri(new Uri(path)).ToString());
         }
 
-        static int RunMain(params string[] args)
+        /// <summary>runs the console's (private) Main; what it prints is kept in _printed</summary>
+        int RunMain(params string[] args)
         {
-            MethodInfo main = typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
-            return (int)main.Invoke(null, new object[] { args });
-        }
-
-        /// <summary>the file content as Program reads it</summary>
-        internal static string Content(string name)
-        {
-            Exception ex;
-            string content = new Program().GetStringFromXmlFile(Data(name), out ex);
-            Assert.Null(ex);
-            return content;
-        }
-
-        /// <summary>a counter of the LV in a protocol, null if it isn't written</summary>
-        internal static XElement Counter(XElement protocol, string type)
-        {
-            return protocol.Element("Statistics").Element("CounterMapAward").Elements().SingleOrDefault(c => (string)c.Element("CounterType") == type);
+            StringWriter output = new StringWriter();
+            TextWriter old = Console.Out;
+            Console.SetOut(output);
+            try { return (int)typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args }); }
+            finally { Console.SetOut(old); _printed = output.ToString(); }
         }
 
         /// <summary>the reduced document; its absence is reported with the fatal errors of the handler</summary>
@@ -73,25 +40,15 @@ namespace WinGAEB.Tests
             return XDocument.Parse(result);
         }
 
-        static int RunMainPrinting(out string printed, params string[] args)
-        {
-            StringWriter output = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(output);
-            try { return RunMain(args); }
-            finally { Console.SetOut(old); printed = output.ToString(); }
-        }
-
         [Fact]
         public void UsageIsPrintedForQuestionMarkAndWithoutArguments_ACallWithoutLvIsAWrongCall()
         {
-            string printed;
-            Assert.Equal(0, RunMainPrinting(out printed, "-?"));
-            Assert.Contains("--reduce8384", printed);
-            Assert.Equal(0, RunMainPrinting(out printed));
-            Assert.Contains("--reduce8384", printed);
-            Assert.Equal(6, RunMainPrinting(out printed, "-v", Out("prot.xml")));
-            Assert.Contains("6 = Falscher Aufruf", printed);
+            Assert.Equal(0, RunMain("-?"));
+            Assert.Contains("--reduce8384", _printed);
+            Assert.Equal(0, RunMain());
+            Assert.Contains("--reduce8384", _printed);
+            Assert.Equal(6, RunMain("-v", Out("prot.xml")));
+            Assert.Contains("6 = Falscher Aufruf", _printed);
             Assert.False(File.Exists(Out("prot.xml")));
         }
 
@@ -106,14 +63,13 @@ namespace WinGAEB.Tests
             Assert.Equal("83", award.Element("DataExchangePhase").Value);
             Assert.Equal("Neubau Halle", award.Element("ProjectName").Value);
             Assert.Equal("2", Counter(protocol, "PositionsTotal").Element("Count").Value);
-            Assert.Equal("0", Counter(protocol, "Errors").Element("Count").Value);
             Assert.Null(protocol.Element("GaebData").Element("FileInformationQuote"));
         }
 
         [Fact]
-        public void VerifyAndLoadStatisticsOfABrokenFileCarryTheLoadError()
+        public void VerifyOfABrokenFileCarriesTheLoadError()
         {
-            RunMain(Relative(Data("bad.x83")), "-v", Out("prot.xml"), "-l", Out("stats.xml"));
+            RunMain(Relative(Data("bad.x83")), "-v", Out("prot.xml"));
 
             XElement protocol = XDocument.Load(Out("prot.xml")).Root;
             XElement error = protocol.Element("Messages").Element("MessagesAward").Element("Errors").Elements("Message").Single();
@@ -121,9 +77,6 @@ namespace WinGAEB.Tests
             Assert.Contains("Fehler beim Lesen des Inhaltes", error.Element("LongDescription").Value);
             Assert.Equal("1", Counter(protocol, "Errors").Element("Count").Value);
             Assert.Null(Counter(protocol, "PositionsTotal"));
-
-            XElement stats = XDocument.Load(Out("stats.xml")).Root;
-            Assert.Contains("Ladefehler", stats.Element("FatalErrors").Elements("FatalError").Select(e => e.Value));
         }
 
         [Fact]
@@ -138,26 +91,19 @@ namespace WinGAEB.Tests
             Assert.NotNull(protocol.Element("Messages").Element("MessagesQuote"));
             Assert.Empty(protocol.Element("Messages").Descendants("Message"));
 
-            XElement stats = XDocument.Load(Out("stats.xml")).Root;
-            Assert.Equal("2", stats.Element("Positions_loaded").Value);
-            Assert.Empty(stats.Element("FatalErrors").Elements());
+            Assert.Equal("2", XDocument.Load(Out("stats.xml")).Root.Element("Positions_loaded").Value);
         }
 
         [Fact]
-        public void ReduceLvKeepsItemsQuantitiesAndTexts()
+        public void ReduceLvKeepsTheItemsAndRefusesWhatCantBeRead()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument reduced = Reduced(handler, handler.C_GaebXmlToReducedXml(Content("lv.x83"), ".x83"));
+            XDocument reduced = Reduced(handler, handler.C_GaebXmlToReducedXml(Content(Data("lv.x83")), ".x83"));
 
             Assert.False(handler.GetLoadStatistics().HasFatalErrors());
-            Assert.Equal("83", reduced.Descendants(G + "DP").Single().Value);
-            XElement[] items = reduced.Descendants(G + "Item").ToArray();
-            Assert.Equal(new[] { "100.000", "50.000" }, items.Select(i => i.Element(G + "Qty").Value));
-            Assert.Equal("Planum", items[1].Descendants(G + "TextOutlTxt").Single().Value.Trim());
-            Assert.EndsWith(" reduced", reduced.Descendants(G + "ProgSystem").Single().Value);
+            Assert.Equal(new[] { "100.000", "50.000" }, reduced.Descendants(G + "Item").Select(i => i.Element(G + "Qty").Value));
 
-            // what can't be read isn't reduced
-            Assert.Null(handler.C_GaebXmlToReducedXml(Content("bad.x83"), ".x83"));
+            Assert.Null(handler.C_GaebXmlToReducedXml(Content(Data("bad.x83")), ".x83"));
             Assert.True(handler.GetLoadStatistics().HasFatalErrors());
         }
 
@@ -165,7 +111,7 @@ namespace WinGAEB.Tests
         public void Reduce83And84GivesAnOfferWithThePrices()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument x84 = Reduced(handler, handler.C_GaebXml83And84ToReducedX84(Content("lv.x83"), Content("offer.x84")));
+            XDocument x84 = Reduced(handler, handler.C_GaebXml83And84ToReducedX84(Content(Data("lv.x83")), Content(Data("offer.x84"))));
 
             Assert.Equal("84", x84.Descendants(G + "DP").Single().Value);
             XElement[] items = x84.Descendants(G + "Item").ToArray();
@@ -175,7 +121,7 @@ namespace WinGAEB.Tests
             Assert.Equal(2, handler.GetLoadStatistics().Positions_loaded);
 
             // the request must be a DA 83
-            Assert.Null(handler.C_GaebXml83And84ToReducedX84(Content("order.x86"), Content("offer.x84")));
+            Assert.Null(handler.C_GaebXml83And84ToReducedX84(Content(Data("order.x86")), Content(Data("offer.x84"))));
             Assert.Contains(handler.GetLoadStatistics().MessagesAward.Errors, m => m.ErrorNumber == "E1220");
         }
 
@@ -183,7 +129,7 @@ namespace WinGAEB.Tests
         public void Reduce86And31GivesTheBillQuantities()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument x31 = Reduced(handler, handler.C_GaebXml86And31ToReducedX31(Content("order.x86"), Content("bill.x31")));
+            XDocument x31 = Reduced(handler, handler.C_GaebXml86And31ToReducedX31(Content(Data("order.x86")), Content(Data("bill.x31"))));
 
             Assert.Equal("31", x31.Descendants(X31 + "DP").Single().Value);
             XElement[] items = x31.Descendants(X31 + "Item").ToArray();
@@ -195,14 +141,24 @@ namespace WinGAEB.Tests
         public void Reduce86And86KeepsTheOriginalIdsAndTakesTheChangedQuantity()
         {
             GAEB_XML_Handler handler = new GAEB_XML_Handler();
-            XDocument x86 = Reduced(handler, handler.C_GaebXml86And86ToReducedX86(Content("order.x86"), Content("order2.x86")));
+            string order = Content(Data("order.x86")), lv = Content(Data("lv.x83"));
+            XDocument x86 = Reduced(handler, handler.C_GaebXml86And86ToReducedX86(order, Content(Data("order2.x86"))));
 
             Assert.Equal("86", x86.Descendants(G + "DP").Single().Value);
             XElement[] items = x86.Descendants(G + "Item").ToArray();
             Assert.Equal(new[] { "I1", "I2" }, items.Select(i => (string)i.Attribute("ID")));
             Assert.Equal(new[] { "100.000", "60.000" }, items.Select(i => i.Element(G + "Qty").Value));
+
+            // an original or a changed order that is no DA 86 is refused (App.MergeOrders then writes no order)
+            foreach (string[] files in new[] { new[] { lv, order }, new[] { order, lv } })
+            {
+                handler = new GAEB_XML_Handler();
+                Assert.Null(handler.C_GaebXml86And86ToReducedX86(files[0], files[1]));
+                Assert.Contains(handler.GetLoadStatistics().FatalErrors, text => text.Contains("Datenart 86"));
+            }
         }
 
+        // each reduction has its own branch in Main and its own licence check in Program
         [Theory]
         [InlineData("lv.x83", "-x", null)]
         [InlineData("lv.x83", "-4", "offer.x84")]

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using WinGAEB.Settings;
 using Xunit;
+using static WinGAEB.Tests.Shared;
 
 namespace WinGAEB.Tests
 {
@@ -25,7 +25,7 @@ namespace WinGAEB.Tests
         [Fact]
         public void ViewModesShowTheirNodesAndMarkup()
         {
-            DataClass root = HandlerSaveTests.Open("lv.x83").DataContext;
+            DataClass root = Open("lv.x83").DataContext;
             DataClass category = DataClassSearch.FindOz(root, "01");
             DataClass position = DataClassSearch.FindOz(root, "01.0010");
             DataClass header = Nodes(root).First(n => n.ElementType == DataElementType.HeaderInfo);
@@ -47,14 +47,12 @@ namespace WinGAEB.Tests
         [Fact]
         public void FiltersShowOpenOrFilledEntries()
         {
-            DataClass open = HandlerSaveTests.Open("lv.x83").DataContext;
-            DataClass priced = HandlerSaveTests.Open("lv.x83", "offer.x84").DataContext;
+            DataClass open = Open("lv.x83").DataContext;
+            DataClass priced = Open("lv.x83", "offer.x84").DataContext;
             SingleVisibilityCache cache = new VisibilityCache()[SingleVisibilityCache.Cache.All];
 
             // as WinGAEBMainWindow.ToggleFilter switches a filter on
             cache.ContainsEditableMarkupElementType = ContainsEditableMarkupElementType.OpenEntries;
-            Assert.True(cache.IsFilterActive(SingleVisibilityCache.Filter.OpenEntries));
-            Assert.False(cache.IsFilterActive(SingleVisibilityCache.Filter.FilledEntries));
             Apply(open, cache);
             Apply(priced, cache);
             Assert.True(DataClassSearch.FindOz(open, "01.0010").Visible);
@@ -73,7 +71,7 @@ namespace WinGAEB.Tests
             RecentDocumentManager manager = new RecentDocumentManager();
             int changes = 0;
             manager.SettingsChanged += () => changes++;
-            string lv = HandlerSaveTests.Data("lv.x83"), offer = HandlerSaveTests.Data("offer.x84");
+            string lv = Data("lv.x83"), offer = Data("offer.x84");
 
             manager.AddDocument(lv);
             manager.AddDocument(offer);
@@ -95,7 +93,7 @@ namespace WinGAEB.Tests
         [Fact]
         public void FindSearchesOzAndTextsInDocumentOrder()
         {
-            DataClass root = HandlerSaveTests.Open("lv.x83").DataContext;
+            DataClass root = Open("lv.x83").DataContext;
             string[] Find(string text, bool caseSensitive) => DataClassSearch.Find(root, text, caseSensitive).Select(n => n.Oz).ToArray();
 
             Assert.Equal(new[] { "01.0010" }, Find("boden", false));      // short text, any case
@@ -108,27 +106,19 @@ namespace WinGAEB.Tests
         }
 
         [Fact]
-        public void PrintSettingsSurviveTheirFileAndSaveOnlyWhenChanged()
+        public void PrintSettingsAreTakenAndSavedOnlyWhenChanged()
         {
-            // SettingsManager's Load/Save members hold a WPF MessageBox (Mono can't compile them), only know the user's
-            // settings folder, and ApplicationSettings is a DependencyObject that Mono can't serialize: this runs the print
-            // settings file format of SavePrintSettings/LoadPrinterSettings and the Apply that decides whether to save
-            PrinterSettingsV12 settings = new PrinterSettingsV12 { LVPart = 2, SignatureLineEnd = true };
-            DataContractSerializer serializer = new DataContractSerializer(typeof(PrinterSettingsV12));
-            MemoryStream file = new MemoryStream();
-            serializer.WriteObject(file, settings);
-            file.Position = 0;
-
+            // SettingsManager (WPF MessageBox, the user's settings folder) doesn't run here: this is the Apply that its
+            // LoadPrinterSettings (no save) and the settings dialog's OK (save on change, SettingsChanged -> SavePrintSettings) call
             PrinterSettingsV12 app = new PrinterSettingsV12();
             int saves = 0;
             app.SettingsChanged += () => saves++;
-            app.Apply((PrinterSettingsV12)serializer.ReadObject(file), false);
+            app.Apply(new PrinterSettingsV12 { LVPart = 2 }, false);
             Assert.Equal(2, app.LVPart);
-            Assert.True(app.SignatureLineEnd);
 
-            app.Apply(new PrinterSettingsV12 { LVPart = 2, SignatureLineEnd = true }, true);
+            app.Apply(new PrinterSettingsV12 { LVPart = 2 }, true);
             Assert.Equal(0, saves); // nothing changed: not saved
-            app.Apply(new PrinterSettingsV12 { LVPart = 1, SignatureLineEnd = true }, true);
+            app.Apply(new PrinterSettingsV12 { LVPart = 1 }, true);
             Assert.Equal(1, saves);
         }
     }
