@@ -204,7 +204,7 @@ namespace WinGAEB
         }
 
         /// <summary>
-        /// merkt sich Rechnungsart und -nummer der Abrechnung, wie sie geladen bzw. gespeichert wurden
+        /// merkt sich Rechnungsart und -nummer der Abrechnung, wie sie geladen wurden (nach "Speichern unter" setzt sie das Hauptfenster)
         /// </summary>
         private void RememberInvoiceHeader()
         {

@@ -169,7 +169,6 @@ namespace WinGAEB
                     return false;
                 }
                 AdditionalFileSaved(fileName);
-                RememberInvoiceHeader();
                 return true;
             }
             catch (Exception ex)

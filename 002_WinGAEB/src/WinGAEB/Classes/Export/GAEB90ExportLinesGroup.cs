@@ -105,31 +105,15 @@ namespace WinGAEB
 	}
 
 	/// <summary>
-	/// Record 33: total of a lot.
-	/// Columns: 3-4 OZ, 5-16 Summe, 17-23 Aufabfak, 24-27 Vat, 28-39 SumPriceGross, 40 Aufabdmm, 41-52 Aufabdm,
-	/// 66-69 CashDiscountPercent, 70-71 CashDiscountDays.
+	/// Record 33: total of a lot, laid out as record 99 (GAEB90ExportLineTotal) after the OZ of the lot (columns 3-4).
 	/// </summary>
-	public class GAEB90ExportLine33: GAEB90ExportLineRaw
+	public class GAEB90ExportLine33: GAEB90ExportLineTotal
 	{
-		// properties
-
-		public string Summe { get; set; }
-		public string Summin { get; set; }
-		public string SumPriceGross { get; set; }
-		public string Aufabfak { get; set; }
-		public string Aufabdm { get; set; }
-		public string Aufabdmm { get; set; }
-		public string Vat { get; set; }
-		public string CashDiscountPercent { get; set; }
-		public string CashDiscountDays { get; set; }
-
 		// ctor
 
 		public GAEB90ExportLine33()
 		{
 			LineType = "33";
-			Summe = new string(' ', 12);
-			SumPriceGross = new string(' ', 12);
 		}
 	}
 } // namespace WinGAEB

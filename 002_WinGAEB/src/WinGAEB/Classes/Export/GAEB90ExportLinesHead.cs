@@ -179,18 +179,17 @@ namespace WinGAEB
 	}
 
 	/// <summary>
-	/// Record 99: end of the bill of quantities with its totals.
-	/// Columns: 3-14 Summe, 15-21 Aufabfak, 22-25 Vat, 26-37 SumPriceGross, 38 Aufabdmm, 39-50 Aufabdm,
-	/// 64-67 CashDiscountPercent, 68-69 CashDiscountDays, 70-74 number of items.
+	/// The totals written at the end of a lot (record 33) and of the bill of quantities (record 99).
+	/// Columns of record 99 (record 33: 2 columns later): 3-14 Summe, 15-21 Aufabfak, 22-25 Vat, 26-37 SumPriceGross,
+	/// 38 Aufabdmm, 39-50 Aufabdm, 64-67 CashDiscountPercent, 68-69 CashDiscountDays.
 	/// </summary>
-	public class GAEB90ExportLine99: GAEB90ExportLineRaw
+	public abstract class GAEB90ExportLineTotal: GAEB90ExportLineRaw
 	{
 		// properties
 
 		public string Summe { get; set; }
 		public string Summin { get; set; }
 		public string SumPriceGross { get; set; }
-		public string SumPriceGrossSign { get; set; }
 		public string Aufabfak { get; set; }
 		public string Aufabdm { get; set; }
 		public string Aufabdmm { get; set; }
@@ -200,11 +199,27 @@ namespace WinGAEB
 
 		// ctor
 
+		protected GAEB90ExportLineTotal()
+		{
+			Summe = new string(' ', 12);
+			SumPriceGross = new string(' ', 12);
+		}
+	}
+
+	/// <summary>
+	/// Record 99: end of the bill of quantities with its totals; columns 70-74 the number of items.
+	/// </summary>
+	public class GAEB90ExportLine99: GAEB90ExportLineTotal
+	{
+		// properties
+
+		public string SumPriceGrossSign { get; set; }
+
+		// ctor
+
 		public GAEB90ExportLine99()
 		{
 			LineType = "99";
-			Summe = new string(' ', 12);
-			SumPriceGross = new string(' ', 12);
 		}
 	}
 } // namespace WinGAEB
