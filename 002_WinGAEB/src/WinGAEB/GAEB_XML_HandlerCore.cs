@@ -227,21 +227,8 @@ namespace WinGAEB
         /// </summary>
         public static string FileType(string filePath, out Exception exception)
         {
-            exception = null;
-            try
-            {
-                string firstLine;
-                using (StreamReader reader = new StreamReader(filePath, Gaeb90Encoding(), true))
-                {
-                    firstLine = FirstLine(reader);
-                }
-                return DetectFileType(firstLine, () => XmlReader.Create(filePath, FileTypeXmlSettings()));
-            }
-            catch (Exception ex)
-            {
-                exception = ex;
-                return FILETYPE_UNKNOWN;
-            }
+            return DetectFileType(() => new StreamReader(filePath, Gaeb90Encoding(), true),
+                () => XmlReader.Create(filePath, FileTypeXmlSettings()), out exception);
         }
 
         /// <summary>
@@ -249,62 +236,57 @@ namespace WinGAEB
         /// </summary>
         public string FileType_S(string content, out Exception exception)
         {
+            return DetectFileType(() => new StringReader(content),
+                () => XmlReader.Create(new StringReader(content.TrimStart('\uFEFF')), FileTypeXmlSettings()), out exception);
+        }
+
+        private static string DetectFileType(Func<TextReader> openText, Func<XmlReader> openXml, out Exception exception)
+        {
             exception = null;
             try
             {
                 string firstLine;
-                using (StringReader reader = new StringReader(content))
+                using (TextReader reader = openText())
                 {
-                    firstLine = FirstLine(reader);
+                    firstLine = reader.ReadLine();
+                    while (firstLine != null && firstLine.Trim().Length == 0)
+                    {
+                        firstLine = reader.ReadLine();
+                    }
                 }
-                return DetectFileType(firstLine, () => XmlReader.Create(new StringReader(content.TrimStart('\uFEFF')), FileTypeXmlSettings()));
+                if (firstLine == null)
+                {
+                    return FILETYPE_UNKNOWN;
+                }
+
+                string line = firstLine.TrimStart('\uFEFF', ' ', '\t');
+                if (line.StartsWith("<"))
+                {
+                    using (XmlReader reader = openXml())
+                    {
+                        return XmlFileType(reader);
+                    }
+                }
+                if (line.StartsWith("#begin[", StringComparison.OrdinalIgnoreCase))
+                {
+                    return FILETYPE_GAEB2000;
+                }
+                if (line.StartsWith("Hierarchie"))
+                {
+                    return FILETYPE_GAEBCSV;
+                }
+                // GAEB 90: 80 Zeichen lange Zeilen, beginnend mit der Satzart 00 oder einer T-Zeile
+                if (firstLine.Length == 80 && (firstLine.StartsWith("00") || (firstLine[0] == 'T' && char.IsDigit(firstLine[1]))))
+                {
+                    return FILETYPE_GAEB90;
+                }
+                return FILETYPE_UNKNOWN;
             }
             catch (Exception ex)
             {
                 exception = ex;
                 return FILETYPE_UNKNOWN;
             }
-        }
-
-        private static string FirstLine(TextReader reader)
-        {
-            string line = reader.ReadLine();
-            while (line != null && line.Trim().Length == 0)
-            {
-                line = reader.ReadLine();
-            }
-            return line;
-        }
-
-        private static string DetectFileType(string firstLine, Func<XmlReader> openXml)
-        {
-            if (firstLine == null)
-            {
-                return FILETYPE_UNKNOWN;
-            }
-
-            string line = firstLine.TrimStart('\uFEFF', ' ', '\t');
-            if (line.StartsWith("<"))
-            {
-                using (XmlReader reader = openXml())
-                {
-                    return XmlFileType(reader);
-                }
-            }
-            if (line.StartsWith("#begin[", StringComparison.OrdinalIgnoreCase))
-            {
-                return FILETYPE_GAEB2000;
-            }
-            if (line.StartsWith("Hierarchie"))
-            {
-                return FILETYPE_GAEBCSV;
-            }
-            // GAEB 90: 80 Zeichen lange Zeilen, beginnend mit der Satzart 00 oder einer T-Zeile
-            if (firstLine.Length == 80 && (firstLine.StartsWith("00") || (firstLine[0] == 'T' && char.IsDigit(firstLine[1]))))
-            {
-                return FILETYPE_GAEB90;
-            }
-            return FILETYPE_UNKNOWN;
         }
 
         private static string XmlFileType(XmlReader reader)
@@ -486,20 +468,7 @@ namespace WinGAEB
         /// </summary>
         public void LoadGAEB90LV(string filePath, out Gaeb90Parser parser, out Exception exception, LoadStatistics.LoadStatistics loadStatistics)
         {
-            parser = null;
-            exception = null;
-            try
-            {
-                using (StreamReader reader = new StreamReader(filePath, Gaeb90Encoding()))
-                {
-                    parser = ParseGAEB90(reader, loadStatistics);
-                }
-            }
-            catch (Exception ex)
-            {
-                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "LoadGAEB90LV", ex);
-                exception = ex;
-            }
+            parser = ParseGAEB90(() => new StreamReader(filePath, Gaeb90Encoding()), nameof(LoadGAEB90LV), out exception, loadStatistics);
         }
 
         /// <summary>
@@ -507,30 +476,30 @@ namespace WinGAEB
         /// </summary>
         public void LoadGAEB90LV_S(string content, out Gaeb90Parser parser, out Exception exception, LoadStatistics.LoadStatistics loadStatistics)
         {
-            parser = null;
+            parser = ParseGAEB90(() => new StringReader(content), nameof(LoadGAEB90LV_S), out exception, loadStatistics);
+        }
+
+        private static Gaeb90Parser ParseGAEB90(Func<TextReader> open, string function, out Exception exception, LoadStatistics.LoadStatistics loadStatistics)
+        {
             exception = null;
             try
             {
-                using (StringReader reader = new StringReader(content))
+                using (TextReader reader = open())
                 {
-                    parser = ParseGAEB90(reader, loadStatistics);
+                    Gaeb90Parser parser = new Gaeb90Parser(new Gaeb90Lexer(reader), loadStatistics);
+                    if (!parser.Parse())
+                    {
+                        throw new FormatException("Die GAEB 90 Daten konnten nicht gelesen werden (Syntaxfehler).");
+                    }
+                    return parser;
                 }
             }
             catch (Exception ex)
             {
-                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "LoadGAEB90LV_S", ex);
+                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, function, ex);
                 exception = ex;
+                return null;
             }
-        }
-
-        private static Gaeb90Parser ParseGAEB90(TextReader reader, LoadStatistics.LoadStatistics loadStatistics)
-        {
-            Gaeb90Parser parser = new Gaeb90Parser(new Gaeb90Lexer(reader), loadStatistics);
-            if (!parser.Parse())
-            {
-                throw new FormatException("Die GAEB 90 Daten konnten nicht gelesen werden (Syntaxfehler).");
-            }
-            return parser;
         }
 
         private static Encoding Gaeb90Encoding()
