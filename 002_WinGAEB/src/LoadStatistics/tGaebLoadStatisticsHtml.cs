@@ -40,8 +40,8 @@ namespace WinGAEB.LoadStatistics
             EndSection(html);
 
             bool withQuote = GaebData.ShouldSerializeFileInformationQuote();
-            tGaebFileInformation award = GaebData.FileInformationAward ?? new tGaebFileInformation();
-            tGaebFileInformation quote = GaebData.FileInformationQuote ?? new tGaebFileInformation();
+            tGaebFileInformation award = GaebData.FileInformationAward;
+            tGaebFileInformation quote = GaebData.FileInformationQuote;
             StartSection(html, "Dateiinformationen");
             html.AppendLine("<table>");
             HeaderRow(html, withQuote ? new[] { "", "LV", "Zusätzliche Datei" } : new[] { "", "LV" });
@@ -62,8 +62,8 @@ namespace WinGAEB.LoadStatistics
 
             if (GaebData.ShouldSerializeTotalsRead())
             {
-                tGaebTotals read = GaebData.TotalsRead ?? new tGaebTotals();
-                tGaebTotals calculated = GaebData.TotalsCalculated ?? new tGaebTotals();
+                tGaebTotals read = GaebData.TotalsRead;
+                tGaebTotals calculated = GaebData.TotalsCalculated;
                 StartSection(html, "Summen");
                 html.AppendLine("<table>");
                 HeaderRow(html, new[] { "", "gelesen", "berechnet" });

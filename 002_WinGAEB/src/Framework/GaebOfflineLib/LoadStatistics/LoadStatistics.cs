@@ -132,11 +132,11 @@ namespace WinGAEB.LoadStatistics
       {
          get
          {
-            if (this.GaebData.FileInformationQuote != null && !String.IsNullOrEmpty(this.GaebData.FileInformationQuote.FileName))
+            if (!String.IsNullOrEmpty(this.GaebData.FileInformationQuote.FileName))
             {
                return this.GaebData.FileInformationQuote.FileName;
             }
-            if (this.GaebData.FileInformationAward != null && !String.IsNullOrEmpty(this.GaebData.FileInformationAward.FileName))
+            if (!String.IsNullOrEmpty(this.GaebData.FileInformationAward.FileName))
             {
                return this.GaebData.FileInformationAward.FileName;
             }
@@ -238,7 +238,7 @@ namespace WinGAEB.LoadStatistics
 
          // Dateidaten nur übernehmen, wenn src welche zur zusätzlichen Datei hat
          tGaebFileInformation quote = src.GaebData.FileInformationQuote;
-         if (quote != null && (quote.FileName != null || quote.DataExchangePhase != null || quote.GaebVersion != null))
+         if (quote.FileName != null || quote.DataExchangePhase != null || quote.GaebVersion != null)
          {
             this.GaebData.AddQuoteStats(src.GaebData);
          }
@@ -273,10 +273,6 @@ namespace WinGAEB.LoadStatistics
       public void EnrichLoadStatisticsWithData(tgGAEB gaeb, GAEB_XML_Handler handler)
       {
          tGaebFileInformation award = this.GaebData.FileInformationAward;
-         if (this.GaebData.FileInformationQuote == null)
-         {
-            this.GaebData.FileInformationQuote = new tGaebFileInformation();
-         }
          tGaebFileInformation quote = this.GaebData.FileInformationQuote;
 
          if (handler != null)

@@ -32,7 +32,7 @@ namespace GaebXmlData
         }
 
         /// <summary>
-        /// Protokolliert einen Programmfehler (interne Meldungen gehen nur in die Logdatei).
+        /// Protokolliert einen internen Programmfehler in der Logdatei.
         /// </summary>
         public static void ShowError(string message, ErrorLevel level, ErrorAudience audience)
         {
@@ -50,10 +50,6 @@ namespace GaebXmlData
                     break;
             }
             WinGAEBGlobals.FileLog.Log(logLevel, "StringHelper::ShowError(" + audience + ")", message);
-            if (audience == ErrorAudience.External)
-            {
-                System.Windows.Forms.MessageBox.Show(message, level == ErrorLevel.Warning ? "Warnung" : "Fehler");
-            }
         }
 
         public static void ShowError(Exception exception, ErrorLevel level, ErrorAudience audience)
