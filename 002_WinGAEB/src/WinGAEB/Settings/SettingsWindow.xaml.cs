@@ -32,7 +32,7 @@ namespace WinGAEB.Settings
 			}
 			else
 			{
-                this.BidderAddressControl.Name1.Text = WinGAEBGlobals.CopyProtection.CurrentKey?.AGANIdentifier;
+                this.BidderAddressControl.Name1.Text = WinGAEBGlobals.CopyProtection.CurrentKey.AGANIdentifier;
                 this.BidderAddressControl.CheckboxAN.IsChecked = false;
 			}
 		}
@@ -41,7 +41,7 @@ namespace WinGAEB.Settings
 		{
             _printerSettings.Apply((this.DataContext as SettingsManager).WinGAEBPrinterSettings, false);
             _applicationSettings.Apply((this.DataContext as SettingsManager).WinGAEBApplicationSettings, false, ApplicationSettings.SettingsSetDirection.AppToDialog);
-            _applicationSettings.CurrencyStrings = _applicationSettings.CurrenciesStrings.Find(c => c.CurrencyShort == _applicationSettings.CurrencyStrings?.CurrencyShort) ?? _applicationSettings.CurrencyStrings;
+            _applicationSettings.CurrencyStrings = _applicationSettings.CurrenciesStrings.Find(c => c.CurrencyShort == _applicationSettings.CurrencyStrings.CurrencyShort) ?? _applicationSettings.CurrencyStrings;
             _applicationSettings.ExcelExportOptions &= ~ExportType.Hilfeleistungen;
             ExcelExportCtrl.BillQtyChkBox.IsEnabled = false;
 

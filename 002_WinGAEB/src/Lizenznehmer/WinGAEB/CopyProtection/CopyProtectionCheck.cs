@@ -112,13 +112,10 @@ namespace WinGAEB.CopyProtection
         public static bool RemoveSaltedLicenses(ObservableCollection<LicenseKey> licenses)
         {
             bool removed = false;
-            if (licenses != null)
+            foreach (LicenseKey key in licenses.Where(k => k.Salted).ToList())
             {
-                foreach (LicenseKey key in licenses.Where(k => k.Salted).ToList())
-                {
-                    licenses.Remove(key);
-                    removed = true;
-                }
+                licenses.Remove(key);
+                removed = true;
             }
             return removed;
         }

@@ -43,9 +43,9 @@ namespace WinGAEB.CopyProtection
         }
 
         public LicenseKey(Settings.LicenseString licenseString)
-            : this(licenseString != null ? licenseString.LicenseKey : null, null, false)
+            : this(licenseString.LicenseKey, null, false)
         {
-            AddedFromLicenseFile = licenseString != null && licenseString.AddedFromLicenseFile;
+            AddedFromLicenseFile = licenseString.AddedFromLicenseFile;
         }
 
         public LicenseKey(LicenseKey src)
@@ -89,12 +89,9 @@ namespace WinGAEB.CopyProtection
         public static ObservableCollection<LicenseKey> CopyObservableCollection(ObservableCollection<LicenseKey> src)
         {
             ObservableCollection<LicenseKey> result = new ObservableCollection<LicenseKey>();
-            if (src != null)
+            foreach (LicenseKey key in src)
             {
-                foreach (LicenseKey key in src)
-                {
-                    result.Add(new LicenseKey(key));
-                }
+                result.Add(new LicenseKey(key));
             }
             return result;
         }
