@@ -1,8 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.Windows;
 using System.Windows.Input;
-using WinGAEB.Tools;
+using System.Windows.Navigation;
 
 namespace WinGAEB
 {
@@ -15,16 +14,10 @@ namespace WinGAEB
         // the download page lists the "Versionsneuerungen" (see OpenUpdateDialog)
         private const string NewsUri = "http://www.vendor.example/download";
 
+        // opens the page in the browser, as the links of the start page do
         private void OpenUri(string uri)
         {
-            try
-            {
-                Process.Start(new ProcessStartInfo(uri));
-            }
-            catch (Exception ex)
-            {
-                WinGAEBGlobals.FileLog.LogException(LogLevel.Error, "MainWindow::OpenUri", ex);
-            }
+            Hyperlink_RequestNavigate(this, new RequestNavigateEventArgs(new Uri(uri), null));
         }
 
         private void HelpCommandHandler(object sender, RoutedEventArgs e)

@@ -9,7 +9,7 @@ namespace WinGAEB
     {
         /// <summary>
         /// Speichert die geöffnete Angebotsaufforderung als X83 mit dem dateispezifischen Lizenzschlüssel im Vendorblock
-        /// (gelesen von ReadLicenseFromVendorBlock / ReadLicenseFromFile).
+        /// (gelesen von ReadLicenseFromVendorBlock).
         /// </summary>
         public void SaveAsXMLWithKey(string licenseKey)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 using TabDirection = WinGAEB.LVView.GaebInputTypePriorityList.TabDirection;
@@ -28,18 +29,24 @@ namespace WinGAEB
             }
         }
 
-        #region HeaderData
-        private void HeaderDataCommandHandler(object sender, RoutedEventArgs e)
+        // selects the first shown block whose node matches; false if there is none
+        private bool SelectFirstShown(Predicate<DataClass> matches)
         {
             foreach (MarkupElement element in _markupSerializer)
             {
-                DataClass dataParent = element.ValidDataParent;
-                if (dataParent != null && (dataParent.ElementType & DataElementType.HeaderInfo) != 0 && element.Children[0].VisibleEx)
+                if (element.ValidDataParent != null && matches(element.ValidDataParent) && element.Children[0].VisibleEx)
                 {
                     SelectInLVView(element, false);
-                    break;
+                    return true;
                 }
             }
+            return false;
+        }
+
+        #region HeaderData
+        private void HeaderDataCommandHandler(object sender, RoutedEventArgs e)
+        {
+            SelectFirstShown(node => (node.ElementType & DataElementType.HeaderInfo) != 0);
         }
 
         private void HeaderDataCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
@@ -120,16 +127,11 @@ namespace WinGAEB
             e.CanExecute = DocumentIsShown();
         }
 
+        // the tree shows the children of the DataContext: collapsed, they hide everything below them
         private void CollapseAllCommandHandler(object sender, RoutedEventArgs e)
         {
-            CollapseAll(_myDataHandler.DataContext);
-        }
-
-        private static void CollapseAll(DataClass node)
-        {
-            node.IsExpanded = false;
-            foreach (DataClass child in node.Children)
-                CollapseAll(child);
+            foreach (DataClass child in _myDataHandler.DataContext.Children)
+                child.IsExpanded = false;
         }
 
         private void CollapseAllCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
@@ -181,15 +183,8 @@ namespace WinGAEB
             if (node == null)
                 return;
 
-            foreach (MarkupElement element in _markupSerializer)
-            {
-                if (element.ValidDataParent == node && element.Children[0].VisibleEx)
-                {
-                    SelectInLVView(element, false);
-                    return;
-                }
-            }
-            MessageBox.Show(this, string.Format("Die Position \"{0}\" ist in der aktuellen Ansicht ausgeblendet.", oz), "Hinweis");
+            if (!SelectFirstShown(match => match == node))
+                MessageBox.Show(this, string.Format("Die Position \"{0}\" ist in der aktuellen Ansicht ausgeblendet.", oz), "Hinweis");
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Navigation;
+using System.Windows.Controls.Ribbon;
 using System.Windows.Threading;
-using mshtml;
 using WinGAEB.LVView;
 using WinGAEB.Tools;
 
@@ -52,6 +50,13 @@ namespace WinGAEB
             };
             LVView.SelectedItemChanged = NewBindingUpToHere;
             LVView.SizeChanged += (s, args) => OnResized();
+
+            StartPage.PreviewKeyDown += FlowDocPreviewKeyDown;
+            StartPageNoLicense.PreviewKeyDown += FlowDocPreviewKeyDown;
+            NoPositionsToView.PreviewKeyDown += FlowDocPreviewKeyDown;
+
+            // the recent documents (UpdateRecentDocumentList fills this gallery)
+            MainMenu.AuxiliaryPaneContent = new RibbonGallery();
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -98,13 +103,11 @@ namespace WinGAEB
             App app = Application.Current as App;
             if (app != null && !string.IsNullOrEmpty(app.FileToOpen))
             {
-                OpenFile(app.FileToOpen, app.AdditionalFileToOpen, true);
+                OpenFile(RemoveFromTemp(app.FileToOpen), app.AdditionalFileToOpen, true);
 
                 if (printAfterOpen && _myDataHandler.IsFileOpen)
                 {
-                    PrintPrepare(new PageRange(1, int.MaxValue));
-                    new PrintDialog().PrintDocument(_lvPrinter.LVDocument.DocumentPaginator, Title);
-                    PrintDone(this, EventArgs.Empty);
+                    QuickPrintCommandHandler(this, e);
                     Close();
                 }
             }
@@ -123,20 +126,6 @@ namespace WinGAEB
         private static void ExitFrame(DispatcherFrame frame)
         {
             frame.Continue = false;
-        }
-
-        /// <summary>
-        /// Hooks the clicks in the shown validation protocol (see ClickEventHandler).
-        /// </summary>
-        private void WebBrowser_Navigated(object sender, NavigationEventArgs e)
-        {
-            _validationWindowDocument = _validationWindow.WebBrowser.Document as IHTMLDocument2;
-            if (_validationWindowDocument != null)
-            {
-                _validationWindowDocumentEvent = (HTMLDocumentEvents2_Event)_validationWindowDocument;
-                _validationWindowDocumentClickEventHandler = new HTMLDocumentEvents2_onclickEventHandler(ClickEventHandler);
-                _validationWindowDocumentEvent.onclick += _validationWindowDocumentClickEventHandler;
-            }
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Windows;
+using System.Windows.Navigation;
+using mshtml;
 
 namespace WinGAEB
 {
@@ -49,6 +51,20 @@ namespace WinGAEB
                 _validationWindow.WebBrowser.Navigate(new Uri(@"file:" + htmlFileName));
             }
             return true;
+        }
+
+        /// <summary>
+        /// Hängt die Klicks im angezeigten Protokoll ein (ClickEventHandler: Sprung zur OZ).
+        /// </summary>
+        private void WebBrowser_Navigated(object sender, NavigationEventArgs e)
+        {
+            _validationWindowDocument = _validationWindow.WebBrowser.Document as IHTMLDocument2;
+            if (_validationWindowDocument != null)
+            {
+                _validationWindowDocumentEvent = (HTMLDocumentEvents2_Event)_validationWindowDocument;
+                _validationWindowDocumentClickEventHandler = new HTMLDocumentEvents2_onclickEventHandler(ClickEventHandler);
+                _validationWindowDocumentEvent.onclick += _validationWindowDocumentClickEventHandler;
+            }
         }
 
         /// <summary>

@@ -52,12 +52,6 @@ namespace WinGAEB
                 _currentVisibilityCache.ContainsEditableMarkupElementType = filterType;
             UpdateVisibilitiesFromCache();
         }
-
-        // position details are not shown in the end compilation
-        private bool DetailsCanBeToggled()
-        {
-            return DocumentIsShown() && EndCompilationBtn.IsChecked != true;
-        }
         #endregion
 
         #region view modes
@@ -141,6 +135,7 @@ namespace WinGAEB
         #endregion
 
         #region position details
+        // they can be toggled when Show/HideAllPosDetails can (ShowAllPosDetailsCommandCanExecuteHandler: not in the end compilation)
         private void LongTextCommandHandler(object sender, RoutedEventArgs e)
         {
             // long text and short text replace each other (as in Show/HideAllPosDetails)
@@ -150,7 +145,7 @@ namespace WinGAEB
 
         private void LongTextCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled();
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
         }
 
         private void ShortTextMultiCommandHandler(object sender, RoutedEventArgs e)
@@ -160,7 +155,7 @@ namespace WinGAEB
 
         private void ShortTextMultiCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled();
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
         }
 
         private void PricePartsCommandHandler(object sender, RoutedEventArgs e)
@@ -170,7 +165,7 @@ namespace WinGAEB
 
         private void PricePartsCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled();
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
         }
 
         private void PosTypeCommandHandler(object sender, RoutedEventArgs e)
@@ -180,7 +175,7 @@ namespace WinGAEB
 
         private void PosTypeCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled();
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
         }
 
         private void SubSetCommandHandler(object sender, RoutedEventArgs e)
@@ -190,7 +185,7 @@ namespace WinGAEB
 
         private void SubSetCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled();
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
         }
 
         private void TextCatNumberCommandHandler(object sender, RoutedEventArgs e)
@@ -200,7 +195,7 @@ namespace WinGAEB
 
         private void TextCatNumberCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled();
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
         }
 
         private void VatInputVisibilityCommandHandler(object sender, RoutedEventArgs e)
@@ -210,7 +205,8 @@ namespace WinGAEB
 
         private void VatInputVisibilityCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled() && !WinGAEBGlobals.ReadOnlyModus;
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
+            e.CanExecute &= !WinGAEBGlobals.ReadOnlyModus;
         }
 
         private void BidderCommentCommandHandler(object sender, RoutedEventArgs e)
@@ -220,7 +216,8 @@ namespace WinGAEB
 
         private void BidderCommentCanExecuteHandler(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = DetailsCanBeToggled() && WinGAEBGlobals.CopyProtection.BidderCommentAllowed;
+            ShowAllPosDetailsCommandCanExecuteHandler(sender, e);
+            e.CanExecute &= WinGAEBGlobals.CopyProtection.BidderCommentAllowed;
         }
 
         private void DiscountCommandHandler(object sender, RoutedEventArgs e)
