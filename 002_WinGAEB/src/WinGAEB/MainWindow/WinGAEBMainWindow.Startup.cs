@@ -81,7 +81,7 @@ namespace WinGAEB
             StartPage_LicenseType.Text = WinGAEBGlobals.CopyProtection.CurrentKey.LicenseName;
             StartPage_LicenseOwner.Text = WinGAEBGlobals.CopyProtection.CurrentKey.AGANIdentifier;
             ribbonBar.ShowQuickAccessToolBarOnTop =
-                WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.RibbonToolbarPosition == RibbonUnderHeader.Above;
+                WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.RibbonToolbarPosition != RibbonUnderHeader.Under;
 
             SetApplicationTitle();
             UpdateRecentDocumentList();

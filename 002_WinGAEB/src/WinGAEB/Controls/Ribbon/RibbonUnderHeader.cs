@@ -2,14 +2,14 @@
 namespace WinGAEB
 {
     /// <summary>
-    /// Values of ApplicationSettings.RibbonToolbarPosition: where the quick access toolbar sits.
+    /// Values of ApplicationSettings.RibbonToolbarPosition (0=Single Line, 1=Top, 2=Bottom): where the quick access toolbar sits.
     /// </summary>
     public static class RibbonUnderHeader
     {
         /// <summary>Quick access toolbar above the ribbon, in the title bar (ribbon default).</summary>
-        public const int Above = 0;
+        public const int Above = 1;
 
         /// <summary>Quick access toolbar under the ribbon.</summary>
-        public const int Under = 1;
+        public const int Under = 2;
     }
 }
