@@ -66,6 +66,33 @@ namespace WinGAEB.Tests
         }
 
         [Fact]
+        public void ZeroQuantitiesSetsTheOpenedOrderToZeroAsAnEntry()
+        {
+            MarkupElement.MainWindowNeedsNotify = true; // as SetUIAfterOpen leaves it once a document was shown
+            try
+            {
+                GAEB_XML_Handler handler = new GAEB_XML_Handler();
+                Assert.False(handler.OpenDA86File(Data("order.x86")).HasFatalErrors()); // as OpenDA86FileForEditing
+                DataClass root = handler.DataContext;
+                Assert.False(root.Edited); // building the order's markup is no entry
+                Assert.Equal(1400m, root.SumPrice.TreePriceFull.NetSum);
+
+                root.VatRateCenter.ZeroQuantities(); // ZeroBill, EditBill's "Mengen zurücksetzen"
+
+                Assert.All(Items(handler.MyGAEB), item => Assert.Equal(0m, item.Qty));
+                string[] fields = Nodes(root).SelectMany(n => Markup(n.Markup)).OfType<BidirectionalMarkupElement>()
+                    .Where(m => m.InputFieldType == GaebInputFieldType.Quantity).Select(m => m.Content).ToArray();
+                Assert.Equal(new[] { string.Format("{0:#,##0.000}", 0m), string.Format("{0:#,##0.000}", 0m) }, fields);
+                Assert.Equal(0m, root.SumPrice.TreePriceFull.NetSum);
+                Assert.True(root.Edited);
+            }
+            finally
+            {
+                MarkupElement.MainWindowNeedsNotify = false;
+            }
+        }
+
+        [Fact]
         public void RecentDocumentsKeepTheLatestFirstAndDropMissingFiles()
         {
             RecentDocumentManager manager = new RecentDocumentManager();

@@ -60,7 +60,9 @@ namespace WinGAEB
         {
             _saveInfo = new SaveInfo();
             _vatRateCenter = new VatRateCenter();
+            _vatRateCenter.SetCurrencyStrings(WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.CurrencyStrings);
             _dataContext = new DataClass(_vatRateCenter);
+            WinGAEBGlobals.SettingsManager.CurrencyChanged += currency => _vatRateCenter.SetCurrencyStrings(currency);
         }
 
         #region Properties
@@ -164,6 +166,8 @@ namespace WinGAEB
             {
                 _myGAEB.UpdateTree(root, info);
             }
+            // building the markup is no entry: the document starts unchanged
+            root.Edited = false;
             if (loadStatistics != null)
             {
                 // the positions built into the tree: OpenDA83File compares them with the items of the file
@@ -188,6 +192,7 @@ namespace WinGAEB
             _loadStatistics = null;
             _saveInfo = new SaveInfo();
             _vatRateCenter = new VatRateCenter();
+            _vatRateCenter.SetCurrencyStrings(WinGAEBGlobals.SettingsManager.WinGAEBApplicationSettings.CurrencyStrings);
             InfoClassObject = null;
             DataContext = new DataClass(_vatRateCenter);
             WinGAEBGlobals.CurrentState = State.NoFileOpen;

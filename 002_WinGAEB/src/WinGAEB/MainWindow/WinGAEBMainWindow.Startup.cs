@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls.Primitives;
 using System.Windows.Controls.Ribbon;
+using System.Windows.Input;
 using System.Windows.Threading;
 using WinGAEB.LVView;
 using WinGAEB.Tools;
@@ -24,6 +27,19 @@ namespace WinGAEB
             Resources.MergedDictionaries.Add((ResourceDictionary)Application.LoadComponent(
                 new Uri("/WinGAEB;component/src/wingaeb/mainwindow/wingaebmainwindowresources.xaml", UriKind.Relative)));
             AddCommandBindings();
+
+            // a ribbon button shows the text of its command (menu items take it themselves)
+            foreach (RibbonTab tab in ribbonBar.Items)
+            {
+                foreach (RibbonGroup group in tab.Items)
+                {
+                    foreach (ButtonBase button in group.Items.OfType<ButtonBase>().Where(b => b.Command is RoutedUICommand))
+                    {
+                        button.SetValue(button is RibbonToggleButton ? RibbonToggleButton.LabelProperty : RibbonButton.LabelProperty,
+                            ((RoutedUICommand)button.Command).Text);
+                    }
+                }
+            }
 
             App app = Application.Current as App;
             LoadLicenses(app != null ? app.CommandLineLicense : null);

@@ -66,6 +66,7 @@ namespace GaebXmlData
                     delegate (string value) { prices.SetQuantity(value); UpdateITFromPrices(prices); },
                     GaebInputFieldType.Quantity);
                 newQty.EditableIfX86 = true;
+                parentInfo.VatRateCenter.CallOnZeroQuantities += delegate (string value) { newQty.SetContent(0m); };
                 if (this.QtySpecified)
                     newQty.OwnContentIsValid = true;
                 cells.Add(CellWith(newQty));

@@ -476,6 +476,7 @@ namespace WinGAEB
 			{
 				this._myDataHandler.Close();
 				this.LVView.ItemsSource = null;
+				this.LeftTree.ItemsSource = null;
 				this._markupSerializer = null;
 				this.SetApplicationTitle();
 				this.AllPositionsLabel.Text = string.Format("{0:C}", 0);

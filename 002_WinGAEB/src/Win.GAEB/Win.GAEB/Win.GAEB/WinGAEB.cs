@@ -253,7 +253,7 @@ namespace WinGAEB {
 			ribbonBar.QuickAccessToolBar = qaToolBar;
 
 			// document tab
-			var documentTab = new RibbonTab();
+			var documentTab = new RibbonTab { Header = "Dokument" };
 			ribbonBar.Items.Add( documentTab );
 
 			OpenLVBtn = new RibbonButton();
@@ -270,7 +270,7 @@ namespace WinGAEB {
 			ValidateRibbonGroup = NewRibbonGroup( documentTab , ValidateAwardBtn , ValidateQuoteBtn );
 
 			// navigation tab
-			RibbonNavigate = new RibbonTab();
+			RibbonNavigate = new RibbonTab { Header = "Navigation" };
 			ribbonBar.Items.Add( RibbonNavigate );
 
 			ExpandAllBtn = new RibbonButton();
@@ -317,7 +317,7 @@ namespace WinGAEB {
 			NewRibbonGroup( RibbonNavigate , FindBtn , OpenEntriesBtn , FilledEntriesBtn , BidderDataIndexBtn );
 
 			// help tab
-			var helpTab = new RibbonTab();
+			var helpTab = new RibbonTab { Header = "Hilfe" };
 			ribbonBar.Items.Add( helpTab );
 
 			HelpBtn = new RibbonButton();
@@ -330,7 +330,7 @@ namespace WinGAEB {
 			NewRibbonGroup( helpTab , ActiveLicenseTB , RegisterBtn );
 
 			TeamViewerImage = new Image();
-			TeamViewerLabel = new Label();
+			TeamViewerLabel = new Label { Content = "TeamViewer" };
 			var teamViewerPanel = new StackPanel();
 			teamViewerPanel.Children.Add( TeamViewerImage );
 			teamViewerPanel.Children.Add( TeamViewerLabel );
@@ -339,7 +339,7 @@ namespace WinGAEB {
 			TeamViewerLink.RequestNavigate += DownloadTeamViewer;
 			NewRibbonGroup( helpTab , new TextBlock( TeamViewerLink ) );
 
-			CheckForUpdateBtn = new RibbonButton();
+			CheckForUpdateBtn = new RibbonButton { Label = "Nach Updates suchen" };
 			CheckForUpdateBtn.Click += CheckForUpdateBtn_Click;
 			NewRibbonGroup( helpTab , CheckForUpdateBtn );
 
@@ -380,7 +380,7 @@ namespace WinGAEB {
 			MainGrid.Children.Add( LeftTree );
 
 			this.LVView = new global::WinGAEB.LVView.LVViewer();
-			var copyLongTextItem = new MenuItem();
+			var copyLongTextItem = new MenuItem { Header = "Langtext kopieren" };
 			copyLongTextItem.Click += CopyLongText;
 			this.LVView.ContextMenu = new ContextMenu();
 			this.LVView.ContextMenu.Items.Add( copyLongTextItem );
