@@ -117,6 +117,7 @@ namespace WinGAEB.Tests
             XElement[] items = x84.Descendants(G + "Item").ToArray();
             Assert.Equal(new[] { "0010", "0020" }, items.Select(i => (string)i.Attribute("RNoPart")));
             Assert.Equal(new[] { "12.50", "3.00" }, items.Select(i => i.Element(G + "UP").Value));
+            Assert.Equal(new[] { "1400.00", "1400.00" }, x84.Descendants(G + "Total").Select(t => t.Value)); // LV and group
             Assert.Empty(x84.Descendants(G + "Description"));
             Assert.Equal(2, handler.GetLoadStatistics().Positions_loaded);
 

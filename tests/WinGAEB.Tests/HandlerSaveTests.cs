@@ -38,6 +38,25 @@ namespace WinGAEB.Tests
         }
 
         [Fact]
+        public void SavedOfferCarriesTheGroupAndLVTotals()
+        {
+            GAEB_XML_Handler handler = Open("gaeb90.d83", "lv.d84"); // the d84 carries sums of 0
+
+            Assert.True(handler.SaveX84ToFile(Out("offer.x84"), false, true));
+            Assert.True(handler.SaveD84ToFile(Out("offer.d84")));
+
+            XDocument x84 = XDocument.Load(Out("offer.x84"));
+            Assert.Equal(new[] { "1400.00", "1400.00" }, x84.Descendants(G + "Total").Select(t => t.Value)); // LV and group 01
+            string[] d84 = File.ReadAllLines(Out("offer.d84"));
+            Assert.StartsWith("3201        000000140000", d84.Single(l => l.StartsWith("32")));
+            Assert.StartsWith("99000000140000", d84.Single(l => l.StartsWith("99")));
+
+            // an LV without prices carries no totals
+            Assert.True(Open("lv.x83").SaveX83ToFile(Out("lv.x83"), true));
+            Assert.Empty(XDocument.Load(Out("lv.x83")).Descendants(G + "Total"));
+        }
+
+        [Fact]
         public void BillIsSavedAsX31WithTheMergedQuantities()
         {
             GAEB_XML_Handler handler = Open("order.x86", "bill.x31");

@@ -241,6 +241,25 @@ namespace GaebXmlData
                 this.TotAfterDiscSpecified = false;
             }
         }
+
+        /// <summary>
+        /// übernimmt die Summen des Anzeigebaums, die die gespeicherten Dateien tragen, sobald die Positionen Preise haben:
+        /// Gesamtbetrag, Betrag nach Nachlass und für das ganze LV (mit bekanntem MwSt.-Satz) MwSt. und brutto
+        /// </summary>
+        private void TakeSums(AccumulatedPrices sums, TotalType totalType)
+        {
+            if (sums.TreePriceFull.NetSum == 0m && !this.Total.HasValue)
+                return;
+            this.Total = Math.Round(sums.TreePriceFull.NetSum, 2, MidpointRounding.AwayFromZero);
+            UpdateTotAfterDisc();
+            if (totalType == TotalType.All && (sums.HighVatRate.HasValue || sums.LowVatRate.HasValue))
+            {
+                this.VAT = Math.Round(sums.VatAmount, 2, MidpointRounding.AwayFromZero);
+                this.VATSpecified = true;
+                this.TotalGross = Math.Round(sums.TotalGros, 2, MidpointRounding.AwayFromZero);
+                this.TotalGrossSpecified = true;
+            }
+        }
         #endregion
 
         #region markup
@@ -283,6 +302,9 @@ namespace GaebXmlData
                 sums.SetDiscountRelativeInv(this.DiscountPcnt.ToString(CultureInfo.CurrentCulture));
             else if (this.DiscountAmtSpecified)
                 sums.SetDiscountAbsoluteInv(this.DiscountAmt.ToString(CultureInfo.CurrentCulture));
+            // CallOnChangeTotalGros follows every change of the prices, the discount and the VAT rates
+            TakeSums(sums, totalType);
+            sums.CallOnChangeTotalGros += delegate (decimal newVal) { TakeSums(sums, totalType); };
 
             MarkupElement table = TableElementBuilder.Table(new MarkupElement[] { TableElementBuilder.TableWidthRow(new int[] { 120, 0, 150 }) });
             table.Style = "margin-top:5;";
