@@ -85,6 +85,14 @@ namespace WinGAEB.Tests
             Assert.Equal("100.000", (string)item.Element(G + "Qty"));
             Assert.Equal("12.50", (string)item.Element(G + "UP"));
             Assert.Contains("Boden der Klasse 3 ausheben", item.Value);
+
+            // -o Auftrag.x86 -z (App.ConvertToOrder): the reduced form of that order; "Als reduzierte XML speichern" keeps the LV's phase
+            Assert.True(handler.SaveReducedXMLToFile(Out("reduced.x86"), statistics, true));
+            XDocument reduced = XDocument.Load(Out("reduced.x86"));
+            Assert.Equal("86", (string)reduced.Root.Element(G + "Award").Element(G + "DP"));
+            Assert.Equal("12.50", (string)Item(reduced, "I1").Element(G + "UP"));
+            Assert.True(handler.SaveReducedXMLToFile(Out("reduced.x83"), statistics, false));
+            Assert.Equal("83", (string)XDocument.Load(Out("reduced.x83")).Root.Element(G + "Award").Element(G + "DP"));
         }
 
         [Fact]

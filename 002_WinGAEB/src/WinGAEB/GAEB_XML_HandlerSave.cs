@@ -134,7 +134,7 @@ namespace WinGAEB
         /// Speichert das LV als reduziertes GAEB XML; schreibt denselben Text wie C_GaebXmlToReducedXml (bzw. mit conserveIDs
         /// wie C_GaebXml86And86ToReducedX86).
         /// </summary>
-        /// <param name="conserveIDs">die IDs des LV werden beibehalten</param>
+        /// <param name="conserveIDs">die IDs des LV werden beibehalten; ein LV, das noch kein Auftrag ist, wird als Auftrag reduziert</param>
         public bool SaveReducedXMLToFile(string fileName, LoadStatistics.LoadStatistics loadStatistics, bool conserveIDs)
         {
             LoadStatistics.LoadStatistics statistics = loadStatistics ?? new LoadStatistics.LoadStatistics();
@@ -332,7 +332,9 @@ namespace WinGAEB
                 InfoClass info = new InfoClass(loadStatistics, _vatRateCenter, _myGAEB.MainFileType,
                     InfoClassObject != null ? InfoClassObject.OfferLoaded : InfoClass.FileLoadedType.none, _myGAEB.GaebFormatType);
                 info.ConserveIDs = conserveIDs;
-                return CheckedXml(_myGAEB.GetReducedXML(loadStatistics, info).Serialize(GAEB_DA_XML_NAMESPACE), loadStatistics);
+                // an LV that is no order yet is reduced as the order that SaveX86ToFile writes (App.ConvertToOrder -z)
+                tgGAEB document = conserveIDs && _myGAEB.IsDA86() != true ? _myGAEB.GetX86(loadStatistics) : _myGAEB;
+                return CheckedXml(document.GetReducedXML(loadStatistics, info).Serialize(GAEB_DA_XML_NAMESPACE), loadStatistics);
             }
             catch (Exception ex)
             {
