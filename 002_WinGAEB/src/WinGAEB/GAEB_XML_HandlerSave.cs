@@ -42,6 +42,21 @@ namespace WinGAEB
         }
 
         /// <summary>
+        /// Hat die Datei das Format, das Save schreibt (X31 zum bearbeiteten Auftrag, D84 zu einem GAEB 90 LV, sonst X84)?
+        /// In eine Datei anderen Formates speichert nur "Speichern unter".
+        /// </summary>
+        public bool SaveFormatMatches(string filePath)
+        {
+            Exception exception;
+            string fileType = FileType(filePath, out exception);
+            if (WinGAEBGlobals.LoadingEditableDA86)
+            {
+                return fileType == FILETYPE_GAEBXML_X31;
+            }
+            return fileType == (_myGAEB.GaebFormatType == InfoClass.GAEBType.GAEB90 ? FILETYPE_GAEB90 : FILETYPE_GAEBXML);
+        }
+
+        /// <summary>
         /// Speichert das Angebot als X84.
         /// </summary>
         /// <param name="containsLV">das LV wird im X84 mitgespeichert</param>

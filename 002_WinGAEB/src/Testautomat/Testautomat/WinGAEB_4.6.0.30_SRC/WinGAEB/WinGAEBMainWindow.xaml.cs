@@ -337,7 +337,7 @@ namespace WinGAEB
                                 }
                                 else
                                 {
-                                    _myDataHandler.SaveAsNeeded = false;
+                                    _myDataHandler.SaveAsNeeded = !_myDataHandler.SaveFormatMatches(additionalFilePath);
                                     _loadStatistics.AddAllStats(tmpLS);
 
                                     // -> features requiring main file
