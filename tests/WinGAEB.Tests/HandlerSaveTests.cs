@@ -35,6 +35,9 @@ namespace WinGAEB.Tests
             // "Speichern" writes to the file saved last, no "Speichern unter" needed
             Assert.Equal(Out("withoutLV.x84"), handler.CurrentAdditionalFile);
             Assert.False(handler.SaveAsNeeded);
+            // so is a reduced offer (the file that "Angebot per Email versenden" sends)
+            Assert.True(handler.SaveReducedX84ToFile(Out("reduced.x84"), null));
+            Assert.Equal(Out("reduced.x84"), handler.CurrentAdditionalFile);
         }
 
         [Fact]

@@ -142,7 +142,13 @@ namespace WinGAEB
         {
             LoadStatistics.LoadStatistics statistics = loadStatistics ?? new LoadStatistics.LoadStatistics();
             string xml = ReducedX84Xml(statistics);
-            return xml != null && WriteXmlFile(fileName, xml, statistics);
+            if (xml == null || !WriteXmlFile(fileName, xml, statistics))
+            {
+                return false;
+            }
+            AdditionalFileSaved(fileName);
+            SaveDA84FileAsCompound = false;
+            return true;
         }
 
         /// <summary>
