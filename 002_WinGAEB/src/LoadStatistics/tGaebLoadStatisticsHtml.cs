@@ -147,8 +147,12 @@ namespace WinGAEB.LoadStatistics
                 HeaderRow(html, new[] { "Nummer", "Meldung", "Beschreibung", "Quelle" });
                 foreach (tMessage message in messages)
                 {
+                    // the OZ is a link (the main window selects the position clicked) where the XML protocol writes the full OZ
+                    tMessageSource source = message.MessageOrigin;
+                    string sourceCell = source != null && !string.IsNullOrEmpty(source.OZ) && source.ShouldSerializeOZ2()
+                        ? "<td><a href=\"#\">" + Encode(source.OZ) + "</a></td>" : Cell(source != null ? source.ToString() : null);
                     html.AppendLine("<tr>" + Cell(message.ErrorNumber) + Cell(message.ShortDescription) + Cell(message.LongDescription)
-                        + Cell(message.MessageOrigin != null ? message.MessageOrigin.ToString() : null) + "</tr>");
+                        + sourceCell + "</tr>");
                 }
                 html.AppendLine("</table>");
             }
