@@ -29,16 +29,12 @@ namespace WinGAEB
             AddCommandBindings();
 
             // a ribbon button shows the text of its command (menu items take it themselves)
-            foreach (RibbonTab tab in ribbonBar.Items)
+            var buttons = ribbonBar.Items.OfType<RibbonTab>().SelectMany(tab => tab.Items.OfType<RibbonGroup>())
+                .SelectMany(group => group.Items.OfType<ButtonBase>()).Concat(qaToolBar.Items.OfType<ButtonBase>());
+            foreach (ButtonBase button in buttons.Where(b => b.Command is RoutedUICommand))
             {
-                foreach (RibbonGroup group in tab.Items)
-                {
-                    foreach (ButtonBase button in group.Items.OfType<ButtonBase>().Where(b => b.Command is RoutedUICommand))
-                    {
-                        button.SetValue(button is RibbonToggleButton ? RibbonToggleButton.LabelProperty : RibbonButton.LabelProperty,
-                            ((RoutedUICommand)button.Command).Text);
-                    }
-                }
+                button.SetValue(button is RibbonToggleButton ? RibbonToggleButton.LabelProperty : RibbonButton.LabelProperty,
+                    ((RoutedUICommand)button.Command).Text);
             }
 
             App app = Application.Current as App;
