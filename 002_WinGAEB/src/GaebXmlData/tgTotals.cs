@@ -244,7 +244,7 @@ namespace GaebXmlData
 
         /// <summary>
         /// übernimmt die Summen des Anzeigebaums, die die gespeicherten Dateien tragen, sobald die Positionen Preise haben:
-        /// Gesamtbetrag, Betrag nach Nachlass und für das ganze LV (mit bekanntem MwSt.-Satz) MwSt. und brutto
+        /// Gesamtbetrag, Betrag nach Nachlass und für das ganze LV (mit bekanntem MwSt.-Satz) MwSt.-Satz und brutto
         /// </summary>
         private void TakeSums(AccumulatedPrices sums, TotalType totalType)
         {
@@ -254,8 +254,12 @@ namespace GaebXmlData
             UpdateTotAfterDisc();
             if (totalType == TotalType.All && (sums.HighVatRate.HasValue || sums.LowVatRate.HasValue))
             {
-                this.VAT = Math.Round(sums.VatAmount, 2, MidpointRounding.AwayFromZero);
-                this.VATSpecified = true;
+                // VAT is the rate of the LV (as GAEB 90 record 99 carries it), not an amount
+                if (sums.HighVatRate.HasValue)
+                {
+                    this.VAT = (decimal)sums.HighVatRate.Value;
+                    this.VATSpecified = true;
+                }
                 this.TotalGross = Math.Round(sums.TotalGros, 2, MidpointRounding.AwayFromZero);
                 this.TotalGrossSpecified = true;
             }
