@@ -56,7 +56,7 @@ namespace GaebXmlData
             MarkupElement mek = new MarkupElement(ElementType.Root);
             Node.ElementType = DataElementType.HeaderInfo;
             Node.Markup = mek;
-            List<MarkupElement> elements = null;
+            List<MarkupElement> elements = new List<MarkupElement>();
 
             if (Address != null)
             {
