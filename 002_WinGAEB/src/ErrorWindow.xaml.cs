@@ -54,7 +54,7 @@ namespace WinGAEB
 							liBoxLItem.Content = string.Format("\t");
 							Messages.Items.Add(liBoxLItem);
 							liBoxItem = new ListBoxItem();
-							liBoxItem.Content = new ErrorWindowLink(string.Format("{0}", fatalError), fatalError);
+							liBoxItem.Content = new TextBlock(new ErrorWindowLink(string.Format("{0}", fatalError), fatalError));
 							liBoxItem.HorizontalContentAlignment = HorizontalAlignment.Center;
 							Messages.Items.Add(liBoxItem);
 						}
@@ -82,7 +82,7 @@ namespace WinGAEB
 							liBoxLItem.Content = string.Format("\t");
 							Messages.Items.Add(liBoxLItem);
 							liBoxItem = new ListBoxItem();
-							liBoxItem.Content = new ErrorWindowLink(string.Format("{0}", error), error);
+							liBoxItem.Content = new TextBlock(new ErrorWindowLink(string.Format("{0}", error), error));
 							liBoxItem.HorizontalContentAlignment = HorizontalAlignment.Center;
 							Messages.Items.Add(liBoxItem);
 						}
@@ -108,7 +108,7 @@ namespace WinGAEB
 						liBoxLItem.Content = string.Format("\t");
 						Messages.Items.Add(liBoxLItem);
 						liBoxItem = new ListBoxItem();
-						liBoxItem.Content = new ErrorWindowLink(string.Format("{0}", warning), warning);
+						liBoxItem.Content = new TextBlock(new ErrorWindowLink(string.Format("{0}", warning), warning));
 						liBoxItem.HorizontalContentAlignment = HorizontalAlignment.Center;
 						Messages.Items.Add(liBoxItem);
 					}
@@ -149,11 +149,11 @@ namespace WinGAEB
 			{
 				string sItem = listItem as string;
 				ListBoxItem liBoxItem = listItem as ListBoxItem;
-				if (liBoxItem != null)
+				if (liBoxItem != null && !(liBoxItem.Content is TextBlock))
 					sItem = liBoxItem.Content as string;
 				else
 				{
-					Hyperlink link = listItem as Hyperlink;
+					Hyperlink link = (liBoxItem != null) ? ((TextBlock)liBoxItem.Content).Inlines.FirstInline as Hyperlink : listItem as Hyperlink;
 					if (link != null)
 						sItem = link.NavigateUri.ToString();
 				}
