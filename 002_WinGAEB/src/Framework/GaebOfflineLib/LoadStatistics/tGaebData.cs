@@ -349,7 +349,7 @@ namespace WinGAEB.LoadStatistics
       public string TimeString
       {
          get { return CreationDateTime.ToString("HH:mm:ss"); }
-         set { CreationDateTime = DateTime.Parse(value); }
+         set { CreationDateTime = CreationDateTime.Date + DateTime.Parse(value).TimeOfDay; }
       }
 
       /// <summary>
