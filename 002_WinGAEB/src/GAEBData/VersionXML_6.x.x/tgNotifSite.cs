@@ -450,7 +450,7 @@ namespace GaebXmlData {
             ctr.ElementType = DataElementType.HeaderInfo;
             ctr.Markup = root;
 
-            List<MarkupElement> aeList = null;
+            List<MarkupElement> aeList = new List<MarkupElement>();
             // Editable markup element for DA83 X83 X84
             if (creatingEditable) {
                 if (Address == null) {
