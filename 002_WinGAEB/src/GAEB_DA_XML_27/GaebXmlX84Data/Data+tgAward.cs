@@ -605,8 +605,11 @@ namespace GaebXmlData {
 
             //CTR der beiden Dateien mischen - falls die zweite Datei eine CTR-Adresse hat
             if (x84.cTRField != null)
-                if (x84.cTRField.Address != null)
+                if (x84.cTRField.Address != null) {
+                    if (this.cTRField == null)
+                        this.cTRField = new tgCTR();
                     this.cTRField.Merge(x84.cTRField, loadStatistics);
+                }
 
             //BoQ-Inhalte von beiden Dateien mischen
             if (this.boQField != null && x84.boQField != null)
