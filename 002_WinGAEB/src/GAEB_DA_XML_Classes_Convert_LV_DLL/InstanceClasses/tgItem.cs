@@ -77,6 +77,10 @@ namespace GaebXmlData
 								item.QTakeoff.MakeThisACommentLine();
 								qDetermItemList.Add(new GaebXmlX31Data.tgQDetermItem(item.QTakeoff.Row, false));
 							}
+							else
+							{
+								qDetermItemList.Add(item);
+							}
 						}
 					}
 				}
@@ -377,7 +381,7 @@ namespace GaebXmlData
 						execDescr = "Ausführung gemäß Ausführungsbeschreibung " + strOzDescrItem;
 					}
 					
-					if (!String.IsNullOrEmpty(execDescr))
+					if (!String.IsNullOrEmpty(execDescr) && xmlItem.descriptionField != null)
 					{
 						xmlItem.descriptionField.AddAsFirstLongTextLine(execDescr);
 					}
