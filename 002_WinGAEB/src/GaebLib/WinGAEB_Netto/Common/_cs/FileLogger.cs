@@ -10,7 +10,7 @@ namespace WinGAEB.Tools
     public class FileLogger : LoggerBaseClass
     {
         private TextWriter _logFile = null;
-        private string _logFilePath = @"%TEMP%\FileLogger.txt";
+        private string _logFilePath = Environment.ExpandEnvironmentVariables(@"%TEMP%\FileLogger.txt");
 
         /// <summary>
         /// Initializes a new instance of the FileLogger class.
