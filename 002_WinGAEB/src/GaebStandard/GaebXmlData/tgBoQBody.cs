@@ -1586,6 +1586,7 @@ namespace GaebXmlData
                     if (p is tgBoQCtgy)
                     {
                         returnValue = ((tgBoQCtgy)p).RNoPart;
+                        break;
                     }
                 }
             }
