@@ -877,10 +877,10 @@ namespace GaebXmlData {
                         s = s.TrimStart(new char[] { } );
                         // some systems indicate a quantity TBD with 11 dashes
                         s = s.Trim(new char[] { '-' });
-                        if (s.Length == 11) {
+                        if (s.Length > 0) {
                             try {
                                 FixedPointMask mask = new FixedPointMask(3, '.');
-                                s = mask.PrettyPrint(s);
+                                s = mask.PrettyPrint(s.PadLeft(11, '0'));
                                 this.qtySpecField = tgYes.Yes;
                                 this.qtySpecFieldSpecified = true;
                                 this.qtyField = decimal.Parse(s, System.Globalization.NumberStyles.Currency, System.Globalization.CultureInfo.CreateSpecificCulture("en-US") as System.IFormatProvider);
