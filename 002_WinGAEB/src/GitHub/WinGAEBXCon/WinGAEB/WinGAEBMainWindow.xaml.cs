@@ -60,6 +60,10 @@ namespace WinGAEB
 						{
 							RoutedEventArgs e = new RoutedEventArgs(WinGAEBMainWindow.NullEvent);
 							CloseCommandHandler(null, e);
+							if (!e.Handled)
+							{
+								return result;
+							}
 						}
 						this._loadStatistics = this._myDataHandler.OpenDA86File(filePath);
 						this._saveBidCom = WinGAEBGlobals.CopyProtection.BidderCommentAllowed;
