@@ -242,6 +242,7 @@ namespace WinGAEB {
 			this._vatRateCenter = src._vatRateCenter;
 			this.RequestLoaded = src.RequestLoaded;
 			this.OfferLoaded = src.OfferLoaded;
+			this.OfferLoadedIsOwn = src.OfferLoadedIsOwn;
 			this._gaebTypeOfRequest = src._gaebTypeOfRequest;
 			this._dp = src._dp;
 			this._dp86Bill = src._dp86Bill;
