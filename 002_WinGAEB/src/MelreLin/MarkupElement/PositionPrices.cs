@@ -71,7 +71,7 @@ namespace WinGAEB {
 			set {
 				if (value != _singlePrice) {
 					this._singlePrice = value;
-					this.SumPrice = this._singlePrice * this._quantity;
+					this.SumPrice = Math.Round(this._singlePrice * this._quantity, 2, MidpointRounding.AwayFromZero);
 				}
 			}
 		}
@@ -112,7 +112,7 @@ namespace WinGAEB {
 					if (this._noSumPrice) {
 						this._sumPrice = 0;
 						this._altSumPrice = value;
-						s = string.Format(this._altSumPriceFormatString, value);
+						s = string.Format(this._altSumPriceFormatString ?? this._sumPriceFormatString, value);
 					}
 					else {
 						this._sumPrice = value;
