@@ -180,7 +180,7 @@ namespace WinGAEB
                 {
                     _lowVatRate = value;
                     CallVatChangeFunctions();
-                    CallOnChangeLowVatRate((decimal)value.Value);
+                    CallOnChangeLowVatRate((decimal?)value);
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace WinGAEB
                 {
                     _highVatRate = value;
                     CallVatChangeFunctions();
-                    CallOnChangeHighVatRate((decimal)value.Value);
+                    CallOnChangeHighVatRate((decimal?)value);
                 }
             }
         }
@@ -432,7 +432,7 @@ namespace WinGAEB
                 double dTemp = 0;
                 if (double.TryParse(searchString, out dTemp))
                 {
-                    _discountAbsolute = 0;
+                    DiscountAbsolute = 0;
                     if (DiscountRelative != dTemp * -1)
                     {
                         DiscountRelative = dTemp * -1;
@@ -463,7 +463,7 @@ namespace WinGAEB
                 decimal dTemp = 0;
                 if (decimal.TryParse(searchString, out dTemp))
                 {
-                    _discountRelative = 0;
+                    DiscountRelative = 0;
                     DiscountAbsolute = dTemp * -1;
                     if (CallOnChangeRelativeDiscountFromAbsolute != null)
                     {
