@@ -123,7 +123,7 @@ namespace GaebXmlData
 
                         s = Value.IndexOf("file://", lastIdx);
                     }
-                    if (lastIdx < Value.Length - 1)
+                    if (lastIdx < Value.Length)
                     {
                         MarkupElement tmp = new MarkupElement(ElementType.span);
                         tmp.Content = Value.Substring(lastIdx);
@@ -171,7 +171,7 @@ namespace GaebXmlData
 
                         s = Value.IndexOf("http://", lastIdx);
                     }
-                    if (lastIdx < Value.Length - 1)
+                    if (lastIdx < Value.Length)
                     {
                         MarkupElement tmp = new MarkupElement(ElementType.span);
                         tmp.Content = Value.Substring(lastIdx);
