@@ -238,7 +238,7 @@ namespace GaebXmlData {
         public bool ImportDA90Line( WinGAEB.Import.SingleBidderComplement importItem )
         {
             bool textChanged = false;
-            if ( this.kindField == tgTextComplementKind.Bidder && importItem.Text != null ) 
+            if ( this.kindField == tgTextComplementKind.Bidder && importItem.Text != null && this.complBodyField != null ) 
             {
                 textChanged = this.complBodyField.ImportDA90Line( importItem ) ;
             }
@@ -516,7 +516,7 @@ namespace GaebXmlData {
                                 fillString+=".";
                             }
                             combinedLine=complBodyItem+fillString;
-                            combinedLine=combinedLine.Substring(0,freeSpace);
+                            combinedLine=combinedLine.Substring(0,Math.Max(freeSpace,0));
                         } 
                         else 
                         {
