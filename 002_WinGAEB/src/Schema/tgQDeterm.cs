@@ -56,7 +56,7 @@ namespace GaebXmlData {
             this.Qty = qty;
             this.QtySpecified = true;
             List<tgQDetermItem> newList = new List<tgQDetermItem>();
-            foreach (tgQDetermItem qitem in this.QDetermItem) {
+            foreach (tgQDetermItem qitem in this.QDetermItem ?? new tgQDetermItem[0]) {
 
                 if (GAEB90ExportLineDA11._zeileCounter.IsMax) {
                     GAEB90ExportLineDA11._zeileCounter.Reset();
