@@ -147,6 +147,8 @@ namespace GaebXmlX31Data {
 			exception = null;
 			try {
 				String XML = this.Serialize();
+				if (String.IsNullOrEmpty(XML))
+					throw new InvalidOperationException("Serialisierung fehlgeschlagen, keine Daten zum Speichern.");
 
 				System.IO.FileInfo file = new System.IO.FileInfo(fileName);
 				System.IO.StreamWriter fw = file.CreateText();
