@@ -419,6 +419,7 @@ namespace WinGAEB.Import
             var success = LineImportResult.ImportedNG;
             if (lineToParse.StartsWith("23") && lineToParse.Length >= 23)
             {
+                lineToParse = lineToParse.PadRight(36);
                 var ordinalPositionNo = lineToParse.Substring((int)ObjectIndices.OZ_First, (int)ObjectIndices.OZ_Length);
                 // New way to parse OZ from OZ Mask.
                 OZ = ozMask.PrettyPrint(ordinalPositionNo, null);
