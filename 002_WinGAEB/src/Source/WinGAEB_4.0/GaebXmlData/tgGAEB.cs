@@ -690,6 +690,7 @@ namespace GaebXmlData
                     addressArray = value;
                     foreach (WinGAEB.Address address in addressArray)
                     {
+                        this.awardField.Requester[index] = new tgRequester();
                         this.awardField.Requester[index++].Address = (tgAddress)address;
                     }
                 }
@@ -724,6 +725,7 @@ namespace GaebXmlData
                     addressArray = value;
                     foreach (WinGAEB.Address address in addressArray)
                     {
+                        this.awardField.CnstSite[index] = new tgCnstSite();
                         this.awardField.CnstSite[index++].Address = (tgAddress)address;
                     }
                 }
@@ -758,6 +760,7 @@ namespace GaebXmlData
                     addressArray = value;
                     foreach (WinGAEB.Address address in addressArray)
                     {
+                        this.awardField.NotifSite[index] = new tgNotifSite();
                         this.awardField.NotifSite[index++].Address = (tgAddress)address;
                     }
                 }
@@ -2659,7 +2662,7 @@ namespace GaebXmlData
                         obj = (tgGAEB)serializer.Deserialize(reader);
                     }
                 }
-                flag = true;
+                flag = (obj != null);
             }
             catch (Exception exception2)
             {
@@ -2748,6 +2751,10 @@ namespace GaebXmlData
                 }
 
                 string temp = this.Serialize(xmlNamespace);
+                if (string.IsNullOrEmpty(temp))
+                {
+                    throw new InvalidOperationException("Serialization returned no content.");
+                }
                 FileStream stream = new FileStream(fileName, FileMode.Create);
                 using (StreamWriter writer = new StreamWriter(stream, System.Text.Encoding.UTF8))
                 {
