@@ -50,9 +50,9 @@ namespace WinGAEB
 		{
 			try
 			{
-				while ((CallOnChangeHighVatRate.GetInvocationList()).Length > 0)
+				while ((CallOnChangeHighVatRate != null) && (CallOnChangeHighVatRate.GetInvocationList()).Length > 0)
 					CallOnChangeHighVatRate -= (OnChangeVatRateType)(CallOnChangeHighVatRate.GetInvocationList())[0];
-				while ((CallOnChangeLowVatRate.GetInvocationList()).Length > 0)
+				while ((CallOnChangeLowVatRate != null) && (CallOnChangeLowVatRate.GetInvocationList()).Length > 0)
 					CallOnChangeLowVatRate -= (OnChangeVatRateType)(CallOnChangeLowVatRate.GetInvocationList())[0];
 				CallOnChangeDefaultLowVatRate -= SetLowVATRateFromDefault;
 				CallOnChangeDefaultHighVatRate -= SetHighVATRateFromDefault;
