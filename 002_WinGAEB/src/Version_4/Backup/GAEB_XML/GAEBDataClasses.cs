@@ -558,7 +558,7 @@ namespace GaebXmlData
             bool result = false;
             if (sOZ != null)
             {
-                foreach(object obj in this.Items)
+                foreach(object obj in this.Items ?? new object[0])
                 {
                     if (obj is tgItem)
                     {
