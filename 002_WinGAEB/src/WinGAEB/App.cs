@@ -282,7 +282,7 @@ namespace WinGAEB
                         pathToSaveLogo = Path.Combine(pFileInfo.Directory.ToString(), "GaebLoadStatisticsLogo.png");
 
                         if (WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.ReduceFile))
-                            reducedFile = Path.GetFileNameWithoutExtension(ProtocolFileToCreate) + ".reduced" + ext;
+                            reducedFile = Path.Combine(pFileInfo.Directory.ToString(), Path.GetFileNameWithoutExtension(ProtocolFileToCreate) + ".reduced" + ext);
                     }
 
                     if (result != null)
@@ -674,6 +674,11 @@ namespace WinGAEB
                                 bool htmlProtocol = WinGAEBGlobals.AppArgs.HasFlag(ApplicationArguments.WriteHtmlProtocol);
 
                                 window.XMLHandler.GetLoadStatistics().SaveToFile(ProtocolFileToCreate, htmlProtocol, out e);
+
+                                if (e != null)
+                                {
+                                    exitCode = (int)AGAppExitCode.ExitCode.OutputFileNotPossible;
+                                }
                             }
                         }
                     }
