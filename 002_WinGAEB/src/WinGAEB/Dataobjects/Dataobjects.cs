@@ -303,7 +303,7 @@ namespace WinGAEB
                         {
                             // index myTmpIdx counts the children of tableToSplit up to the loop variable markupElement
                             // Split may be initiated only if this is true
-                            Boolean? myNeedsSplitResult = NeedsSplit(tableToSplit, splitParam);
+                            Boolean? myNeedsSplitResult = NeedsSplit(markupElement, splitParam);
                             if (myNeedsSplitResult == true)
                             {
                                 MarkupElementType myFirstRow_ME_Type = MarkupElementType.None;
