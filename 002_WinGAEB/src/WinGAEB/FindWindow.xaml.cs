@@ -132,7 +132,7 @@ namespace WinGAEB
 
         private void SearchText_KeyUp(object sender, KeyEventArgs e)
         {
-            if (!bFirstSearch)
+            if (!bFirstSearch && e.Key != Key.Return && e.Key != Key.F3)
             {
                 bFirstSearch = true;
                 SearchButton.Content = "Finden";
