@@ -124,6 +124,7 @@ public class tgGAEB_x83_backup {
             exception = null;
             try {
                 string xml = this.Serialize();
+                if (xml.Length == 0) throw new System.InvalidOperationException("tgGAEB_x83_backup::Serialize() returned no data.");
                 System.IO.FileInfo xmlFile = new System.IO.FileInfo(fileName);
                 System.IO.StreamWriter sw = xmlFile.CreateText();
                 sw.WriteLine(xml);
