@@ -23,6 +23,8 @@ namespace GaebXmlData
 
         private MarkupElement _createdTextSpan;
 
+        private MarkupElement _createdTextCell;
+
         private tgGAEBInfoVersion versionField;
 
         private string versDateField;
@@ -156,8 +158,9 @@ namespace GaebXmlData
         public void UpdateCreatedInfo(string newInfo)
         {
             if (_createdTextSpan != null) {
-                _createdTextSpan = null;
+                _createdTextCell.Children.Remove(_createdTextSpan);
                 _createdTextSpan = MarkupElement.Span(newInfo);
+                _createdTextCell.Children.Add(_createdTextSpan);
             }
         }
 
@@ -209,6 +212,7 @@ namespace GaebXmlData
                 secondRow.Children.Add(secondRowSecondCell);
 
                 var createdString = CreatedString(parentInfo.OfferLoaded != 0 ? parentInfo.OfferLoaded : parentInfo.RequestLoaded);
+                this._createdTextCell = secondRowSecondCell;
                 this._createdTextSpan = MarkupElement.Span(createdString);
                 secondRowSecondCell.Children.Add(_createdTextSpan);
             } catch (Exception ex) {
