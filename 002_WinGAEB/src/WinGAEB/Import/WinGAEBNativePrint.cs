@@ -54,9 +54,9 @@ namespace WinGAEB.Import
                     result = result.Substring(result.Length - (_rightDecimalDigits + 2));
                 }
             }
-            else if (tmpStr.Length == _rightDecimalDigits)
+            else if (tmpStr.Length == _rightDecimalDigits || (tmpStr.Length > 0 && tmpStr != "0"))
             {
-                result = "0" + _delimiter + tmpStr;
+                result = "0" + _delimiter + tmpStr.PadLeft(_rightDecimalDigits, '0');
             }
             else if (tmpStr == "0")
             {
