@@ -218,7 +218,7 @@ namespace WinGAEB
                                 FirstPosCommandHandler,
                                 FirstPosCanExecuteHandler);
 
-            this.InputBindings.Add(new InputBinding(WinGAEBCustomCommands.HeaderData, new KeyGesture(Key.Home, ModifierKeys.Alt)));
+            this.InputBindings.Add(new InputBinding(WinGAEBCustomCommands.FirstPosition, new KeyGesture(Key.Home, ModifierKeys.Alt)));
             CommandBindings.Add(firstPosBinding);
 
             FirstPosBtn.Command = WinGAEBCustomCommands.FirstPosition;
