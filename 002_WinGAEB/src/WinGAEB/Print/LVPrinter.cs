@@ -337,7 +337,9 @@ namespace WinGAEB.Print
                 if (lvItemHeight > serializedMarkupFreeSpace)
                 {
                     //Break the pagination:
-                    if (lvItemHeight < heightOfContentArea) { break; }
+                    if (lvItemHeight < heightOfContentArea || fillHeight > 0) { break; }
+                    stackPanelASVisual.Children.Add(lvItem);
+                    fillHeight += lvItemHeight;
                     serializedMarkupCounter++;
                 }
                 
@@ -365,7 +367,7 @@ namespace WinGAEB.Print
             //---
             //We reached the last MarkupConatiner Item:
             //---
-            if (serializedMarkupCounter >= (_serializedMarkups.Count - 1))
+            if (serializedMarkupCounter >= _serializedMarkups.Count)
             {
                 _currentMarkup = null;
                 isLastPage = true;
@@ -374,7 +376,7 @@ namespace WinGAEB.Print
             //---
             //If page break, we set the current Markup:
             //---
-            if (pageBreak && !isLastPage)
+            if (!isLastPage)
             {
                 _currentMarkup = _serializedMarkups[serializedMarkupCounter];
             }
