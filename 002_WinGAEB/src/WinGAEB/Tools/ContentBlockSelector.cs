@@ -252,7 +252,11 @@ namespace WinGAEB.Tools
                 var tsrt = ret.NextElement(bOnlyEditable);
                 while (tsrt == null && index < (this.Count -1))
                 {
-                    ret = GetNextBlock(ret, bOnlyEditable);
+                    var nextBlock = GetNextBlock(ret, bOnlyEditable);
+                    if (nextBlock == null)
+                        break;
+                    ret = nextBlock;
+                    index = GetBlockIndex(ret);
                     ret.Invalidate();
                     tsrt = ret.NextElement(bOnlyEditable);
                 }
@@ -351,7 +355,7 @@ namespace WinGAEB.Tools
             {
                 if (_currentContentBlockInfo == null)
                 {
-                    SetCurrentBlock(_currentContentBlockInfo, true);
+                    SetCurrentBlock(GetLastBlock(), true);
                 }
                 TabToPreviousElement(_currentContentBlockInfo.ContentBlockName, bOnlyEditable);
                 return _currentContentBlockInfo;
@@ -367,7 +371,11 @@ namespace WinGAEB.Tools
                     var retDeb = ret.PreviousElement(bOnlyEditable);
                     while (retDeb == null && index != 0)
                     {
-                        ret = GetPreviousBlock(ret, bOnlyEditable);
+                        var previousBlock = GetPreviousBlock(ret, bOnlyEditable);
+                        if (previousBlock == null)
+                            break;
+                        ret = previousBlock;
+                        index = GetBlockIndex(ret);
                         ret.Invalidate();
                         retDeb = ret.PreviousElement(bOnlyEditable);
                     }
@@ -546,6 +554,9 @@ namespace WinGAEB.Tools
                 if (cb == null)
                 {
                     GotoFirstPosition(false);
+                    cb = _currentContentBlockInfo;
+                    if (cb == null)
+                        return;
                 }
                 var cbIndex = GetBlockIndex(cb);
                 if (cbIndex == Count - 1)
@@ -573,6 +584,9 @@ namespace WinGAEB.Tools
                 if (cb == null)
                 {
                     GotoLastPosition(false);
+                    cb = _currentContentBlockInfo;
+                    if (cb == null)
+                        return;
                 }
                 var cbIndex = GetBlockIndex(cb);
                 if (cbIndex == 0)
