@@ -302,9 +302,9 @@ namespace GaebXmlData
                                             if (actColspan > 1)
                                             {
                                                 KeyValuePair<string, string> keyValueWidth = new KeyValuePair<string, string>("", "");
-                                                if (WinGAEB.WinGAEBStyle.GetKeyValuePairFromStyleString(td.Style, "width", ref keyValueWidth))
+                                                int valueWidth;
+                                                if (WinGAEB.WinGAEBStyle.GetKeyValuePairFromStyleString(td.Style, "width", ref keyValueWidth) && int.TryParse(keyValueWidth.Value, out valueWidth))
                                                 {
-                                                    int valueWidth = int.Parse(keyValueWidth.Value);
                                                     int singleColWidth = valueWidth / actColspan;
                                                     string newTdWidth = String.Format("width:{0};", singleColWidth);
                                                     string newTdStyle = System.Text.RegularExpressions.Regex.Replace(td.Style, "width:\\d+;", newTdWidth);
