@@ -50,6 +50,7 @@ namespace GaebXmlData
 		private string rNoPartField;
 		private String rLotNoField;
 		private string tmpNoPartField;
+		private bool lotNoSaved;
 
 		static private int _idHelper;
 		private static string IdHelper
@@ -916,7 +917,8 @@ namespace GaebXmlData
 							losNode.SumPriceGross = string.Format("{0:D12}", htmp);
 						}
 					}
-					losNode.Text = StringHelper.StringListFusion(this.LblTx.Strings());
+					if (this.LblTx != null)
+						losNode.Text = StringHelper.StringListFusion(this.LblTx.Strings());
 				}
 				if (Totals != null)
 				{
@@ -1182,7 +1184,7 @@ namespace GaebXmlData
 		public tgBoQCtgy GetReducedXML(LoadStatistics loadStatistics, InfoClass parentInfo)
 		{
 			tgBoQCtgy newElement = new tgBoQCtgy();
-			newElement.lblTxField = this.LblTx.GetReducedXML(loadStatistics, this._oz, false);
+			newElement.lblTxField = this.LblTx?.GetReducedXML(loadStatistics, this._oz, false);
 
 			newElement.notApplBoQField = this.NotApplBoQ;
 			newElement.notApplBoQFieldSpecified = this.NotApplBoQSpecified;
@@ -1219,6 +1221,7 @@ namespace GaebXmlData
 			{
 				this.tmpNoPartField = this.rNoPartField;
 				this.rNoPartField = this.LotNo;
+				this.lotNoSaved = true;
 			}
 		}
 		/// <summary>
@@ -1226,9 +1229,10 @@ namespace GaebXmlData
 		/// </summary>
 		public void ReSaveLotNo()
 		{
-			if (!String.IsNullOrEmpty(this.rNoPartField) && String.IsNullOrEmpty(this.tmpNoPartField))
+			if (this.lotNoSaved)
 			{
 				this.rNoPartField = this.tmpNoPartField;
+				this.lotNoSaved = false;
 			}
 		}
 		/// <summary>
