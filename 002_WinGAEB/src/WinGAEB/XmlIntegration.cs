@@ -313,7 +313,13 @@ namespace WinGAEB
 
                 loadStatistics = null;
                 Exception helpEx = null;
-                this._myGAEB.GetGAEB90Export(_vatRateCenter, InfoClassObject.TopLevelAreLots, out loadStatistics);
+                GAEB90ExportRootNode export = this._myGAEB.GetGAEB90Export(_vatRateCenter, InfoClassObject.TopLevelAreLots, out loadStatistics);
+                string tempFile = System.IO.Path.GetTempFileName();
+                if (export.SaveToGAEB90File(tempFile, out helpEx, loadStatistics))
+                {
+                    output = System.IO.File.ReadAllText(tempFile, Encoding.GetEncoding("CP850"));
+                }
+                System.IO.File.Delete(tempFile);
                 if (loadStatistics.HasFatalErrors())
                 {
                     loadStatistics.AddFatalErrorOnTop("Konvertierung");
@@ -366,7 +372,7 @@ namespace WinGAEB
             int numberChars = hexInput.Length;
             byte[] bytes = encoding.GetPreamble();
             int preambleLenght = 0;
-            if (bytes != null && bytes.Length > 0)
+            if (bytes != null && bytes.Length > 0 && hexInput.StartsWith(BitConverter.ToString(bytes).Replace("-", ""), StringComparison.OrdinalIgnoreCase))
             {
                 preambleLenght = bytes.Length * 2;
             }
