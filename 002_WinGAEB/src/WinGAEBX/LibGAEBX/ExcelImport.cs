@@ -37,7 +37,7 @@ namespace WinGAEB
                     int dotPos = 0;
                     while (dotPos > -1 && dotPos < output.Length)
                     {
-                        for (int nullPos = output.IndexOf('0', dotPos); ((nullPos == dotPos + 1) || ((nullPos == 0) && (dotPos == 0))) && (nullPos < output.Length - 1 && output[nullPos + 1] != '.'); nullPos = output.IndexOf('0', dotPos))
+                        for (int nullPos = output.IndexOf('0', dotPos); ((dotPos > 0 && nullPos == dotPos + 1) || ((nullPos == 0) && (dotPos == 0))) && (nullPos < output.Length - 1 && output[nullPos + 1] != '.'); nullPos = output.IndexOf('0', dotPos))
                             output = output.Remove(nullPos, 1);
 
                         // search for next dot
@@ -144,7 +144,7 @@ namespace WinGAEB
             {
                 if (pos < num)
                 {
-					Quantity = parts[pos++];
+					BillQty = parts[pos++];
                 }
                 else
                 {
