@@ -322,7 +322,7 @@ namespace WinGAEB
             styleInfo20.AddStyleValue("left", TextAlignment.Left);
             styleInfo20.AddStyleValue("right", TextAlignment.Right);
             styleInfo20.AddStyleValue("center", TextAlignment.Center);
-            styleInfo20.AddStyleValue("justify", HorizontalAlignment.Stretch);
+            styleInfo20.AddStyleValue("justify", TextAlignment.Justify);
             styleInfo20.StyleType = StyleType.Table | StyleType.TableHeader | StyleType.TabelRow | StyleType.TableCell;
             _styleInfos.Add(styleInfo20.StyleName, styleInfo20);
 
@@ -560,18 +560,18 @@ namespace WinGAEB
                                     else if (key == "border-top" || key == "border-left" || key == "border-right" || key == "border-bottom")   // Border width
                                     {
                                         double wppBorder = 0.0;
-                                        if (double.TryParse(value, out wppBorder))
+                                        if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out wppBorder))
                                             objValue = wppBorder;
                                     }
                                     else if (key == "line-height")
                                     {
                                         double wppLineHeight = 0.0;
-                                        if (double.TryParse(value, out wppLineHeight))
+                                        if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out wppLineHeight))
                                             objValue = wppLineHeight;
                                     }
                                     else
                                     {
-                                        objValue = double.Parse(value);
+                                        objValue = double.Parse(value, CultureInfo.InvariantCulture);
                                     }
                                 }
 
