@@ -228,6 +228,10 @@ namespace WinGAEB
 
             string outZwsText = this._line33.OZ;
             string outSumPrice = this._line33.Summe;
+            if (outSumPrice == null)
+            {
+                outSumPrice = "            ";
+            }
             string outSummin = this._line33.Summin;
             string outVat = this._line33.Vat;
             if (outVat == null)
@@ -235,6 +239,10 @@ namespace WinGAEB
                 outVat = "    ";
             }
             string outSumPriceGross = this._line33.SumPriceGross;
+            if (outSumPriceGross == null)
+            {
+                outSumPriceGross = "            ";
+            }
             lineNumber = exportHelper.GetAndIncreaseLineNumber();
             string outAufabfak = this._line33.Aufabfak;
             if (outAufabfak == null)
@@ -308,6 +316,10 @@ namespace WinGAEB
 
             string outZwsText = this._line33.OZ;
             string outSumPrice = this._line33.Summe;
+            if (outSumPrice == null)
+            {
+                outSumPrice = "            ";
+            }
             string outSummin = this._line33.Summin;
             string outVat = this._line33.Vat;
             if (outVat == null)
@@ -315,6 +327,10 @@ namespace WinGAEB
                 outVat = "    ";
             }
             string outSumPriceGross = this._line33.SumPriceGross;
+            if (outSumPriceGross == null)
+            {
+                outSumPriceGross = "            ";
+            }
             lineNumber = exportHelper.GetAndIncreaseLineNumber();
             string outAufabfak = this._line33.Aufabfak;
             if (outAufabfak == null)
