@@ -967,7 +967,7 @@ namespace WinGAEB
                 }
             }
 
-            if (this._line30.Filled)
+            if (!gb32Written && this._line30.Filled)
             {
                 lineNumber = exportHelper.GetAndIncreaseLineNumber();
                 gaebLine = string.Format("30          {0}{1}{2}{3}                      {4}", _line30.PricePart1, _line30.PricePart2, _line30.PricePart3, _line30.PricePart4, lineNumber);
