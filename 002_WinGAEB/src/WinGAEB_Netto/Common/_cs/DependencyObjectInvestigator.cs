@@ -86,7 +86,7 @@ namespace WinGAEB.Tools
                     {
                         if (node.GetType() == _collectType)
                             _collectedObjects.Add(node);
-                        else if(_findSubClasses && _collectType.IsSubclassOf(node.GetType()))
+                        else if(_findSubClasses && node.GetType().IsSubclassOf(_collectType))
                         {
                             _collectedObjects.Add(node);
                         }
