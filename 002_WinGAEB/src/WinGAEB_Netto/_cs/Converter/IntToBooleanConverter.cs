@@ -22,6 +22,8 @@ namespace WinGAEB.Converter
             System.Globalization.CultureInfo culture)
         {
             int parameterInt = int.Parse(parameter.ToString());
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
 
             return parameterInt;
         }
