@@ -131,7 +131,7 @@ namespace WinGAEB
                                              FunctionToCallOnEditType setXmlSrc,
                                              FunctionToCallOnEditType funcToCallOnEdit)
             : base(ElementType.span,
-                   String.Format(formatString, init._specialType == DecimalEx.SpecialType.None? init._decimal: 0M))
+                   String.Format(formatString, init != null && init._specialType == DecimalEx.SpecialType.None? init._decimal: 0M))
         {
             GetValid = null;
             GetFilled = null;
@@ -147,11 +147,11 @@ namespace WinGAEB
             {
                 SetXmlSrc = delegate(String dummy) { };
             }
-            if (init._specialType == DecimalEx.SpecialType.ValidEmpty)
+            if (init != null && init._specialType == DecimalEx.SpecialType.ValidEmpty)
             {
                 _content = "---";
             }
-            else if (init._specialType == DecimalEx.SpecialType.Null)
+            else if (init != null && init._specialType == DecimalEx.SpecialType.Null)
             {
                 _content = DEFAULT_NUMBER_NA_STRING;
             }
