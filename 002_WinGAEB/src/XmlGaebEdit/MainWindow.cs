@@ -546,7 +546,8 @@ namespace WinGAEB {
             base.OnKeyUp(e);
 
             if (e.Key == Key.F6) {
-                LeftTree.ScrollIntoView(_markupSerializer[_markupSerializer.Count - 10].ValidDataParent);
+                if (_markupSerializer != null && _markupSerializer.Count > 0)
+                    LeftTree.ScrollIntoView(_markupSerializer[Math.Max(0, _markupSerializer.Count - 10)].ValidDataParent);
             } else if (e.Key == Key.F3) {
                 if (_FindWindow != null && _FindWindow.IsVisible == true)
                     _FindWindow.HandleKey(null, e);
