@@ -35,6 +35,7 @@ namespace WinGAEB
                         // remove the waste flag
                         type &= ~ContainsEditableMarkupElementType.ContainsNoEditableMarkup;
                     }
+                    ret = type;
                 }
             }
             return ret;
@@ -48,7 +49,7 @@ namespace WinGAEB
 
         public void AddSrc(DataClass item)
         {
-            this.SrcGetter = new ContainsEditableMarkupElementGroup.GetterType(item.GetContainedEditTypeBidderComplement);
+            this.SrcGetter += new ContainsEditableMarkupElementGroup.GetterType(item.GetContainedEditTypeBidderComplement);
             base.Add(item);
         }
 
