@@ -88,7 +88,7 @@ namespace WinGAEB
             }
             set
             {
-                if (_sumPrice != value)
+                if ((_noSumPrice == true ? _altSumPrice : _sumPrice) != value)
                 {
                     if (_noSumPrice == true)
                     {
