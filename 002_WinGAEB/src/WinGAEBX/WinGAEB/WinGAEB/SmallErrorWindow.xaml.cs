@@ -51,7 +51,7 @@ namespace WinGAEB
                         if (msg.StartsWith("http://"))
                         {
                             var item = new System.Windows.Controls.ListBoxItem();
-                            item.Content = new ErrorWindowLink(string.Format("{0}", msg), msg);
+                            item.Content = new TextBlock(new ErrorWindowLink(string.Format("{0}", msg), msg));
                             Messages.Items.Add(item);
                         }
                         else
