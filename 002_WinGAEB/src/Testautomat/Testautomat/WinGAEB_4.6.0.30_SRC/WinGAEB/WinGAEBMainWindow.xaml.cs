@@ -281,6 +281,10 @@ namespace WinGAEB
                 {
                     RoutedEventArgs newEventArgs = new RoutedEventArgs(WinGAEBMainWindow.NullEvent);
                     CloseCommandHandler(null, newEventArgs);
+                    if (!newEventArgs.Handled)
+                    {
+                        return _loadStatistics;
+                    }
                 }
 
                 // Open the data part of the file - Let the factory do its discovering work...
