@@ -212,12 +212,12 @@ namespace GaebXmlData
                                 quantity = quantity.TrimStart();
                                 quantity = quantity.Trim(new char[] {'-'});
 
-                                if (quantity.Length == 11)
+                                if (quantity.Length > 0)
                                 {
                                     try
                                     {
                                         FixedPointMask mask = new FixedPointMask(3, '.');
-                                        quantity = mask.PrettyPrint(quantity);
+                                        quantity = mask.PrettyPrint(quantity.PadLeft(11, '0'));
                                         this.qtyField = decimal.Parse(quantity, System.Globalization.NumberStyles.Currency, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));
                                         this.qtyFieldSpecified = true;
                                     }
@@ -259,12 +259,12 @@ namespace GaebXmlData
                             qty = qty.TrimStart();
                             qty = qty.Trim(new char[] { '-' });
 
-                            if (qty.Length == 11)
+                            if (qty.Length > 0)
                             {
                                 try
                                 {
                                     FixedPointMask mask = new FixedPointMask(3, '.');
-                                    qty = mask.PrettyPrint(qty);
+                                    qty = mask.PrettyPrint(qty.PadLeft(11, '0'));
                                     this.qtyField = decimal.Parse(qty, System.Globalization.NumberStyles.Currency, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));
                                     this.qtyFieldSpecified = true;
                                 }
