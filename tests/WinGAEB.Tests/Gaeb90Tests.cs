@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using GaebXmlData;
 using Xunit;
@@ -56,6 +57,10 @@ namespace WinGAEB.Tests
             Assert.Equal("11.PPPP", award.Element("OzMask").Value);
             Assert.Equal("2", Counter(protocol, "PositionsTotal").Element("Count").Value);
             Assert.DoesNotContain(protocol.Element("Messages").Descendants("Message"), m => m.Parent.Name != "Information");
+
+            // a quantity padded with blanks instead of zeros
+            handler = Read(Content(Data("gaeb90.d83")).Replace("00000050000m2", "      50000m2"), ".d83");
+            Assert.Equal(50m, Items(handler.MyGAEB)[1].Qty);
         }
 
         [Fact]
@@ -80,6 +85,12 @@ namespace WinGAEB.Tests
             Assert.False(offer.HasFatalErrors(), string.Join(" ", offer.FatalErrors));
             Assert.Equal(new[] { 12.50m, 3.00m }, Items(handler.MyGAEB).Select(i => i.UP));
             Assert.Equal(new[] { 1250m, 150m }, Items(handler.MyGAEB).Select(i => i.IT));
+
+            // a price line that ends after its unit price
+            handler = Read(Content(Data("gaeb90.d83")), ".d83");
+            offer = handler.C_LoadAdditionalOffer(Regex.Replace(Content(Data("lv.d84")), "^23010010[^\r\n]*", "23010010    00000012500", RegexOptions.Multiline));
+            Assert.False(offer.HasFatalErrors(), string.Join(" ", offer.FatalErrors));
+            Assert.Equal(12.50m, Items(handler.MyGAEB)[0].UP);
         }
 
         [Fact]
