@@ -11,7 +11,7 @@ using Stats = WinGAEB.LoadStatistics.LoadStatistics;
 namespace WinGAEB.Tests
 {
     /// <summary>
-    /// The load statistics every loader returns and the licence rules every job checks.
+    /// The load statistics every loader returns and the licence rules the program's functions check.
     /// </summary>
     public class FoundationTests : WithOutputDir
     {

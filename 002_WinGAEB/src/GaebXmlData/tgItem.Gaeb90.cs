@@ -245,11 +245,11 @@ namespace GaebXmlData
                     }
 
                     var qty = child.Quantity();
-                    var quMasheen = child.QuantityUnit();
+                    var quantityUnit = child.QuantityUnit();
 
                     if ((qty != null) && (qty.Length == 11))
                     {
-                        if (quMasheen.ToLower () == "psch")
+                        if (quantityUnit.ToLower () == "psch")
                         {
                             this.lumpSumItemField = tgYesNo.Yes;
                             this.lumpSumItemFieldSpecified = true;
@@ -279,11 +279,11 @@ namespace GaebXmlData
                         }
                     }
 
-                    if ((quMasheen != null) && (quMasheen.Length > 0))
+                    if ((quantityUnit != null) && (quantityUnit.Length > 0))
                     {
-                        quMasheen = quMasheen.Trim();
+                        quantityUnit = quantityUnit.Trim();
                     }
-                    this.quField = quMasheen;
+                    this.quField = quantityUnit;
 
                     var markupMark = child.MarkupMark();
                     if (markupMark == "E")

@@ -523,7 +523,7 @@ namespace GaebXmlData {
         line.DiscountRelative = String.Format("{0:###0.00#}", this.DiscountPcnt);
       } 
       if (this.timeQuFieldSpecified) {
-        line.Time = (string)timeQuField.ToString("###0.00#", System.Globalization.CultureInfo.CreateSpecificCulture("de-DE"));
+        line.Time = timeQuField.ToString("###0.00#", System.Globalization.CultureInfo.CreateSpecificCulture("de-DE"));
       }
       else {
         line.Time = "0";

@@ -459,10 +459,9 @@ namespace WinGAEB
 			if (this._myDataHandler.MyGAEB != null && this._myDataHandler.DataContext.Edited)
 			{
 				MessageBoxResult messageBoxResult = MessageBox.Show(this, "Soll das Dokument gespeichert werden?", "Frage", MessageBoxButton.YesNoCancel);
-				MessageBoxResult messageBoxResult2 = messageBoxResult;
-				if (messageBoxResult2 != MessageBoxResult.Cancel)
+				if (messageBoxResult != MessageBoxResult.Cancel)
 				{
-					if (messageBoxResult2 == MessageBoxResult.Yes)
+					if (messageBoxResult == MessageBoxResult.Yes)
 					{
 						this.SaveCommandHandler(sender, e);
 						if (!e.Handled)
