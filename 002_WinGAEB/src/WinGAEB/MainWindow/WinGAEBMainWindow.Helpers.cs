@@ -54,6 +54,7 @@ namespace WinGAEB
             else
                 VirtualizingPanel.SetIsVirtualizing(LVView, true);
 
+            _currentVisibilityCache = _visibilityCaches[cacheType];
             OpenEntriesBtn.IsChecked =
                _currentVisibilityCache.IsFilterActive(SingleVisibilityCache.Filter.OpenEntries);
             BidderDataIndexBtn.IsChecked =
@@ -62,7 +63,6 @@ namespace WinGAEB
                 _currentVisibilityCache.IsFilterActive(SingleVisibilityCache.Filter.FilledEntries);
 
 
-            _currentVisibilityCache = _visibilityCaches[cacheType];
             if (cacheType == SingleVisibilityCache.Cache.EndCompilation &&
                 WinGAEBGlobals.CurrentState != State.EditingPrices &&
                 _currentVisibilityCache.EditableMarkupElementType.HasFlag(EditableMarkupElementType.EmptyDiscount))
