@@ -77,10 +77,14 @@ namespace GaebXmlData {
             if ((this.Question != null && this.Question.Length > 0) && !IsAllowanceMarker()) {
                 DataClass questionNode = new DataClass(parentInfo.VatRateCenter);
                 questionNode.Name = "Frage";
+                questionNode.LongTextString = this.Question;
+                treeNode.AddChild(questionNode);
 
                 if ((this.Response != null) && (this.Response.Length > 0)) {
                     DataClass responseNode = new DataClass(parentInfo.VatRateCenter);
                     responseNode.Name = "Antwort";
+                    responseNode.LongTextString = this.Response;
+                    questionNode.AddChild(responseNode);
                 }
             }
         }
