@@ -62,97 +62,98 @@ namespace WinGAEB.ImExport
         public List<string> HeaderLines(char separator)
         {
             var result = new List<string>();
-            var awardInfoCurLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var format = "KD\t{0}\t{1}\t{2}".Replace('\t', separator);
+            var awardInfoCurLine = String.Format(format,
                                     AwardInfoCurPath,
                                     AwardInfoCurName,
                                     AwardInfoCur);
             result.Add(awardInfoCurLine);
 
-            var awardDpLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var awardDpLine = String.Format(format,
                                             AwardDpPath,
                                             AwardDpName,
                                             AwardDp);
             result.Add(awardDpLine);
 
-            var prjInfoNamePrjLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var prjInfoNamePrjLine = String.Format(format,
                                         PrjInfoNamePrjPath,
                                         PrjInfoNamePrjName,
                                         PrjInfoNamePrj);
             result.Add(prjInfoNamePrjLine);
 
-            var prjInfoLblPrjLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var prjInfoLblPrjLine = String.Format(format,
                                             PrjInfoLblPrjPath,
                                             PrjInfoLblPrjName,
                                             PrjInfoLblPrj);
             result.Add(prjInfoLblPrjLine);
 
-            var oWNAddressName1Line = String.Format("KD\t{0}\t{1}\t{2}",
+            var oWNAddressName1Line = String.Format(format,
                                             OWNAddressName1Path,
                                             OWNAddressName1Name,
                                             OWNAddressName1);
             result.Add(oWNAddressName1Line);
 
-            var oWNAddressStreetLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var oWNAddressStreetLine = String.Format(format,
                                 OWNAddressStreetPath,
                                 OWNAddressStreetName,
                                 OWNAddressStreet);
             result.Add(oWNAddressStreetLine);
 
-            var oWNAddressPcodeLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var oWNAddressPcodeLine = String.Format(format,
                                 OWNAddressPcodePath,
                                 OWNAddressPcodeName,
                                 OWNAddressPcode);
             result.Add(oWNAddressPcodeLine);
 
-            var oWNAddressCityLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var oWNAddressCityLine = String.Format(format,
                                 OWNAddressCityPath,
                                 OWNAddressCityName,
                                 OWNAddressCity);
             result.Add(oWNAddressCityLine);
 
-            var oWNAwardNoLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var oWNAwardNoLine = String.Format(format,
                                 OWNAwardNoPath,
                                 OWNAwardNoName,
                                 OWNAwardNo);
             result.Add(oWNAwardNoLine);
 
-            var boQInfoNameLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var boQInfoNameLine = String.Format(format,
                                 BoQInfoNamePath,
                                 BoQInfoNameName,
                                 BoQInfoName);
             result.Add(boQInfoNameLine);
 
-            var boQInfoLblBoQLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var boQInfoLblBoQLine = String.Format(format,
                                 BoQInfoLblBoQPath,
                                 BoQInfoLblBoQName,
                                 BoQInfoLblBoQ);
             result.Add(boQInfoLblBoQLine);
 
-            var boQInfoBoQBkdnLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var boQInfoBoQBkdnLine = String.Format(format,
                                 BoQInfoBoQBkdnPath,
                                 BoQInfoBoQBkdnName,
                                 BoQInfoBoQBkdn);
             result.Add(boQInfoBoQBkdnLine);
 
-            var boQInfoDateLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var boQInfoDateLine = String.Format(format,
                                 BoQInfoDatePath,
                                 BoQInfoDateName,
                                 BoQInfoDate);
             result.Add(boQInfoDateLine);
 
-            var noUPCompsLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var noUPCompsLine = String.Format(format,
                                 NoUPCompsPath,
                                 NoUPCompsName,
                                 NoUPComps);
             result.Add(noUPCompsLine);
 
-            var elementsTotalLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var elementsTotalLine = String.Format(format,
                                     ElementsTotalPath,
                                     ElementsTotalName,
                                     ElementsTotal);
             result.Add(elementsTotalLine);
 
-            var positionsTotalLine = String.Format("KD\t{0}\t{1}\t{2}",
+            var positionsTotalLine = String.Format(format,
                                 ElementsTotalPath,
                                 PositionsTotalName,
                                 PositionsTotal);

@@ -43,36 +43,37 @@ namespace WinGAEB.ImExport {
 
         public List<string> HeaderLines(char separator) {
             List<string> headerLines = new List<string>();
+            string format = "KD\t{0}\t{1}\t{2}".Replace('\t', separator);
 
             // award info ...
-            string headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            string headerLine = string.Format(format,
                 AwardInfoCurPath, AwardInfoCurName, AwardInfoCur);
             headerLines.Add(headerLine);
 
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 AwardDpPath, AwardDpName, AwardDp);
             headerLines.Add(headerLine);
 
             // create CTR (recipient) line ...
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 CTRAddressName1Path, CTRAddressName1Name, CTRAddressName1);
             headerLines.Add(headerLine);
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 CTRAddressStreetPath, CTRAddressStreetName, CTRAddressStreet);
             headerLines.Add(headerLine);
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 CTRAddressPcodePath, CTRAddressPcodeName, CTRAddressPcode);
             headerLines.Add(headerLine);
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 CTRAddressCityPath, CTRAddressCityName, CTRAddressCity);
             headerLines.Add(headerLine);
 
             // only offer ...
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 OWNAwardNoPath, OWNAwardNoName, OWNAwardNo);
             headerLines.Add(headerLine);
 
-            headerLine = string.Format("KD\t{0}\t{1}\t{2}",
+            headerLine = string.Format(format,
                 PositionsTotalPath, PositionsTotalName, PositionsTotal);
             headerLines.Add(headerLine);
 
