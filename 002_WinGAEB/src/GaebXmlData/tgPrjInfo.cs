@@ -120,7 +120,7 @@ namespace GaebXmlData
                           (op1.communicationField != null && op2.communicationField != null && op1.communicationField.Length == op2.communicationField.Length));
             if (cond9 && op1.communicationField != null && op1.communicationField.Length > 0)
                 for (int i = 0; i < op1.communicationField.Length && cond9 != false; i++)
-                    cond9 = ReferenceEquals(op1.communicationField[i], op2.communicationField[i]);
+                    cond9 = (op1.communicationField[i] == op2.communicationField[i]);
             bool cond10 = ((op1.addTextField == null && op2.addTextField == null) ||
                            (op1.addTextField != null && op2.addTextField != null && op1.addTextField.Length == op2.addTextField.Length));
             if (cond10 && op1.addTextField != null && op1.addTextField.Length > 0)
